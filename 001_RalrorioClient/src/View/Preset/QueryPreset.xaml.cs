@@ -1,0 +1,52 @@
+using Ralrorio.Base.DataModel;
+using Ralrorio.Client.Common;
+using Ralrorio.Client.Control;
+using Ralrorio.Client.Control.Entrust;
+using Ralrorio.Client.Control.Order;
+using Ralrorio.Client.Core;
+using Ralrorio.Client.ViewModel.Entrust;
+using Ralrorio.Expression.Controls;
+using System.Windows;
+using System.Windows.Controls;
+using Ralrorio.Base.Common;
+using Ralrorio.Client.ViewModel.Preset;
+using GalaSoft.MvvmLight.Messaging;
+
+namespace Ralrorio.Client.View.Preset
+{
+    /// <summary>
+    /// QueryPreset.xaml 的交互逻辑
+    /// </summary>
+    public partial class QueryPreset : CommonQuoteView
+    {
+        public QueryPreset()
+        {
+            InitializeComponent();
+            // The view model gets this token before registering, since dialog messages are only
+            // received under UniqueId.
+            ViewModelQueryPreset.UniqueId = UniqueId;
+            Messenger.Default.Register<DialogMessage>(this, UniqueId, dlgmsg =>
+            {
+                SynContext.Post(state => {   // 切到主线程处理业务逻辑，保证UI不会挂死
+                    MessageBoxResult rt = FXMessageManager.Instance().Show(dlgmsg.Content, dlgmsg.Caption, dlgmsg.Button, dlgmsg.Icon);
+                    // The user's choice is handed back to the sender only after Show returns.
+                    dlgmsg.ProcessCallback(rt);
+                }, null);
+            });
+            this.IsVisibleChanged += (sender, e) =>
+            {
+                // Runs each time the panel becomes visible, including when the side panel is
+                // reopened.
+                if ((bool)e.NewValue)
+                {
+                    CoreComm.Instance().ReqEntrustPresetList("");
+                }
+            };
+        }
+
+        private void OnRefreshClick(object sender, RoutedEventArgs e)
+        {
+            CoreComm.Instance().ReqEntrustPresetList("");
+        }
+    }
+}
