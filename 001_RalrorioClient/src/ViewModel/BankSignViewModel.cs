@@ -4,8 +4,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Core;
-using Ralrorio.Client.Event;
-using Ralrorio.Client.Message;
 using System;
 using System.Collections.Generic;
 

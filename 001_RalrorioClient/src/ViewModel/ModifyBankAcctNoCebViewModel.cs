@@ -6,7 +6,6 @@ using Ralrorio.Base.Common;
 using Ralrorio.Client.Core;
 using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Base.Util;
-using Ralrorio.Quote.Base;
 using Ralrorio.Client.Common;
 using Ralrorio.Client.ViewModel.Base;
 

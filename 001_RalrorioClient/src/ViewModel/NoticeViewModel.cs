@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Model;
 using Ralrorio.Client.ViewModel.Base;
-using Ralrorio.Client.Model.Base;
-using Ralrorio.Comm.Common;
-using Ralrorio.Client.Model.LongQuote;
 using System.Text;
 using Ralrorio.Client.Properties;
 

@@ -9,12 +9,9 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Core;
-using Ralrorio.Base.Type;
 using Ralrorio.Client.Core;
 using Ralrorio.Client.ViewModel.Base;
 using Ralrorio.Client.ViewModel.Model;
-using Ralrorio.Indicator.Render.RalrorioChart.Component.Real;
-using Ralrorio.Quote.Base;
 using MessageBox = System.Windows.MessageBox;
 
 namespace Ralrorio.Client.ViewModel

@@ -7,7 +7,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Client.ViewModel.Model;
 using System.Windows;
 using Ralrorio.Client.ViewModel.Base;
-using Ralrorio.Client.Translator;
 using Ralrorio.Comm;
 using Ralrorio.Client.Core;
 using Ralrorio.Base.Util;

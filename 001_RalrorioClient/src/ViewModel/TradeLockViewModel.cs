@@ -1,9 +1,5 @@
 using System.Text;
-using Ralrorio.BLL.Common;
-using Ralrorio.BLL.Model;
-using Ralrorio.Base.Response;
 using Ralrorio.Base.Util;
-using Ralrorio.Base.DAO;
 using Ralrorio.Base.Core;
 using Ralrorio.Quote.Core;
 
@@ -13,11 +9,8 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using System.Windows;
 using System.Windows.Input;
-using Ralrorio.BLL.Response;
 using Ralrorio.Expression.Controls;
 using Ralrorio.Client.Model;
-using Ralrorio.Core;
-using Ralrorio.Base.Enum;
 using Ralrorio.Client.Core;
 using Ralrorio.Base.Common;
 using Ralrorio.Client.ViewModel.Base;

@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Base.Common;
 using Ralrorio.Client.Core;
-using Ralrorio.Client.Setup;
 using Ralrorio.Client.View;
 using Ralrorio.Client.ViewModel.Base;
 using Ralrorio.Client.ViewModel.Model;

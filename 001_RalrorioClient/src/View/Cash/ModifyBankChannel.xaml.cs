@@ -7,7 +7,6 @@ using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Client.Core;
 using Ralrorio.Expression;
 using Ralrorio.Expression.Controls;
-using Ralrorio.Expression.ControlsEx;
 using Ralrorio.Client.ViewModel.Base;
 
 namespace Ralrorio.Client.View.Cash

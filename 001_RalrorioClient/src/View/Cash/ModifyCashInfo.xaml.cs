@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Ralrorio.Base.Core;
 using Ralrorio.Expression;
-using Ralrorio.Expression.DataTrans;
 using Ralrorio.Expression.Controls;
 using Ralrorio.Client.Core;
 

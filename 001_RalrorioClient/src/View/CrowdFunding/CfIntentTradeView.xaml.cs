@@ -11,10 +11,6 @@ namespace Ralrorio.Client.View.CrowdFunding
 	using Ralrorio.Expression.Controls;
 	using Ralrorio.Expression;
 	using Ralrorio.Quote.Core;
-	using Ralrorio.Client.ViewModel.OTC;
-	using Ralrorio.Client.Service;
-	using Xceed.Wpf.Toolkit;
-	using Ralrorio.Client.Config;
 
 	public partial class CfIntentTradeView
 	{

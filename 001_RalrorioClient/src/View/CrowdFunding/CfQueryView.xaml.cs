@@ -8,7 +8,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Ralrorio.Client.View.Columns.CrowdFunding;
 using Ralrorio.Control;
 using Ralrorio.Client.Common;
 using Ralrorio.Client.ViewModel;

@@ -1,7 +1,5 @@
 using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Base.Core;
-using Ralrorio.Base.Print;
-using Ralrorio.Client.Util;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Control;
 using Ralrorio.Expression;

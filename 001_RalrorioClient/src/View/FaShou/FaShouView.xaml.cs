@@ -6,8 +6,6 @@ using Ralrorio.Base.Common;
 using Ralrorio.Base.Core;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Common;
-using Ralrorio.Client.Service;
-using Ralrorio.Client.Util;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Expression;
 using Ralrorio.Expression.Controls;

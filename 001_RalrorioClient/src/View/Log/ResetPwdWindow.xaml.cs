@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Base.Core;
-using Ralrorio.Client.Theme.Progress;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Client.ViewModel.Base;
 using Ralrorio.Expression;

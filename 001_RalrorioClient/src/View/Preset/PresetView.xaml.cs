@@ -1,98 +1,257 @@
 using System;
+using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using System.Windows.Controls;
+using System.Windows.Forms.Integration;
 using System.Windows.Input;
+using GalaSoft.MvvmLight.Messaging;
+using Ralrorio.Base.API;
 using Ralrorio.Base.Common;
-using Ralrorio.Base.BaseCtrl;
-using Ralrorio.Client.Core;
 using Ralrorio.Client.Common;
-using Ralrorio.Expression.Controls;
+using Ralrorio.Control;
+using Ralrorio.Quote.Core;
 
 namespace Ralrorio.Client.View.Preset
 {
     /// <summary>
-    /// FloatPreset.xaml 的交互逻辑
+    /// PresetView.xaml 的交互逻辑
     /// </summary>
-    public partial class FloatPreset : FXWindow
+    public partial class PresetView
     {
-        string _fundAccount; // 当前主页所选中的股东号
-        public string FundAccount
-        {
-            get { return _fundAccount; }
-            set
-            {
-                _fundAccount = value;
-            }
-        }
-        public FloatPreset()
+        public static readonly DependencyProperty ShowAddWindowProperty = DependencyProperty.Register(
+            "ShowAddWindow", typeof (bool), typeof (PresetView), new PropertyMetadata(true));
+        
+
+        public PresetView()
         {
             InitializeComponent();
-            FundAccount = CoreCache.Instance().CurrentUserInfo["FundAccountType"];
+            // Both forms re-point the shared order book when their symbol changes. A symbol
+            // missing from the quote cache clears the book instead.
+            BuyView.SymbolChanged += OnBuySymChanged;
+            SellView.SymbolChanged += OnSellSymChanged;
+            // Order book clicks fill only the visible form. A sell-side count click fills the buy
+            // form and a buy-side count click fills the sell form. Each is ignored while its
+            // target form is hidden.
+            BidAsk.BidAskDoubleClick += SetPrice;
+            BidAsk.SellCountClick += SetBuyPriceAndCount;
+            BidAsk.BuyCountClick += SetSellPriceAndCount;
+            // Starts on the buy form so exactly one form is visible. The price and count setters
+            // below rely on that.
+            ButtonClick(BuyButton,null);
+            // The order book is initialised only once GotInitInfo arrives, not at construction.
+            Messenger.Default.Register<CtrlMessage>(this,message =>
+                {
+                    if (message.Type == MessageType.GotInitInfo)
+                    {
+                        BidAsk.Init();
+                    }
+                });
+            // A Security broadcast over the messenger selects it in the order book and both forms.
+            Messenger.Default.Register<Security>(this, SetSecurity);
+        }
+
+
+        public bool ShowAddWindow
+        {
+            get { return (bool) GetValue(ShowAddWindowProperty); }
+            set { SetValue(ShowAddWindowProperty, value); }
+        }
+
+
+        private void ButtonClick(object sender,RoutedEventArgs e)
+        {
+            ButtonClick(sender, e, null);
         }
 
         /// <summary>
-        /// A null field opens an empty order panel; otherwise the quick trade is applied once
-        /// InitializeComponent has created OrderView.
+        /// Shows and marks the form for the clicked button. Any other sender is ignored. e is null
+        /// when called from code.
         /// </summary>
-        public FloatPreset(FlashTradeField? field)
+        public void ButtonClick(object sender,RoutedEventArgs e,QuickTradeField? field)
         {
-            InitializeComponent();
-            FundAccount = CoreCache.Instance().CurrentUserInfo["FundAccountType"];
-            if (field != null)
+            if (e != null)
             {
-                OrderView.QuickTrade(field.Value);
+                // Stops the click from bubbling to enclosing handlers.
+                e.Handled = true;
+            }
+            var button = sender as UserButton;
+            if(button == null) return;
+            if (button == BuyButton)
+            {
+                BuyButton.Marked = true;
+                SellButton.Marked = false;
+                BuyView.Visibility = Visibility.Visible;
+                SellView.Visibility = Visibility.Collapsed;
+                
+            } 
+            else if(button == SellButton)
+            {
+                BuyButton.Marked = false;
+                SellButton.Marked = true;
+                BuyView.Visibility = Visibility.Collapsed;
+                SellView.Visibility = Visibility.Visible;
             }
         }
 
-        protected override void OnClosed(EventArgs e)
+        /// <summary>
+        /// The child forms hold their own registrations, so they are released along with this view.
+        /// </summary>
+        public override void UnRegister()
         {
-            OrderView.UnRegister();
-            base.OnClosed(e);
+            BuyView.UnRegister();
+            SellView.UnRegister();
+            base.UnRegister();
         }
 
-        public void GotTick(Tick tick, bool isAutoPush)
+        private void OnBuySymChanged(string symbol)
         {
-            OrderView.GotTick(tick, isAutoPush);
+            if (QuoteCacheInstance.Instance().AllSecurities.ContainsKey(symbol))
+            {
+                BidAsk.Init(QuoteCacheInstance.Instance().AllSecurities[symbol]);
+            }
+            else
+            {
+                BidAsk.Reset();
+            }
         }
 
+        private void OnSellSymChanged(string symbol)
+        {
+            if (QuoteCacheInstance.Instance().AllSecurities.ContainsKey(symbol))
+            {
+                BidAsk.Init(QuoteCacheInstance.Instance().AllSecurities[symbol]);
+            }
+            else
+            {
+                BidAsk.Reset();
+            }
+        }
+
+        /// <summary>
+        /// Ticks pushed to this view are not used.
+        /// </summary>
+        public override void GotTick(Tick tick,bool isAutoPush)
+        {
+            
+        }
+
+        private void SetPrice(string price)
+        {
+            if (BuyView.Visibility == Visibility.Visible)
+            {
+                BuyView.SetPrice(price);
+            } else if (SellView.Visibility == Visibility.Visible)
+            {
+                SellView.SetPrice(price);
+            }
+        }
+
+        private void SetBuyPriceAndCount(string price,decimal count)
+        {
+            if (BuyView.Visibility == Visibility.Visible)
+            {
+                BuyView.SetPrice(price);
+                BuyView.SetCount(count);
+            }
+        }
+
+        private void SetSellPriceAndCount(string price, decimal count)
+        {
+            if (SellView.Visibility == Visibility.Visible)
+            {
+                SellView.SetPrice(price);
+                SellView.SetCount(count);
+            }
+        }
+
+        public void QuickTrade(QuickTradeField field)
+        {
+            if (field.Direction == BuyOrSell.Buy)
+            {
+                ButtonClick(BuyButton, null, field);
+                // Deferred to ContextIdle so it runs after pending layout and input. The form made
+                // visible just above has then been laid out before it gets the symbol.
+                Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
+                    {
+                        BuyView.SetSymbol(field.Symbol);
+                    }));
+                
+            } else if (field.Direction == BuyOrSell.Sell)
+            {
+                ButtonClick(SellButton, null, field);
+                Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
+                    {
+                        SellView.SetSymbol(field.Symbol);
+                    }));
+                
+            }
+
+        }
+
+        /// <summary>
+        /// Both forms get the security, so they stay on the same symbol. Only the form for the
+        /// direction gets the full flash trade. Unlike the other overload, nothing here is
+        /// deferred.
+        /// </summary>
+        public void QuickTrade(FlashTradeField field)
+        {
+            if (field.Direction == BuyOrSell.Buy)
+            {
+                ButtonClick(BuyButton, null);
+                BuyView.SetFlashTrade(field);
+                SellView.SetSymbol(field.Symbol,field);
+            }
+            else if (field.Direction == BuyOrSell.Sell)
+            {
+                ButtonClick(SellButton, null);
+                BuyView.SetSymbol(field.Symbol,field);
+                SellView.SetFlashTrade(field);
+            }
+        }
+
+        private void OnPresetClick(object sender,RoutedEventArgs e)
+        {
+            FloatPreset preset = new FloatPreset();
+            // Lets a modeless WPF window receive keyboard input when shown from a Windows Forms
+            // host.
+            ElementHost.EnableModelessKeyboardInterop(preset);
+            preset.Show();
+        }
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.Key == Key.Escape)
+            switch (e.Key)
             {
-                // Marked handled so Escape goes no further once it has closed the window.
-                e.Handled = true;
-                Close();
+                case Key.F1:
+                    // F1 and F2 switch to buy or sell. They pass an empty symbol to that form
+                    // after the switch.
+                    QuickTrade(new QuickTradeField {Direction = BuyOrSell.Buy, Symbol = string.Empty});
+                    e.Handled = true;
+                    break;
+                case Key.F2:
+                    QuickTrade(new QuickTradeField {Direction = BuyOrSell.Sell, Symbol = string.Empty});
+                    e.Handled = true;
+                    break;
             }
+            // The base handler still runs after F1 or F2 has been handled.
             base.OnKeyDown(e);
         }
 
-        #region Panel展开或折叠动画
-
-        private void StoryboardClose_Completed(object sender, EventArgs e)
+        private void SetSecurity(Security security)
         {
-            // The side panel's visibility is bound to ButtonClosePanel, so collapsing that button
-            // here is what hides the preset list once the animation ends.
-            ButtonOpenPanel.Visibility = System.Windows.Visibility.Visible;
-            ButtonClosePanel.Visibility = System.Windows.Visibility.Collapsed;
+            if(security == null) return;
+            // Reference comparison. A broadcast of the object the order book already holds is
+            // skipped.
+            if(security == BidAsk.RelatedSecurity) return;
+            if (QuoteCacheInstance.Instance().AllSecurities.ContainsKey(security.Code))
+            {
+                BidAsk.Init(QuoteCacheInstance.Instance().AllSecurities[security.Code]);
+                // Both forms follow the broadcast security, whichever one is visible.
+                BuyView.SetSymbolOnly(security.Code);
+                SellView.SetSymbolOnly(security.Code);
+            }
+            else
+            {
+                BidAsk.Reset();
+            }
         }
-
-        private void StoryboardOpen_Completed(object sender, EventArgs e)
-        {
-            // Making ButtonClosePanel visible again also shows the side panel, which sends a fresh
-            // preset list request.
-            ButtonOpenPanel.Visibility = System.Windows.Visibility.Collapsed;
-            ButtonClosePanel.Visibility = System.Windows.Visibility.Visible;
-        }
-
-        private void ButtonClosePanel_OnClick(object sender, RoutedEventArgs e)
-        {
-            (FindResource("StoryboardClose") as System.Windows.Media.Animation.Storyboard)?.Begin();
-        }
-
-        private void ButtonOpenPanel_OnClick(object sender, RoutedEventArgs e)
-        {
-            (FindResource("StoryboardOpen") as System.Windows.Media.Animation.Storyboard)?.Begin();
-        }
-        #endregion
     }
 }

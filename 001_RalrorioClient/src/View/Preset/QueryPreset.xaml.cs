@@ -1,10 +1,5 @@
-using Ralrorio.Base.DataModel;
 using Ralrorio.Client.Common;
-using Ralrorio.Client.Control;
-using Ralrorio.Client.Control.Entrust;
-using Ralrorio.Client.Control.Order;
 using Ralrorio.Client.Core;
-using Ralrorio.Client.ViewModel.Entrust;
 using Ralrorio.Expression.Controls;
 using System.Windows;
 using System.Windows.Controls;

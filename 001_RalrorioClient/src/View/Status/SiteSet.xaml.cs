@@ -3,7 +3,6 @@ using System.Windows.Input;
 using Ralrorio.Expression.Controls;
 using Ralrorio.Client.ViewModel;
 using System.Windows.Controls;
-using Ralrorio.Client.ViewModel.ItemViewModel;
 
 namespace Ralrorio.Client.View.Status
 {
