@@ -50,9 +50,9 @@ namespace Ralrorio.Base.Core
         private static CoreResource _instance;
 
         /// <summary>
-        /// 已并入应用程序资源的主题管理器
+        /// 已并入应用程序资源的主题管理器（字段不用 WPF 类型，字符串查找在没有 WPF 的环境中也可用）
         /// </summary>
-        private readonly ResourceDictionary _themeManager;
+        private readonly object _themeManager;
 
         static CoreResource()
         {
@@ -62,8 +62,8 @@ namespace Ralrorio.Base.Core
 
         private CoreResource()
         {
-            _themeManager = (ResourceDictionary)Activator.CreateInstance(Type.GetType(ThemeManagerType, true));
-            Application.Current.Resources.MergedDictionaries.Add(_themeManager);
+            _themeManager = Activator.CreateInstance(Type.GetType(ThemeManagerType, true));
+            Application.Current.Resources.MergedDictionaries.Add((ResourceDictionary)_themeManager);
             ChangeTheme(DefaultTheme);
         }
 
