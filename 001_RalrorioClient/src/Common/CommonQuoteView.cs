@@ -7,7 +7,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Base.API;
 using Ralrorio.Base.Common;
 using Ralrorio.Client.Core;
-using Ralrorio.Comm.Protocol.Quote.Candlestick;
 
 namespace Ralrorio.Client.Common
 {
@@ -641,6 +640,10 @@ namespace Ralrorio.Client.Common
         {
         }
 
+        public virtual void ResQuerySubscribeAvailable(WfDataSet dataset)
+        {
+        }
+
         public virtual void ResClientLogin(WfDataSet dataset)
         {
         }
@@ -881,6 +884,10 @@ namespace Ralrorio.Client.Common
         {
         }
 
+        public virtual void ResPickUpBatchApply(WfDataSet dataset)
+        {
+        }
+
         public virtual void ResPickUpApplyQuery(WfDataSet dataset)
         {
         }
@@ -931,6 +938,18 @@ namespace Ralrorio.Client.Common
         {
         }
 
+        public virtual void ResBankProvListEx(WfDataSet dataset)
+        {
+        }
+
+        public virtual void ResBankCityListEx(WfDataSet dataset)
+        {
+        }
+
+        public virtual void ResBankBranchListEx(WfDataSet dataset)
+        {
+        }
+
         public virtual void ResQueryBankChannelDesc(WfDataSet dataset)
         {
         }
@@ -945,6 +964,22 @@ namespace Ralrorio.Client.Common
         {
         }
         public virtual void ResChangeBankAcctNoCeb(WfDataSet dataset)
+        {
+        }
+
+        public virtual void ResEntrustPresetAdd(WfDataSet dataset)
+        {
+        }
+
+        public virtual void ResEntrustPresetDel(WfDataSet dataset)
+        {
+        }
+
+        public virtual void ResEntrustPresetList(WfDataSet dataset)
+        {
+        }
+
+        public virtual void ResEntrustPresetSend(WfDataSet dataset)
         {
         }
         #endregion

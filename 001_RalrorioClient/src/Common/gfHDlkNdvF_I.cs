@@ -515,6 +515,16 @@ namespace mshtml
     }
     
     /// <summary>
+    /// IHTMLDocument2 的基接口，与上面两个接口一样在本地声明，以 GUID 对应 MSHTML 的同名接口。
+    /// </summary>
+    [Guid("626FC520-A41E-11CF-A731-00A0C9082637")]
+    [ComImport]
+    [TypeIdentifier]
+    public interface IHTMLDocument
+    {
+    }
+    
+    /// <summary>
     /// Only addRule is declared. Callers therefore need nothing else from the style sheet. The GUID
     /// ties this local type to the MSHTML style sheet interface in the same way as the document
     /// interface above.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ralrorio.Base.Common;
+using Ralrorio.Base.Core;
 
 namespace Ralrorio.Client.Core
 {
@@ -196,6 +197,14 @@ namespace Ralrorio.Client.Core
 
             // Reached when the current account is not in the list. An empty list throws here.
             return AccountList[0];
+        }
+
+        /// <summary>
+        /// 登录后建立当前账户的交易窗口，已有时切换到它
+        /// </summary>
+        public void CreatOrResetTradeWindows()
+        {
+            MessageCenter.Instance().GotMessage(CtrlMessage.CreateMessage(MessageType.AddTradeContainer, CurrentUserInfo[FieldConstant.Account]));
         }
 
         /// <summary>

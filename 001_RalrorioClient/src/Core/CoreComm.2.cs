@@ -37,7 +37,7 @@ namespace Ralrorio.Client.Core
         {
             // An empty map means the request carries only its function code and senderId.
             Dictionary<string, object> map = new Dictionary<string, object>();
-            base.SendTradeRequest(map, "7416", senderId);
+            this.SendTradeRequest(map, "7416", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -48,14 +48,14 @@ namespace Ralrorio.Client.Core
                 { "702C", startDate },
                 { "7046", endDate }
             };
-            base.SendTradeRequest(map, "7432", senderId);
+            this.SendTradeRequest(map, "7432", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReqSpOpenSearch(string senderId = "")
         {
             Dictionary<string, object> map = new Dictionary<string, object>();
-            base.SendTradeRequest(map, "743E", senderId);
+            this.SendTradeRequest(map, "743E", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -84,7 +84,7 @@ namespace Ralrorio.Client.Core
             // InvariantCulture, so 20 becomes "20" with no group separators.
             requestMap["744C"] = limit.ToString(CultureInfo.InvariantCulture);
             requestMap["6F32"] = "all";
-            base.SendTradeRequest(requestMap, "744C", senderId);
+            this.SendTradeRequest(requestMap, "744C", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -101,7 +101,7 @@ namespace Ralrorio.Client.Core
                 { "745E", contact },
                 { "7464", telephone }
             };
-            base.SendTradeRequest(requestMap, "7458", senderId);
+            this.SendTradeRequest(requestMap, "7458", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -113,7 +113,7 @@ namespace Ralrorio.Client.Core
                 { "5374", stockCode },
                 { "743A", productCode }
             };
-            base.SendTradeRequest(requestMap, "746E", senderId);
+            this.SendTradeRequest(requestMap, "746E", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -123,7 +123,7 @@ namespace Ralrorio.Client.Core
             {
                 { "6F32", "all" }
             };
-            base.SendTradeRequest(requestMap, "747E", senderId);
+            this.SendTradeRequest(requestMap, "747E", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,7 +137,7 @@ namespace Ralrorio.Client.Core
                 { "7390", stockPrice },
                 { "6700", applyAmount }
             };
-            base.SendTradeRequest(requestMap, "748E", senderId);
+            this.SendTradeRequest(requestMap, "748E", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -146,7 +146,7 @@ namespace Ralrorio.Client.Core
             Dictionary<string, object> requestMap = new Dictionary<string, object> {
                 { "5374", stockCode }
             };
-            base.SendTradeRequest(requestMap, "749A", senderId);
+            this.SendTradeRequest(requestMap, "749A", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -154,7 +154,7 @@ namespace Ralrorio.Client.Core
         {
             Dictionary<string, object> requestMap = new Dictionary<string, object>();
             requestMap["5374"] = stockCode;
-            base.SendTradeRequest(requestMap, "74A6", senderId);
+            this.SendTradeRequest(requestMap, "74A6", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -162,7 +162,7 @@ namespace Ralrorio.Client.Core
         {
             Dictionary<string, object> requestMap = new Dictionary<string, object>();
             requestMap["5374"] = stockCode;
-            base.SendTradeRequest(requestMap, "74B2", senderId);
+            this.SendTradeRequest(requestMap, "74B2", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -170,7 +170,7 @@ namespace Ralrorio.Client.Core
         {
             Dictionary<string, object> requestMap = new Dictionary<string, object>();
             requestMap["5374"] = stockCode;
-            base.SendTradeRequest(requestMap, "74BE", senderId);
+            this.SendTradeRequest(requestMap, "74BE", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -178,7 +178,7 @@ namespace Ralrorio.Client.Core
         {
             Dictionary<string, object> requestMap = new Dictionary<string, object>();
             requestMap["5374"] = stockCode;
-            base.SendTradeRequest(requestMap, "74CA", senderId);
+            this.SendTradeRequest(requestMap, "74CA", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -187,14 +187,14 @@ namespace Ralrorio.Client.Core
             Dictionary<string, object> requestMap = new Dictionary<string, object> {
                 { "5374", stockCode }
             };
-            base.SendTradeRequest(requestMap, "74D6", senderId);
+            this.SendTradeRequest(requestMap, "74D6", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReqQueryTradeCodeInfo(string senderId = "")
         {
             Dictionary<string, object> requestMap = new Dictionary<string, object>();
-            base.SendTradeRequest(requestMap, "74E2", senderId);
+            this.SendTradeRequest(requestMap, "74E2", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -203,7 +203,7 @@ namespace Ralrorio.Client.Core
             Dictionary<string, object> map = new Dictionary<string, object>();
             map["74EE"] = password;
             map["4404"] = account;
-            base.SendTradeRequest(map, "5A5A", senderId);
+            this.SendTradeRequest(map, "5A5A", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -215,7 +215,7 @@ namespace Ralrorio.Client.Core
             {
                 map = new Dictionary<string, object>();
             }
-            base.SendTradeRequest(map, "74FA", senderId);
+            this.SendTradeRequest(map, "74FA", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -228,14 +228,14 @@ namespace Ralrorio.Client.Core
             map["750E"] = oldPassword;
             map["4400"] = newPassword;
             map["4418"] = newAgainPassword;
-            base.SendTradeRequest(map, "7506", senderId);
+            this.SendTradeRequest(map, "7506", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReqQueryMainBank(string senderId = "")
         {
             Dictionary<string, object> map = new Dictionary<string, object>();
-            base.SendTradeRequest(map, "751E", senderId);
+            this.SendTradeRequest(map, "751E", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -250,7 +250,7 @@ namespace Ralrorio.Client.Core
                 map["7532"] = bankAccount;
                 map["6782"] = moneyType;
                 map["7234"] = occurBalance;
-                base.SendTradeRequest(map, "751A", senderId);
+                this.SendTradeRequest(map, "751A", senderId);
             }
         }
 
@@ -264,7 +264,7 @@ namespace Ralrorio.Client.Core
                 map["7532"] = bankAccount;
                 map["6782"] = moneyType;
                 map["7234"] = occurBalance;
-                base.SendTradeRequest(map, "752A", senderId);
+                this.SendTradeRequest(map, "752A", senderId);
             }
         }
 
@@ -273,7 +273,7 @@ namespace Ralrorio.Client.Core
         {
             Dictionary<string, object> map = new Dictionary<string, object>();
             map["7538"] = applyId;
-            base.SendTradeRequest(map, "7536", senderId);
+            this.SendTradeRequest(map, "7536", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -282,7 +282,7 @@ namespace Ralrorio.Client.Core
             Dictionary<string, object> map = new Dictionary<string, object>();
             map["702C"] = startDate;
             map["7046"] = endDate;
-            base.SendTradeRequest(map, "7542", senderId);
+            this.SendTradeRequest(map, "7542", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -291,14 +291,14 @@ namespace Ralrorio.Client.Core
             Dictionary<string, object> map = new Dictionary<string, object>();
             map["702C"] = startDate;
             map["7046"] = endDate;
-            base.SendTradeRequest(map, "754E", senderId);
+            this.SendTradeRequest(map, "754E", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReqQueryClientBroker(string senderId = "")
         {
             Dictionary<string, object> requestMap = new Dictionary<string, object>();
-            base.SendTradeRequest(requestMap, "755E", senderId);
+            this.SendTradeRequest(requestMap, "755E", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -309,7 +309,7 @@ namespace Ralrorio.Client.Core
             requestMap["4400"] = newPwd;
             requestMap["4418"] = newPwdAgain;
             requestMap["7572"] = action;
-            base.SendTradeRequest(requestMap, "756C", senderId);
+            this.SendTradeRequest(requestMap, "756C", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -328,7 +328,7 @@ namespace Ralrorio.Client.Core
                 { "7596", terminalType },
                 { "75AC", thirdPayMode }
             };
-            base.SendTradeRequest(requestMap, "75B8", senderId);
+            this.SendTradeRequest(requestMap, "75B8", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -344,7 +344,7 @@ namespace Ralrorio.Client.Core
                 { "4454", smsToken },
                 { "4472", smsVerifyCode }
             };
-            base.SendTradeRequest(requestMap, "75BA", senderId);
+            this.SendTradeRequest(requestMap, "75BA", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -361,7 +361,7 @@ namespace Ralrorio.Client.Core
             {
                 requestMap["75AE"] = signFlag;
             }
-            base.SendTradeRequest(requestMap, "75BC", senderId);
+            this.SendTradeRequest(requestMap, "75BC", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -374,7 +374,7 @@ namespace Ralrorio.Client.Core
             {
                 requestMap["75CC"] = transType;
             }
-            base.SendTradeRequest(requestMap, "75D4", senderId);
+            this.SendTradeRequest(requestMap, "75D4", senderId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -389,7 +389,7 @@ namespace Ralrorio.Client.Core
             // null values, so the field is sent carrying null.
             requestMap["702C"] = startDate;
             requestMap["7046"] = endDate;
-            base.SendTradeRequest(requestMap, "75DC", senderId);
+            this.SendTradeRequest(requestMap, "75DC", senderId);
         }
 
         /// <summary>
@@ -412,7 +412,7 @@ namespace Ralrorio.Client.Core
             {
                 requestMap["75F2"] = planCode;
             }
-            base.SendTradeRequest(requestMap, "7600", senderId);
+            this.SendTradeRequest(requestMap, "7600", senderId);
         }
 
     }

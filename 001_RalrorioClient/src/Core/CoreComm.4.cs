@@ -5,29 +5,15 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 
-using FromClient;
 using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Base.API;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Core;
-using Ralrorio.Base.Rpc;
 using Ralrorio.Base.Util;
-using Ralrorio.Util.Misc;
-using Ralrorio.Client.View;
 using Ralrorio.Client.ViewModel.Base;
-using Ralrorio.Client.ViewModel.Main;
-using Ralrorio.Client.View.Modules;
-using Ralrorio.Expression.API;
+using Ralrorio.Client.ViewModel.Model;
 using System.Windows;
-using Ralrorio.Client.View.Common;
 using GalaSoft.MvvmLight.Threading;
-using Ralrorio.Base.Protocol.Request;
-using Ralrorio.Base.Protocol.Request.UserManagerRequest;
-using Ralrorio.Base.Net;
-using Ralrorio.Quote.API;
-using Ralrorio.Indicator.Base;
-using Ralrorio.Client.ViewModel.Trade.TradeControl;
-using Ralrorio.Client.View.Trade;
 
 namespace Ralrorio.Client.Core {
     public partial class CoreComm : AbstractComm {
@@ -89,13 +75,13 @@ namespace Ralrorio.Client.Core {
                     // The list is emptied first, so each successful scope reply replaces the price
                     // units rather than appending to them.
                     CoreCache.Instance().PriceUnitList.Clear();
-                    dataset.Value.ForEach(code => CoreCache.Instance().PriceUnitList.Add(
-                        new PriceUnitEntity() {
-                            Market = code[CoreProtocol.MARKET_SCOPE_FLD__MARKET_CODE],
-                            PriceUnit = FuncUtil.ConvertDou(code[CoreProtocol.MARKET_SCOPE_FLD__PRICE_UNIT]),
-                            SymbolLevel = code[CoreProtocol.MARKET_SCOPE_FLD__SYMBOL_LEVEL]
+                    // Keyed by code, as the order screens look the units up.
+                    dataset.Value.ForEach(code => CoreCache.Instance().PriceUnitList[code[CoreProtocol.MARKET_SCOPE_FLD__MARKET_CODE]] =
+                        new PriceUnitModel() {
+                            PriceStep = code[CoreProtocol.MARKET_SCOPE_FLD__PRICE_UNIT],
+                            BuyUnit = code[CoreProtocol.MARKET_SCOPE_FLD__SYMBOL_LEVEL]
                         }
-                    ));
+                    );
                     return;
                 }
             } else {
@@ -121,6 +107,10 @@ namespace Ralrorio.Client.Core {
                     dictionary = this.GetDictionary(this.CurrentAccount, false);
                 }
 
+                // A reply of a function with a Res* handler goes to that handler of every receiver.
+                if (ForwardTradeResponse(dataset, dictionary)) {
+                    return;
+                }
                 // With no windows registered under the chosen key, the reply is logged with the
                 // account and function number, then discarded.
                 if (dictionary == null) {
@@ -133,126 +123,126 @@ namespace Ralrorio.Client.Core {
                 // are ignored.
                 switch (dataset.FuncNo) {
                     case F_USER_LOCK:
-                    dictionary.Values.ToList().ForEach(client => client.LockScreen(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_USER_UNLOCK:
-                    dictionary.Values.ToList().ForEach(client => client.UnlockScreen(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_SEND_ORDER:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptSendOrderResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_DELETE_ORDER:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptDelOrderResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_MODIFY_ORDER:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptModOrderResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_NEWS_ORDER_PUSH:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptOrderPushResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_NEWS_REAL_TRADE_PUSH:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptRealTradePushResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_ORDERS:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptOrderQueryResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_REAL_TRADES:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptRealTradeQueryResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_RESERVE_ORDER:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptReserveOrderQueryResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_SEND_RESERVE_ORDER:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptReserveSendOrderResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_CANCEL_RESERVE_ORDER:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptReserveCancelOrderResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_POSITION:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptPositionQueryResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_STOP_PROFIT_LOSS:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptProfitlossQueryResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_SET_STOP_PROFIT_LOSS:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptProfitlossSetResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_CAL_MARGIN:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptCalMarginResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_MODIFY_PWD:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptModPwdResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_REAL_MARGIN:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptRealMarginResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_NEW_POSITION_ROUTE:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptPositionResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_CAPITAL_STATIS:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptCapitalStatiseResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_NEWS_CAPITAL_PUSH:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptCapitalResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_ACCOUNT_FUNDS:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptAccountLogResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_NEWS_POSITION_PUSH:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptPositionPushResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_USER_PARAM:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptUserFundResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_ECHO:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptHeartBeat(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_PERIOD_HOLD_LOSS_RATE:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptHoldLossRateResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_PERIOD_ASSET:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptPeroidAssetResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_GET_CODE_MARGIN:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptQuerySymbolCMAResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     // The margin push and the margin query share one handler, so both must carry
                     // the same layout.
                     case F_ENTRUST_CENTER_NEWS_CODE_MARGIN_PUSH:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptQuerySymbolCMAResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_GET_OUTLAY_ASSET:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptGetOutlayAssetResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_NEWS_OUTLAY_ASSET_PUSH:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptSubOutlayAssetResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_SET_USER_PARAM:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptSetUserParamResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_GET_ACCOUNT_INFO:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptGetUserParamResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_GET_POSITION_LINE:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptGetPositionLineResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_SET_QUICK_INPUT_USER_PARAM:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptSetQuickInputUserParamResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_GLOBAL_STATE:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptIsSp(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_CLIENT_EXPENSE:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptQueryMerchantExpenseResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_BILL_SET_GLOBAL_STATE:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptModifyGlobalStateResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_BILLING_PARAM:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptQueryBillingParamResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_SET_BILLING_PARAM:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptSetBillingParamResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_USER_COUNT:
                     // A failed user-count reply breaks out of the switch. The stored status is
@@ -268,7 +258,7 @@ namespace Ralrorio.Client.Core {
                         var result = dataset.Value[0][CoreProtocol.USERINFO_FLD__IS_SP_USER];
                         CoreCache.Instance().CurrentUserInfo[CoreProtocol.USERINFO_FLD__STATUS] = result;
                         if (result == "1") {
-                            dictionary.Values.ToList().ForEach(client => client.AcceptForUsercountResponse(dataset));
+                            dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                             return;
                         }
                     }
@@ -277,24 +267,24 @@ namespace Ralrorio.Client.Core {
                     Messenger.Default.Send<CtrlMessage>(CtrlMessage.CreateMessage(MessageType.NoPermissionForSp, null));
                     return;
                     case F_ENTRUST_CENTER_QUERY_ACCEPTANCE:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptAcceptanceQueryResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_SET_ACCEPTANCE:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptAcceptanceSetResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     // The acceptance push reuses the set handler, so it must match the set reply's
                     // layout.
                     case F_ENTRUST_CENTER_NEWS_ACCEPTANCE_PUSH:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptAcceptanceSetResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_REQ_SET_CATEGORY:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptSetCategoryResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_REQ_GET_CATEGORY:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptGetCategoryResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                     case F_ENTRUST_CENTER_QUERY_ALL_CATEGORY:
-                    dictionary.Values.ToList().ForEach(client => client.AcceptGetAllCategoryForClientResponse(dataset));
+                    dictionary.Values.ToList().ForEach(client => client.ResData(dataset));
                     return;
                 }
             }

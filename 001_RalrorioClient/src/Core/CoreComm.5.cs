@@ -8,7 +8,6 @@ using Ralrorio.Base.API;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Core;
 using Ralrorio.Base.Properties;
-using Ralrorio.Base.Signal;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Core;
 using Ralrorio.Comm;
@@ -122,7 +121,7 @@ namespace Ralrorio.Client.Core
                     ConnStatusValue = ConnStatus.Connected
                 }));
             // ReqLoad runs on every successful connect, including reconnects started by
-            // SendCommonRequest. Listeners therefore get OnLoadResult again after each reconnect.
+            // SendCommonRequest. Listeners therefore get ResLoad again after each reconnect.
             // The Connected status is broadcast before the load request goes out.
             ReqLoad();
             // The site name is remembered only when the sender is a NetClient; any other sender
@@ -200,8 +199,8 @@ namespace Ralrorio.Client.Core
         private void HandleCommonMessage(WfMessageUnit message)
         {
             var dataset = WfDataSet.GetWfInfoDataSet(message);
-            // Listeners are called even when ReturnCode is non-zero; they receive success = false
-            // with ErrorInfo. The error is logged only after all listeners have run.
+            // Listeners are called even when ReturnCode is non-zero, and read it from the dataset.
+            // The error is logged only after all listeners have run.
             DispatchCommonResponse(dataset);
             if (dataset.ReturnCode != 0)
             {
@@ -212,47 +211,44 @@ namespace Ralrorio.Client.Core
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DispatchCommonResponse(WfDataSet dataset)
         {
+            // Each reply goes to the Res* handler of its function on every receiver.
+            var handlers = new CommonAcceptHandlers { dataset = dataset };
             switch (dataset.FuncNo)
             {
                 //用户加载资料
                 case CommonFuncNo.Load:
                     //发送消息
                     var restoreList = _commonAcceptDictionary.Values.ToList();
-                    // Every case passes success as ReturnCode == 0, along with ErrorInfo and the
-                    // whole dataset.
-                    restoreList.ForEach(s => s.OnLoadResult(dataset.ReturnCode == 0, dataset.ErrorInfo, dataset));
+                    restoreList.ForEach(handlers.ResLoad);
                     break;
                 //查询配股概要
                 case CommonFuncNo.QueryShareInfo:
                     //发送消息
                     var QueryShareInfoSet = _commonAcceptDictionary.Values.ToList();
-                    QueryShareInfoSet.ForEach(s => s.OnQueryShareInfo(dataset.ReturnCode == 0, dataset.ErrorInfo, dataset));
+                    QueryShareInfoSet.ForEach(handlers.ResQueryShareInfo);
                     break;
                 //新功能反馈
                 case CommonFuncNo.Suggest:
                     //发送消息
                     var SuggestDataSet = _commonAcceptDictionary.Values.ToList();
-                    SuggestDataSet.ForEach(s => s.OnSuggest(dataset.ReturnCode == 0, dataset.ErrorInfo, dataset));
+                    SuggestDataSet.ForEach(handlers.ResSuggest);
                     break;
                 //修改窗口
                 case CommonFuncNo.WindowChange:
                     //发送消息
                     var changeDataSet = _commonAcceptDictionary.Values.ToList();
-                    changeDataSet.ForEach(s => s.OnWindowChangeToResult(dataset.ReturnCode == 0, dataset.ErrorInfo, dataset));
+                    changeDataSet.ForEach(handlers.ResCommonData);
                     break;
                 //资金归集签署
                 case CommonFuncNo.SubrogationContractSign:
                     //发送消息
                     var subrogationContractDataSet = _commonAcceptDictionary.Values.ToList();
-                    subrogationContractDataSet.ForEach(
-                        s => s.OnSubrogationContractSign(dataset.ReturnCode == 0, dataset.ErrorInfo, dataset));
+                    subrogationContractDataSet.ForEach(handlers.ResCommonData);
                     break;
-                // Any FuncNo without its own case goes to OnDefaultCommonMessage, so new common
-                // replies reach listeners without adding a case.
+                // Any FuncNo without its own case is a push and goes to ResMsgPush.
                 default:
                     var defaultCommonDataSet = _commonAcceptDictionary.Values.ToList();
-                    defaultCommonDataSet.ForEach(
-                       s => s.OnDefaultCommonMessage(dataset.ReturnCode == 0, dataset.ErrorInfo, dataset));
+                    defaultCommonDataSet.ForEach(handlers.ResMsgPush);
                     break;
             }
         }

@@ -26,9 +26,8 @@ namespace Ralrorio.Client.Core
 
         AutoResetEvent myLoginEvent;
         /// <summary>
-        /// Before login there is no MONEY_ACCOUNT, so this is empty. GetDictionary returns null for
-        /// an empty key, which makes RegisterTradeAccept a silent no-op and UnRegisterTradeAccept
-        /// find nothing.
+        /// Before login there is no MONEY_ACCOUNT, so this is empty, and receivers built then are
+        /// registered under the empty key.
         /// </summary>
         private string CurrentAccount => CoreCache.Instance().CurrentUserInfo.ContainsKey("MONEY_ACCOUNT")
     ? CoreCache.Instance().CurrentUserInfo["MONEY_ACCOUNT"]
@@ -243,13 +242,13 @@ namespace Ralrorio.Client.Core
         }
 
         /// <summary>
-        /// Returns null for an empty key, and also for an unknown key when createIfNotExist is
+        /// Returns null for a null key, and also for an unknown key when createIfNotExist is
         /// false. Values are stored as object but are only ever added here as
         /// ConcurrentDictionary&lt;string, ITradeAccept&gt;, which the casts in this class rely on.
         /// </summary>
         private ConcurrentDictionary<string, ITradeAccept> GetDictionary(string key, bool createIfNotExist = true)
         {
-            if (string.IsNullOrEmpty(key))
+            if (key == null)
                 return null;
             
             if (!_userTradeAcceptDictionary.ContainsKey(key))
@@ -272,7 +271,7 @@ namespace Ralrorio.Client.Core
             if (_userTradeAcceptDictionary.ContainsKey(userToken))
             {
                 var dict = (ConcurrentDictionary<string, ITradeAccept>)_userTradeAcceptDictionary[userToken];
-                dict.Values.ToList().ForEach(x => x.Complete());
+                dict.Values.ToList().ForEach(x => x.Dispose());
                 dict.Clear();
                 _userTradeAcceptDictionary.Remove(userToken);
             }
@@ -291,6 +290,8 @@ namespace Ralrorio.Client.Core
                     dict.TryRemove(id, out ITradeAccept v);
                 }
             }
+            // A receiver built before login stays under the empty key.
+            GetDictionary("", false)?.TryRemove(id, out ITradeAccept before);
         }
 
         /// <summary>
@@ -304,7 +305,7 @@ namespace Ralrorio.Client.Core
             foreach (var l in _userTradeAcceptDictionary.Values)
             {
                 var dict = (ConcurrentDictionary<string, ITradeAccept>)l;
-                dict.Values.ToList().ForEach(x => x.Complete());
+                dict.Values.ToList().ForEach(x => x.Dispose());
             }
             //剔除其他非userId的键
             foreach (var user in _userTradeAcceptDictionary.Keys.Where(x => !x.Equals(CurrentAccount)).ToList())

@@ -1,11 +1,4 @@
 using Ralrorio.Base.Core;
-using Ralrorio.Base.Model;
-using Ralrorio.Base.Protocol;
-using Ralrorio.Base.SingleData;
-using Ralrorio.Comm.Core;
-using Ralrorio.Comm.Model;
-using Ralrorio.Comm.SingleData;
-using Ralrorio.DataType;
 using System.Collections.Generic;
 using System.Globalization;
 using PureDictionary = System.Collections.Generic.Dictionary<string, object>;

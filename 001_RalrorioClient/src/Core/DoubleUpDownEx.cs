@@ -9,7 +9,6 @@ using System.Windows.Input;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.ViewModel.Model;
 using Ralrorio.Control.NumericUpDown.Implementation;
-using Ralrorio.Control.WatermarkTextBox;
 using Ralrorio.Control.WatermarkTextBox.Implementation;
 
 namespace Ralrorio.Client.Core

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight;
 using Ralrorio.Base.API;
 using Ralrorio.Base.Common;
 using Ralrorio.Client.Core;
-using Ralrorio.Client.Core.Component;
 
 namespace Ralrorio.Client.ViewModel.Base
 {
@@ -363,6 +362,11 @@ namespace Ralrorio.Client.ViewModel.Base
 
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResQuerySubscribeAvailable(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ResClientLogin(WfDataSet dataset)
         {
 
@@ -672,6 +676,11 @@ namespace Ralrorio.Client.ViewModel.Base
 
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResPickUpBatchApply(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ResPickUpApplyQuery(WfDataSet dataset)
         {
 
@@ -737,6 +746,21 @@ namespace Ralrorio.Client.ViewModel.Base
 
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResBankProvListEx(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResBankCityListEx(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResBankBranchListEx(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ResQueryBankChannelDesc(WfDataSet dataset)
         {
 
@@ -758,6 +782,26 @@ namespace Ralrorio.Client.ViewModel.Base
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ResChangeBankAcctNoCeb(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResEntrustPresetAdd(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResEntrustPresetDel(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResEntrustPresetList(WfDataSet dataset)
+        {
+
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResEntrustPresetSend(WfDataSet dataset)
         {
 
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using Ralrorio.Base.Core;
-using Ralrorio.Client.Res.Resources;
 
 namespace Ralrorio.Client.ViewModel.Model {
     /// <summary>
