@@ -29,9 +29,12 @@ namespace Ralrorio.Base.Util
             for (Exception e = ex; e != null; e = e.InnerException)
             {
                 sb.AppendLine(e.GetType().FullName + ": " + e.Message);
-                sb.AppendLine(e.StackTrace);
+                if (e.StackTrace != null)
+                {
+                    sb.AppendLine(e.StackTrace);
+                }
             }
-            return sb.ToString();
+            return sb.ToString().TrimEnd();
         }
     }
 }
