@@ -5,6 +5,15 @@ namespace Ralrorio.Client.ViewModel.Model
     /// </summary>
     public class EntrustProp
     {
+        /// <summary>限价委托</summary>
+        public const string LIMITED = "0";
+
+        /// <summary>市价：立即成交否则撤销</summary>
+        public const string MARKETINSTANT = "3";
+
+        /// <summary>市价：全部成交否则撤销</summary>
+        public const string MARKETREVOKE = "2";
+
         #region 属性
         private string _name;
         /// <summary>
