@@ -48,7 +48,7 @@ namespace Ralrorio.Expression.Controls
 
             var box = new FXMessageBox(text, caption, button, icon, direction);
             // 只有已显示过的窗口才能做所属窗口。
-            if (owner != null && owner != box && owner.IsVisible)
+            if (owner != null && owner.IsVisible)
             {
                 box.Owner = owner;
                 box.WindowStartupLocation = WindowStartupLocation.CenterOwner;
