@@ -262,14 +262,14 @@ namespace Ralrorio.Update
 
             foreach (var t in fileList)
             {
-                var objFile = t.Split('\\');
+                var objFile = t.Split('\\', '/');
                 File.Copy(t, objPath + "\\" + objFile[objFile.Length - 1], true);
             }
 
             var dirList = Directory.GetDirectories(sourcePath);
             foreach (var t in dirList)
             {
-                var dirItem = t.Split('\\');
+                var dirItem = t.Split('\\', '/');
                 CopyFile(t, objPath + "\\" + dirItem[dirItem.Length - 1]);
             }
         }
