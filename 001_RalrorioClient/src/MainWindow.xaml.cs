@@ -31,7 +31,6 @@ using Ralrorio.Expression.Controls;
 using Ralrorio.Indicator.Core;
 using Ralrorio.Quote.Core;
 using Ralrorio.Base.Util;
-using Ralrorio.Base.Data;
 using Ralrorio.Client.View.Info;
 using Ralrorio.Client.View.Status;
 

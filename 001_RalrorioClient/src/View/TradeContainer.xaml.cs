@@ -2,10 +2,7 @@ using System.Windows.Controls;
 using Ralrorio.Base.API;
 using Ralrorio.Base.Common;
 using Ralrorio.Client.Common;
-using Ralrorio.Client.ViewModel.BaseViewModel;
-using Ralrorio.Client.ViewModel.Interface;
 using Ralrorio.Client.ViewModel.Model;
-using Ralrorio.Client.ViewModel.Online;
 using Ralrorio.Client.View.OrderSp;
 using System.Windows.Input;
 namespace Ralrorio.Client.View

@@ -8,7 +8,6 @@ using Ralrorio.Client.ViewModel.Base;
 using Ralrorio.Expression.Controls;
 using System.Text;
 using System.Windows;
-using Ralrorio.Client.Communication.Ixtenia;
 using Ralrorio.Base.Util;
 using Ralrorio.Base.Core;
 using Ralrorio.Client.Core;

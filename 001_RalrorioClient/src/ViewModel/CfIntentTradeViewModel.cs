@@ -1,5 +1,4 @@
 using Ralrorio.Base.Common;
-using Ralrorio.Base.Controls;
 using Ralrorio.Base.Core;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Core;

@@ -5,7 +5,6 @@ namespace Ralrorio.Client.ViewModel
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Command;
     using Ralrorio.Client.Core;
-    using Ralrorio.Client.CoreEntity;
     using Ralrorio.Comm;
     using Ralrorio.Comm.Connection;
     using CoreResource = Ralrorio.Base.Core.CoreResource;

@@ -8,7 +8,6 @@ using Ralrorio.Base.Core;
 using Ralrorio.Client.Core;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Ralrorio.Base.Log;
 using Ralrorio.Client.Properties;
 using System.Collections.ObjectModel;
 

@@ -1,5 +1,4 @@
 using System;
-using Ralrorio.Base.Log;
 using GalaSoft.MvvmLight;
 using System.Windows.Input;
 using System.Windows;

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight.Messaging;
 using System;
 using System.Collections.Generic;
 using Ralrorio.Base.Common;
-using Ralrorio.Base.Model;
 using Ralrorio.Client.ViewModel.Base;
 using System.Text;
 using Ralrorio.Client.Properties;

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Ralrorio.Base.Model;
 using Ralrorio.Base.Properties;
 using Ralrorio.Base.Core;
 using Ralrorio.Base.Common;

@@ -9,16 +9,10 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Base.Common;
-using Ralrorio.Base.Common.Enums;
 using Ralrorio.Base.Core;
-using Ralrorio.Base.DataStruct;
 using Ralrorio.Client.ViewModel.Base;
 using Ralrorio.Client.ViewModel.Model;
 using Ralrorio.Comm;
-using Ralrorio.Comm.Delegates;
-using Ralrorio.Comm.Msg;
-using Ralrorio.Comm.Msg.Deal;
-using Ralrorio.Comm.Msg.Quote;
 
 #endregion
 

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Text;
 using System.Windows;
 using Ralrorio.Base.Common;
-using Ralrorio.Base.Configure;
 using Ralrorio.Base.Core;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Common;
@@ -15,7 +14,6 @@ using Ralrorio.Expression.Controls;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Threading;
-using Ralrorio.Base.MessageCore;
 
 
 namespace Ralrorio.Client.ViewModel

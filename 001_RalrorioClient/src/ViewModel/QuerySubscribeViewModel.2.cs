@@ -9,7 +9,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Text;
 using GalaSoft.MvvmLight.Threading;
-using Ralrorio.Client.View.Dialog;
 using Ralrorio.Client.Common;
 using Ralrorio.Client.Core;
 

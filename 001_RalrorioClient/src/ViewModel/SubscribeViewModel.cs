@@ -6,17 +6,13 @@ namespace Ralrorio.Client.ViewModel
     using GalaSoft.MvvmLight.Threading;
     using Ralrorio.Base.Common;
     using Ralrorio.Base.Core;
-    using Ralrorio.Base.Model;
     using Ralrorio.Base.Util;
     using Ralrorio.Client.Core;
-    using Ralrorio.Client.Model;
     using Ralrorio.Client.ViewModel.Base;
     using Ralrorio.Client.ViewModel.Model;
-    using Ralrorio.Comm.Model;
     using Ralrorio.Expression;
     using Ralrorio.Expression.Controls;
     using Ralrorio.Quote.Core;
-    using Ralrorio.Quote.Model;
     using System;
     using System.Collections.Generic;
     using System.Text;

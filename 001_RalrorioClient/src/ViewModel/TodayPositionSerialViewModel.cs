@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Core;
-using Ralrorio.Base.Model;
 using Ralrorio.Client.ViewModel.Base;
 using Ralrorio.Client.ViewModel.Model;
 

@@ -10,7 +10,6 @@ using GalaSoft.MvvmLight.Threading;
 using System.Windows;
 using System.Windows.Input;
 using Ralrorio.Expression.Controls;
-using Ralrorio.Client.Model;
 using Ralrorio.Client.Core;
 using Ralrorio.Base.Common;
 using Ralrorio.Client.ViewModel.Base;

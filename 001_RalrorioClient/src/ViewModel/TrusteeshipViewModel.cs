@@ -9,7 +9,6 @@ using Ralrorio.Client.Core;
 using Ralrorio.Client.ViewModel.Base;
 using Ralrorio.Client.ViewModel.Model;
 using System.Windows;
-using GalaSoft.MvvmLight.Contracts;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Expression.Controls;

@@ -14,7 +14,6 @@ using Ralrorio.Expression.Controls;
 using Ralrorio.Base.Util;
 using Ralrorio.Base.Core;
 using Ralrorio.Control.NumericUpDown.Implementation;
-using Ralrorio.Control.Core.Primitives;
 
 namespace Ralrorio.Client.View.Cash
 {

@@ -11,8 +11,6 @@ using Ralrorio.Base.Core;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Common;
 using Ralrorio.Client.Core;
-using Ralrorio.Client.View.Event_LogOut;
-using Ralrorio.Client.View.Event_OrderCancel;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Client.ViewModel.Model;
 using Ralrorio.Control;

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Base.BaseCtrl;
 using Ralrorio.Base.Common;
 using Ralrorio.Client.Common;
-using Ralrorio.Client.Controls;
 using Ralrorio.Client.Core;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Client.ViewModel.Model;

@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.ViewModel;
-using Ralrorio.Client.ViewModel.Core;
 using Ralrorio.Expression.Controls;
 using Ralrorio.Quote.Core;
 

@@ -9,7 +9,6 @@ namespace Ralrorio.Client.View.OrderSp
 	using Ralrorio.Base.Common;
 	using Ralrorio.Base.Core;
 	using Ralrorio.Base.Util;
-	using Ralrorio.Control.Core.Primitives;
 	using Ralrorio.Quote.Core;
 	using GalaSoft.MvvmLight.Messaging;
 	using GalaSoft.MvvmLight.Threading;

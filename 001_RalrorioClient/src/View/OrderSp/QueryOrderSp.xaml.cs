@@ -6,7 +6,6 @@ using System.Windows.Interop;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Microsoft.Win32;
-using Ralrorio.Base.Adapter;
 using Ralrorio.Base.API;
 using Ralrorio.Base.BaseCtrl;
 using Ralrorio.Base.Common;

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Base.API;
 using Ralrorio.Base.Common;
-using Ralrorio.Control.Core.Primitives;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -17,7 +17,6 @@ using Ralrorio.Client.Core;
 using Ralrorio.Expression;
 using Ralrorio.Expression.Controls;
 using WfDataSet = Ralrorio.Base.Common.WfDataSet;
-using Ralrorio.Indicator.Indicator.Model;
 
 namespace Ralrorio.Client.View.QuerySp
 {

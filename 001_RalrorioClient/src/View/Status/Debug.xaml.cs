@@ -2,7 +2,6 @@ using Ralrorio.Base.Common;
 using Ralrorio.Base.Core;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Common;
-using Ralrorio.Client.Helper;
 using Ralrorio.Client.Core;
 using Ralrorio.Expression;
 using Ralrorio.Expression.Controls;

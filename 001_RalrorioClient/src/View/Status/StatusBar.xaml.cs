@@ -4,7 +4,6 @@ using Ralrorio.Base.Core;
 using Ralrorio.Base.ResKeys;
 using Ralrorio.Base.Util;
 using Ralrorio.Client.Common;
-using Ralrorio.Client.Helper;
 using Ralrorio.Client.Core;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Quote.Core;

@@ -11,7 +11,6 @@ using Ralrorio.Client.Core;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Client.ViewModel.Model;
 using Ralrorio.Control;
-using Ralrorio.Control.Core.Primitives;
 using Ralrorio.Expression;
 using MessageBox = Ralrorio.Expression.Controls.FXMessageManager;
 
