@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Ralrorio.Base.Common;
 using Ralrorio.Client.Core;
+using Ralrorio.Client.ViewModel;
 using Ralrorio.Client.ViewModel.Base;
 using Ralrorio.Comm;
 using Ralrorio.Comm.Protocol.Wfatc;
@@ -59,15 +60,7 @@ namespace Ralrorio.Tests
 
         private class Receiver : CommonViewModel
         {
-            public readonly List<WfDataSet> Orders = new List<WfDataSet>();
             public readonly List<WfDataSet> Loads = new List<WfDataSet>();
-
-            public string Id => Identifier;
-
-            public override void ResSpOrderInsert(WfDataSet dataset)
-            {
-                Orders.Add(dataset);
-            }
 
             public override void ResLoad(WfDataSet dataset)
             {
@@ -81,20 +74,28 @@ namespace Ralrorio.Tests
             return new WfMessage { ErrorNo = errorNo, MessageUnits = { unit } };
         }
 
+        private static WfMessage LevelReply(string userToken, int errorNo = 0)
+        {
+            var data = new TradeData();
+            data.Table.Add(new Dictionary<string, string>
+            {
+                { "assetlevel", "A" }, { "monavgbizbalance", "1" }, { "allavgasset", "2" }, { "allinbalance", "3" }, { "alloutbalance", "4" }
+            });
+            return Reply(FuncType.FUNC_QUERY_USER_LEVEL, new WfToken { CtrlToken = "", UserToken = userToken }, data, errorNo);
+        }
+
         [Fact]
         public void TradeReplyReachesTheResHandlerOfItsFunction()
         {
             var session = new TestSession();
             CoreComm.Instance().InitTrade(session);
-            var receiver = new Receiver();
-            var data = new TradeData();
-            data.Table.Add(new Dictionary<string, string> { { "errs_code", "1" } });
+            var viewModel = new QueryScoreViewModel();
 
-            session.Receive(Reply("740A", new WfToken { CtrlToken = receiver.Id, UserToken = "" }, data));
+            session.Receive(LevelReply(""));
 
-            Assert.Equal("1", Assert.Single(receiver.Orders).Value[0]["errs_code"]);
-            Assert.Equal(receiver.Id, receiver.Orders[0].Token.CtrlToken);
-            receiver.Dispose();
+            Assert.Equal("A", viewModel.AssetLevel);
+            Assert.Equal("4", viewModel.AllOutBalance);
+            viewModel.Dispose();
         }
 
         [Fact]
@@ -102,13 +103,13 @@ namespace Ralrorio.Tests
         {
             var session = new TestSession();
             CoreComm.Instance().InitTrade(session);
-            var receiver = new Receiver();
+            var viewModel = new QueryScoreViewModel();
 
-            session.Receive(Reply("740A", new WfToken { CtrlToken = receiver.Id, UserToken = "另一个账户" }, new TradeData()));
-            session.Receive(Reply("740A", new WfToken { CtrlToken = receiver.Id, UserToken = "" }, new TradeData(), errorNo: 1));
+            session.Receive(LevelReply("另一个账户"));
+            session.Receive(LevelReply("", errorNo: 1));
 
-            Assert.Empty(receiver.Orders);
-            receiver.Dispose();
+            Assert.Null(viewModel.AssetLevel);
+            viewModel.Dispose();
         }
 
         [Fact]
@@ -116,12 +117,12 @@ namespace Ralrorio.Tests
         {
             var session = new TestSession();
             CoreComm.Instance().InitTrade(session);
-            var receiver = new Receiver();
-            receiver.Dispose();
+            var viewModel = new QueryScoreViewModel();
+            viewModel.Dispose();
 
-            session.Receive(Reply("740A", new WfToken { CtrlToken = receiver.Id, UserToken = "" }, new TradeData()));
+            session.Receive(LevelReply(""));
 
-            Assert.Empty(receiver.Orders);
+            Assert.Null(viewModel.AssetLevel);
         }
 
         [Fact]
