@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
+using Ralrorio.Base.Common;
 
 namespace Ralrorio.Base.Util
 {
@@ -29,6 +30,14 @@ namespace Ralrorio.Base.Util
         {
             string value;
             return dict.TryGetValue(key, out value) ? value : string.Empty;
+        }
+
+        /// <summary>
+        /// 取应答第一行中此键的值，没有数据行或没有此键时返回空串
+        /// </summary>
+        public static string GetValue(WfDataSet dataset, string key)
+        {
+            return dataset.Value != null && dataset.Value.Count > 0 ? GetValue(dataset.Value[0], key) : string.Empty;
         }
 
         /// <summary>
