@@ -6,6 +6,7 @@ using Ralrorio.Base.Core;
 using Ralrorio.Client.Properties;
 using Ralrorio.Client.View.Info;
 using Ralrorio.Client.View.Status;
+using Ralrorio.Quote.Model;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Windows;

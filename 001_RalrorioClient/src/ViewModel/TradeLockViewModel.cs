@@ -131,7 +131,7 @@ namespace Ralrorio.Client.ViewModel
                     }
                     else
                     {
-                        TextTip = "TradelockView_TextTip_AccountErrorOrPasswordError";
+                        TextTip = CoreResource.GetString("TradelockView_TextTip_AccountErrorOrPasswordError");
                         // On a mismatch the password is cleared and the account is kept, so only
                         // the password has to be typed again.
                         Password = "";

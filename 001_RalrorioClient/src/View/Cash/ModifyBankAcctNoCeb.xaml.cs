@@ -46,7 +46,7 @@ namespace Ralrorio.Client.View.Cash
 
 							// Refreshes the client's bank sign-up info so other screens pick up
 							// the changed account.
-							CoreComm.Instance().ReqClientBankSignInfo();
+							CoreComm.Instance().ReqClientBankSignInfo(null, null, "");
 
 							this.Close();
 						});

@@ -43,7 +43,7 @@ namespace Ralrorio.Client.View.Cash
 						{
 							FXMessageManager.Instance().Show(CoreResource.GetString("FXQKT_TRADE_HALT_RISK") + "\r\n" + CoreResource.GetString("FXQKT_TRADE_INFO_TRADEBANK_MODIFY_SUC"), CoreResource.GetString("FXQKT_INFO_TITLE"), MessageBoxButton.OK, MessageBoxImage.Asterisk, MsgDirection.None);
 
-							CoreComm.Instance().ReqClientBankSignInfo();
+							CoreComm.Instance().ReqClientBankSignInfo(null, null, "");
 
 							this.Close();
 						});

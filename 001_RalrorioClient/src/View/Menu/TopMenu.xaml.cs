@@ -7,6 +7,7 @@ using Ralrorio.Base.Common;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Expression.Controls;
 using Ralrorio.Quote.Core;
+using Ralrorio.Quote.Model;
 using System.Linq;
 
 namespace Ralrorio.Client.View.Menu

@@ -28,9 +28,9 @@ namespace Ralrorio.Client.View.Status
             var current = this.SiteSetDataGrid.SelectedItem;
             if (current != null)
             {
-                // Read by reflection, so the selected row must expose a bool IsConnect property or
+                // Read by reflection, so the selected row must expose a bool IsConnected property or
                 // this throws.
-                if ((bool)current.GetType().GetProperty("IsConnect").GetValue(current, null))
+                if ((bool)current.GetType().GetProperty("IsConnected").GetValue(current, null))
                 {
                     ((MenuItem)menu.Items[0]).IsEnabled = false;
                     ((MenuItem)menu.Items[2]).IsEnabled = true;
