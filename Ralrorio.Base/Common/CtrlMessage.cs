@@ -9,7 +9,7 @@ namespace Ralrorio.Base.Common
 
         public object Data { get; set; }
 
-        public static CtrlMessage CreateMessage(MessageType type, object data)
+        public static CtrlMessage CreateMessage(MessageType type, object data = null)
         {
             return new CtrlMessage { Type = type, Data = data };
         }

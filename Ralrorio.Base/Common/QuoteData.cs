@@ -20,6 +20,11 @@ namespace Ralrorio.Base.Common
     public delegate void ObjectDelegate(object obj);
 
     /// <summary>
+    /// 报告一条载入进度文字
+    /// </summary>
+    public delegate void DebugDelegate(string msg);
+
+    /// <summary>
     /// 一个品种的当前行情
     /// </summary>
     public class Tick

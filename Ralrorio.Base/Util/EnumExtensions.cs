@@ -19,6 +19,14 @@ namespace Ralrorio.Base.Util
         }
 
         /// <summary>
+        /// 枚举成员的显示名
+        /// </summary>
+        public static string GetName(this Enum value)
+        {
+            return Pair(value.GetType().GetField(value.ToString()))?.Name;
+        }
+
+        /// <summary>
         /// 协议值对应的显示名；没有成员取这个值时原样返回
         /// </summary>
         public static string ParseName<T>(this string value) where T : struct

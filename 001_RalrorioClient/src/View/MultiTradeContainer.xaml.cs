@@ -75,7 +75,7 @@ namespace Ralrorio.Client.View
             {
                 // This cast assumes every child is a Control. AddTradeContainer only ever adds
                 // TradeContainers.
-                var control = (Control)this.tradeStackPanel.Children[i];
+                var control = (System.Windows.Controls.Control)this.tradeStackPanel.Children[i];
                 if (control is TradeContainer && control.Tag != null && key.Equals(control.Tag))
                 {
                     var tradeContainer = control as TradeContainer;

@@ -319,7 +319,7 @@ namespace Ralrorio.Client.ViewModel
             SupportBankDictionary = new Dictionary<string, List<NameValuePair>>();
             SubmitEnabled = true;
             SmsEnabled = true;
-            Messenger.Default.Register<WfDataSet>(this, (dataSet) => ReceiveMessage(dataSet));
+            Messenger.Default.Register<WfDataSet>(this, (dataSet) => { });
             BankChannelCollection = new List<NameValuePair>();
             // Must run after SupportBankDictionary and BankChannelCollection are created, because
             // ResSupportBankList clears both in place instead of replacing them.

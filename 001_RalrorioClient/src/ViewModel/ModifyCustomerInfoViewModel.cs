@@ -99,8 +99,6 @@ namespace Ralrorio.Client.ViewModel
 
         public ModifyCustomerInfoViewModel()
         {
-            // Runs before the flags below, which start with every button enabled.
-            this.Initialization();
             //初始状态
             SubmitEnabled = true;
             SmsEnabled = true; SmsNewEnabled = true;

@@ -335,13 +335,13 @@ namespace Ralrorio.Client.ViewModel
                     // available quantity has been requested.
                     if (TradeField.HasValue)
                     {
-                        FlashTradeField field = (FlashTradeField)TradeField;
-                        if (field.Direction == BuyOrSell.Sell)
+                        FlashTradeField @field = (FlashTradeField)TradeField;
+                        if (@field.Direction == BuyOrSell.Sell)
                         {                          
                             // Setting the code clears the price, so an unparseable price leaves
                             // Price null.
-                            Symbol = field.Symbol;
-                            if (string.IsNullOrEmpty(field.Price))
+                            Symbol = @field.Symbol;
+                            if (string.IsNullOrEmpty(@field.Price))
                             {
                                 // With no price, the flow stops after symbol input. The available
                                 // query is not sent and TradeField is left set.
@@ -350,7 +350,7 @@ namespace Ralrorio.Client.ViewModel
                             }
 
                             double price;
-                            if (double.TryParse(field.Price, out price))
+                            if (double.TryParse(@field.Price, out price))
                             {
                                 Price = price;
                             }

@@ -45,7 +45,7 @@ namespace Ralrorio.Client.View.FaShou
                 {
                     MessageBoxResult result = FXMessageManager.Instance().Show(dlgmsg.Content, dlgmsg.Caption, dlgmsg.Button, dlgmsg.Icon, MsgDirection.None, null);
                     dlgmsg.ProcessCallback(result);
-                });
+                }, null);
             });
 
             // Every time the view becomes visible, the list reloads from the first page.

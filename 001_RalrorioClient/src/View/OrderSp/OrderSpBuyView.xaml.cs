@@ -27,6 +27,11 @@ namespace Ralrorio.Client.View.OrderSp
 
 	    private bool _canEnter = true;
 
+		/// <summary>
+		/// 由 SetSymbolOnly 置位，下一次代码变化只显示代码，不做后续处理
+		/// </summary>
+		private bool _onlySetSymbol;
+
 		public OrderSpBuyView()
 		{
 			this.InitializeComponent();
@@ -226,20 +231,20 @@ namespace Ralrorio.Client.View.OrderSp
 		private void SetFixCount()
 		{
 			// Any other setting value leaves the quantity unchanged.
-			if (Client.Properties.Settings.Default.BuyCountType == "NoFix")
+			if (Client.Properties.Settings.Default.BuyCountType == "0")
 			{
 				this.numericUpDownQuantity.Value = null;
 			}
-			else if (Client.Properties.Settings.Default.BuyCountType == "Total")
+			else if (Client.Properties.Settings.Default.BuyCountType == "1")
 			{
 				double available = 0;
 				Double.TryParse(this.ModelOrderBuyView.Available, out available);
 				this.numericUpDownQuantity.Value = available;
 			}
 			// This uses a separate if rather than else-if, but the three setting values are
-			// mutually exclusive. Fix caps the configured count at the parsed Available, and an
+			// mutually exclusive. "2" caps the configured count at the parsed Available, and an
 			// unparsable Available gives 0.
-			if (Client.Properties.Settings.Default.BuyCountType == "Fix")
+			if (Client.Properties.Settings.Default.BuyCountType == "2")
 			{
 				double available = 0;
 				Double.TryParse(this.ModelOrderBuyView.Available, out available);
@@ -278,6 +283,11 @@ namespace Ralrorio.Client.View.OrderSp
 
 		private void textSymbol_TextChanged(object sender, TextChangedEventArgs e)
 		{
+			if (this._onlySetSymbol)
+			{
+				this._onlySetSymbol = false;
+				return;
+			}
 			var symbol = this.textSymbol.Text;
 			if (SymbolChanged != null)
 				SymbolChanged(symbol);
@@ -536,5 +546,16 @@ namespace Ralrorio.Client.View.OrderSp
                 };
             }
         }
+
+		/// <summary>
+		/// 仅仅设置代码,其他还不追踪
+		/// </summary>
+		/// <param name="symbol"></param>
+		public void SetSymbolOnly(string symbol)
+		{
+			this._onlySetSymbol = true;
+			this.ResetExceptSymbol();
+			this.textSymbol.Text = symbol;
+		}
 	}
 }

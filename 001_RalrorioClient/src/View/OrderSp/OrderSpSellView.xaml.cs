@@ -204,21 +204,21 @@ namespace Ralrorio.Client.View.OrderSp
         }
 
         /// <summary>
-        /// Applies the configured default sell quantity. "AllCount" leaves the field empty.
-        /// "AvailableCount" fills in the full holding. "FixBuyCount" uses the fixed count capped at
+        /// Applies the configured default sell quantity. "0" leaves the field empty.
+        /// "1" fills in the full holding. "2" uses the fixed count capped at
         /// the available amount. Example: fixed 500 with 300 available gives 300. An unparsable
         /// available value counts as 0.
         /// </summary>
         private void SetFixCount() {
-            if (Properties.Settings.Default.SellCountType == "AllCount") {
+            if (Properties.Settings.Default.SellCountType == "0") {
                 numericUpDownQuantity.Value = null;
             }
-            else if (Properties.Settings.Default.SellCountType == "AvailableCount") {
+            else if (Properties.Settings.Default.SellCountType == "1") {
                 double res = 0;
                 double.TryParse(ModelOrderSellView.Available, out res);
                 numericUpDownQuantity.Value = res;
             }
-            if (Properties.Settings.Default.SellCountType == "FixBuyCount") {
+            if (Properties.Settings.Default.SellCountType == "2") {
                 double res = 0;
                 double.TryParse(ModelOrderSellView.Available, out res);
                 numericUpDownQuantity.Value = Properties.Settings.Default.FixSellCount > res
@@ -252,6 +252,10 @@ namespace Ralrorio.Client.View.OrderSp
         }
 
         private void textSymbol_TextChanged(object sender, TextChangedEventArgs e) {
+            if (_onlySetSymbol) {
+                _onlySetSymbol = false;
+                return;
+            }
             var symbol = textSymbol.Text;
             if (SymbolChanged != null) {
                 SymbolChanged(symbol);
@@ -418,6 +422,21 @@ namespace Ralrorio.Client.View.OrderSp
             // then 200.
             ModelOrderSellView.Quantity = temp / 4 / num * num;
             numericUpDownQuantity.Focus();
+        }
+
+        /// <summary>
+        /// 由 SetSymbolOnly 置位，下一次代码变化只显示代码，不做后续处理
+        /// </summary>
+        private bool _onlySetSymbol;
+
+        /// <summary>
+        /// 仅仅设置代码,其他还不追踪
+        /// </summary>
+        /// <param name="symbol"></param>
+        public void SetSymbolOnly(string symbol) {
+            _onlySetSymbol = true;
+            ResetExceptSymbol();
+            textSymbol.Text = symbol;
         }
     }
 }

@@ -77,7 +77,7 @@ namespace Ralrorio.Client.View.OrderSp
                         // When the panel sits inside a FloatOrderSp window, that window is passed
                         // as the message box owner so the box appears over it. Otherwise the
                         // manager picks the owner itself.
-                        Window owner = GetWindow(this);
+                        Window owner = Window.GetWindow(this);
                         MessageBoxResult result;
                         if (owner is FloatOrderSp)
                         {
@@ -100,7 +100,7 @@ namespace Ralrorio.Client.View.OrderSp
             {
                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
                     {
-                        Window owner = GetWindow(this);
+                        Window owner = Window.GetWindow(this);
                         if (owner is FloatOrderSp)
                         {
                             FXMessageManager.Instance().Show(dlgmsg.Content, dlgmsg.Caption, dlgmsg.Button, dlgmsg.Icon, MsgDirection.None, owner);
@@ -333,7 +333,7 @@ namespace Ralrorio.Client.View.OrderSp
                             // Settlement opens a separate window owned by this panel's window, so
                             // it stays above that window and closes with it. The tab marks and
                             // visible view are left unchanged.
-                            Window SettleWindow = new SettleWindow {Owner = GetWindow(this)};
+                            Window SettleWindow = new SettleWindow {Owner = Window.GetWindow(this)};
                             SettleWindow.Show();
                             break;
                         }

@@ -236,14 +236,14 @@ namespace Ralrorio.Client.View.Preset
         {
             // BuyCountType 0 clears the quantity, 1 fills in the whole buyable amount, and 2 uses
             // the capped fixed count. Any other value leaves the quantity unchanged.
-            bool flag = Settings.Default.BuyCountType == 0;
+            bool flag = Settings.Default.BuyCountType == "0";
             if (flag)
             {
                 this.numericUpDownQuantity.Value = null;
             }
             else
             {
-                bool flag2 = Settings.Default.BuyCountType == 1;
+                bool flag2 = Settings.Default.BuyCountType == "1";
                 if (flag2)
                 {
                     double value = 0.0;
@@ -251,7 +251,7 @@ namespace Ralrorio.Client.View.Preset
                     this.numericUpDownQuantity.Value = value;
                 }
             }
-            bool flag3 = Settings.Default.BuyCountType == 2;
+            bool flag3 = Settings.Default.BuyCountType == "2";
             if (flag3)
             {
                 var maxValue = 0.0;

@@ -172,7 +172,7 @@ namespace Ralrorio.Client.View.Preset
                 // visible just above has then been laid out before it gets the symbol.
                 Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
                     {
-                        BuyView.SetSymbol(field.Symbol);
+                        BuyView.SetSymbol(field.Symbol, null);
                     }));
                 
             } else if (field.Direction == BuyOrSell.Sell)
@@ -180,7 +180,7 @@ namespace Ralrorio.Client.View.Preset
                 ButtonClick(SellButton, null, field);
                 Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
                     {
-                        SellView.SetSymbol(field.Symbol);
+                        SellView.SetSymbol(field.Symbol, null);
                     }));
                 
             }
