@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Ralrorio.Comm.Message;
+using Ralrorio.Comm.Protocol.Wfatc;
+
+namespace Ralrorio.TradeServer
+{
+    /// <summary>
+    /// 两个 127.0.0.1 上的监听：交易（SystemNo 100）与公共（SystemNo 101）。每个连接一个线程，
+    /// 每收到一行消息即逐个单元应答，整条应答写成一行；各单元在状态锁内处理。
+    /// </summary>
+    public class StubServer
+    {
+        private static readonly Encoding Utf8 = new UTF8Encoding(false);
+
+        private readonly TradeState _state;
+        private readonly Dictionary<string, Action<Call>> _trade;
+        private readonly Dictionary<string, Action<Call>> _common;
+        private readonly List<TcpListener> _listeners = new List<TcpListener>();
+        private readonly List<TcpClient> _clients = new List<TcpClient>();
+
+        public StubServer(TradeState state)
+        {
+            _state = state;
+            _trade = TradeFunctions.Create();
+            _common = CommonFunctions.Create();
+        }
+
+        public int TradePort { get; private set; }
+
+        public int CommonPort { get; private set; }
+
+        /// <summary>
+        /// 开始监听；端口为 0 时由系统选一个空闲端口（见 TradePort、CommonPort）
+        /// </summary>
+        public void Start(int tradePort, int commonPort)
+        {
+            TradePort = Listen(tradePort, _trade, 100);
+            CommonPort = Listen(commonPort, _common, 101);
+        }
+
+        public void Stop()
+        {
+            lock (_listeners)
+            {
+                _listeners.ForEach(listener => listener.Stop());
+                _clients.ForEach(client => client.Close());
+            }
+        }
+
+        private int Listen(int port, Dictionary<string, Action<Call>> functions, int systemNo)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            lock (_listeners) _listeners.Add(listener);
+            new Thread(() => Accept(listener, functions, systemNo)) { IsBackground = true }.Start();
+            return ((IPEndPoint)listener.LocalEndpoint).Port;
+        }
+
+        private void Accept(TcpListener listener, Dictionary<string, Action<Call>> functions, int systemNo)
+        {
+            try
+            {
+                while (true)
+                {
+                    var client = listener.AcceptTcpClient();
+                    lock (_listeners) _clients.Add(client);
+                    new Thread(() => Serve(client, functions, systemNo)) { IsBackground = true }.Start();
+                }
+            }
+            catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException)
+            {
+                // 监听已停止
+            }
+        }
+
+        private void Serve(TcpClient client, Dictionary<string, Action<Call>> functions, int systemNo)
+        {
+            var connection = new Connection();
+            try
+            {
+                using (client)
+                {
+                    var stream = client.GetStream();
+                    var reader = new StreamReader(stream, Utf8);
+                    var writer = new StreamWriter(stream, Utf8) { NewLine = "\n", AutoFlush = true };
+                    string line;
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        var request = WfMessageCodec.Read(line);
+                        var reply = new WfMessage { SystemNo = systemNo };
+                        foreach (var unit in request.MessageUnits)
+                            reply.MessageUnits.Add(Handle(functions, connection, unit));
+                        writer.WriteLine(WfMessageCodec.Write(reply));
+                    }
+                }
+            }
+            catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
+            {
+                // 连接断开
+            }
+            lock (_listeners) _clients.Remove(client);
+        }
+
+        private WfMessageUnit Handle(Dictionary<string, Action<Call>> functions, Connection connection, WfMessageUnit unit)
+        {
+            var data = (TradeData)unit.Data;
+            var token = string.IsNullOrEmpty(unit.SenderId) ? null : WfToken.FromJson(unit.SenderId);
+            var call = new Call(_state, connection, data.Table.FirstOrDefault() ?? new Dictionary<string, string>(), data.OtherInfos);
+            var reply = new WfMessageUnit { FuncNo = unit.FuncNo, SenderId = unit.SenderId, Data = call.Reply };
+            try
+            {
+                lock (_state)
+                {
+                    call.Account = _state.FindAccount(token?.UserToken) ?? _state.FindAccount(call["AccountCode"]) ?? connection.Account;
+                    if (!functions.TryGetValue(unit.FuncNo ?? "", out var function))
+                        throw new TradeException("不支持的功能号：" + unit.FuncNo);
+                    function(call);
+                }
+            }
+            catch (TradeException ex)
+            {
+                call.Reply.Table.Clear();
+                reply.ReturnCode = reply.ErrorNo = -1;
+                reply.ErrorInfo = ex.Message;
+            }
+            return reply;
+        }
+    }
+
+    /// <summary>
+    /// 一个连接：登录成功后记住其账户，请求令牌里没有账户时用它
+    /// </summary>
+    public class Connection
+    {
+        public Account Account { get; set; }
+    }
+
+    /// <summary>
+    /// 一个请求单元的处理上下文：请求字段、账户与应答表
+    /// </summary>
+    public class Call
+    {
+        public Call(TradeState state, Connection connection, Dictionary<string, string> request, Dictionary<string, string> otherInfos)
+        {
+            State = state;
+            Connection = connection;
+            Request = request;
+            OtherInfos = otherInfos;
+        }
+
+        public TradeState State { get; }
+
+        public Connection Connection { get; }
+
+        public Dictionary<string, string> Request { get; }
+
+        public Dictionary<string, string> OtherInfos { get; }
+
+        /// <summary>
+        /// 请求所属的账户：令牌的 UserToken、请求的 AccountCode 或连接登录的账户；都没有时为 null
+        /// </summary>
+        public Account Account { get; set; }
+
+        public TradeData Reply { get; } = new TradeData();
+
+        /// <summary>
+        /// 请求字段，没有时为 null
+        /// </summary>
+        public string this[string key] => Request.TryGetValue(key, out var value) ? value : null;
+
+        /// <summary>
+        /// 须已登录的请求所用的账户
+        /// </summary>
+        public Account Login => Account ?? throw new TradeException("请先登录");
+
+        public decimal Decimal(string key)
+        {
+            if (!decimal.TryParse(this[key], NumberStyles.Number, CultureInfo.InvariantCulture, out var value))
+                throw new TradeException("参数错误：" + key);
+            return value;
+        }
+
+        public long Long(string key)
+        {
+            if (!long.TryParse(this[key], NumberStyles.Integer, CultureInfo.InvariantCulture, out var value))
+                throw new TradeException("参数错误：" + key);
+            return value;
+        }
+
+        /// <summary>
+        /// 加一行应答
+        /// </summary>
+        public Dictionary<string, string> Row()
+        {
+            var row = new Dictionary<string, string>();
+            Reply.Table.Add(row);
+            return row;
+        }
+
+        /// <summary>
+        /// 请求带了某个筛选字段（非空）时，value 须与之相等
+        /// </summary>
+        public bool Matches(string key, string value)
+        {
+            return string.IsNullOrEmpty(this[key]) || this[key] == value;
+        }
+    }
+}
