@@ -95,7 +95,6 @@ namespace Ralrorio.Tests
             Assert.Equal(300000m - 99m * 300, buyer.Balance);
             Assert.Equal(1300, buyer.AmountOf("600001"));
             Assert.Equal(101m * 200, buyer.Frozen);
-
         }
     }
 }
