@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Ralrorio.Base.Api;
 
 namespace Ralrorio.TradeServer
 {
@@ -13,18 +14,18 @@ namespace Ralrorio.TradeServer
         {
             return new Dictionary<string, Action<Call>>
             {
-                ["1"] = Load,
-                ["2"] = QueryShareInfo,
-                ["5"] = Suggest,
+                [CommonFuncNo.Load] = Load,
+                [CommonFuncNo.QueryShareInfo] = QueryShareInfo,
+                [CommonFuncNo.Suggest] = Suggest,
             };
         }
 
         /// <summary>
-        /// 加载资料：服务器时间（毫秒）与当前公告
+        /// 加载资料：服务器时间（毫秒）与当前公告，放在 OtherInfos（客户端把无表行的公共应答的 OtherInfos 作为 Data）
         /// </summary>
         private static void Load(Call call)
         {
-            var row = call.Row();
+            var row = call.Reply.OtherInfos;
             row["ms_time"] = TradeState.Number((long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds);
             row["noticeId"] = TradeState.Number(call.State.Notice.Id);
             row["notice"] = call.State.Notice.Html;

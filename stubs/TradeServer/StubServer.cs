@@ -114,6 +114,7 @@ namespace Ralrorio.TradeServer
             var data = (TradeData)unit.Data;
             var token = string.IsNullOrEmpty(unit.SenderId) ? null : WfToken.FromJson(unit.SenderId);
             var call = new Call(_state, connection, data.Table.FirstOrDefault() ?? new Dictionary<string, string>(), data.OtherInfos);
+            call.FuncNo = unit.FuncNo;
             var reply = new WfMessageUnit { FuncNo = unit.FuncNo, SenderId = unit.SenderId, Data = call.Reply };
             try
             {
@@ -159,6 +160,8 @@ namespace Ralrorio.TradeServer
         public TradeState State { get; }
 
         public Connection Connection { get; }
+
+        public string FuncNo { get; set; }
 
         public Dictionary<string, string> Request { get; }
 

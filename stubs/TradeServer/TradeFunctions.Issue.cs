@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Ralrorio.Base.Core;
 
 namespace Ralrorio.TradeServer
 {
     /// <summary>
-    /// 发售相关：申购及其查询（配号、中签、摇号）
+    /// 发售相关：申购及其查询（配号、中签、摇号）、配售
     /// </summary>
     public static partial class TradeFunctions
     {
@@ -19,6 +20,8 @@ namespace Ralrorio.TradeServer
             functions["74BE"] = QuerySubscribeSuccess;
             functions["74CA"] = QueryLotteryDetail;
             functions["74D6"] = QuerySubscribeAvailable;
+            functions[TradeProtocol.RATION_QUERY] = RationQuery;
+            functions[TradeProtocol.RATION_BUY] = RationBuy;
         }
 
         private static Issue FindIssue(Call call, string code)
@@ -195,6 +198,55 @@ namespace Ralrorio.TradeServer
             var numbers = Numbers(call, issue);
             var winning = Winning(call, issue);
             return numbers <= winning ? 1 : (numbers + winning - 1) / winning;
+        }
+    
+        /// <summary>
+        /// 配售：账户的配售计划，余量与状态由已买数量算出
+        /// </summary>
+        private static void RationQuery(Call call)
+        {
+            foreach (var ration in call.State.Rations.Where(r => r.Account == call.Login.AccountNo && call.Matches("STOCK_CAP_INFO.STOCK_CODE", r.Code)))
+            {
+                var row = call.Row();
+                row["TGTSL_NO"] = ration.No;
+                row["INIT_DATE"] = ration.Date;
+                row["STOCK_CODE"] = ration.Code;
+                row["STOCK_NAME"] = call.State.NameOf(ration.Code);
+                row["CLIENT_ID"] = ration.Account;
+                row["BUY_UNIT"] = TradeState.Number(ration.BuyUnit);
+                row["TGTSL_AMOUNT"] = TradeState.Number(ration.Amount);
+                row["DEAL_AMOUNT"] = TradeState.Number(ration.DealAmount);
+                row["TGTSL_PRICE"] = TradeState.Money(ration.Price);
+                row["REMAIN_AMOUNT"] = TradeState.Number(ration.Amount - ration.DealAmount);
+                row["TGTSL_DTTM"] = ration.Date;
+                row["TGTSL_SOURCE"] = ration.Source;
+                row["JOIN_SERIAL_NO"] = ration.No;
+                row["TGTSL_STATUS"] = ration.Status;
+                row["FROZEN_DAYS"] = ration.FrozenDays;
+                row["DAYS_TYPE"] = ration.DaysType;
+                row["TGTSL_END_DATE"] = ration.EndDate;
+            }
+        }
+
+        /// <summary>
+        /// 配售买入：计划须在配售中或部分成交，数量为配售单位的整数倍且不超过余量，按配售价付款并得持仓
+        /// </summary>
+        private static void RationBuy(Call call)
+        {
+            var account = call.Login;
+            var ration = call.State.Rations.FirstOrDefault(r => r.No == call["RATION_BUY.TGT_NO"] && r.Account == account.AccountNo)
+                ?? throw new TradeException("配售计划不存在：" + call["RATION_BUY.TGT_NO"]);
+            var amount = call.Long("RATION_BUY.TGT_AMT");
+            if (ration.Status != "SL" && ration.Status != "PD")
+                throw new TradeException("配售计划不在配售中");
+            if (amount <= 0 || amount % ration.BuyUnit != 0 || amount > ration.Amount - ration.DealAmount)
+                throw new TradeException("买入数量须为 " + ration.BuyUnit + " 的整数倍且不超过余量 " + (ration.Amount - ration.DealAmount));
+            if (account.Enable < amount * ration.Price)
+                throw new TradeException("可用资金不足");
+            call.State.MovePosition(account, ration.Code, amount, ration.Price, "配售买入", ration.No);
+            call.State.MoveFunds(account, -amount * ration.Price, "配售买入", ration.Code, ration.No);
+            ration.DealAmount += amount;
+            ration.Status = ration.DealAmount == ration.Amount ? "DL" : "PD";
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using Ralrorio.Base.Core;
 
 namespace Ralrorio.TradeServer
 {
@@ -53,6 +54,11 @@ namespace Ralrorio.TradeServer
         /// </summary>
         public Dictionary<string, string> ChannelDescs { get; set; } = new Dictionary<string, string>();
 
+        /// <summary>
+        /// 银行页面地址（民生银行的开户、签约等在银行页面完成）
+        /// </summary>
+        public string BankPageUrl { get; set; }
+
         public Notice Notice { get; set; }
 
         /// <summary>
@@ -85,6 +91,11 @@ namespace Ralrorio.TradeServer
         {
             return JsonConvert.DeserializeObject<TradeState>(File.ReadAllText(path));
         }
+
+        /// <summary>
+        /// 今天（yyyyMMdd）
+        /// </summary>
+        [JsonIgnore] public string Today => DateTime.Now.ToString("yyyyMMdd");
 
         public string NextNo()
         {
@@ -159,6 +170,8 @@ namespace Ralrorio.TradeServer
                 throw new TradeException("委托价格与数量须大于零");
             if (price % product.PriceUnit != 0)
                 throw new TradeException("委托价格须为最小变动价位 " + Money(product.PriceUnit) + " 的整数倍");
+            if (amount % product.BuyUnit != 0)
+                throw new TradeException("委托数量须为交易单位 " + product.BuyUnit + " 的整数倍");
             if (bs == Order.Buy)
             {
                 if (account.Enable < price * amount)
@@ -417,7 +430,10 @@ namespace Ralrorio.TradeServer
         /// </summary>
         public decimal PriceUnit { get; set; }
 
-        public string Market { get; set; }
+        /// <summary>
+        /// 交易单位：委托数量须为其整数倍
+        /// </summary>
+        public long BuyUnit { get; set; }
     }
 
     /// <summary>
@@ -693,6 +709,12 @@ namespace Ralrorio.TradeServer
         public long Remaining => Amount - BusinessAmount - CancelAmount;
 
         public bool Open => Remaining > 0;
+
+        /// <summary>
+        /// 委托状态（EdEntrustStatus）：已报、部分成交、全部成交、部分撤单、已撤
+        /// </summary>
+        public string Status => CancelAmount > 0 ? (BusinessAmount > 0 ? EdEntrustStatus.CannelPart : EdEntrustStatus.CannelAll)
+            : BusinessAmount == Amount ? EdEntrustStatus.DealAll : BusinessAmount > 0 ? EdEntrustStatus.DealPart : EdEntrustStatus.Report;
     }
 
     /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Ralrorio.Base.Common;
 using Ralrorio.Comm.Config;
 using Ralrorio.Comm.Connection;
 using Ralrorio.Comm.Protocol.Wfatc;
@@ -83,7 +84,7 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
-        public void CrossingOrdersTradeAtTheRestingPriceAndMoveFundsAndHoldings()
+        public void CrossingOrdersTradeAtTheRestingPriceAndCancelReleasesTheRest()
         {
             var seller = _state.FindAccount("10000001");
             var buyer = _state.FindAccount("10000002");
@@ -95,6 +96,12 @@ namespace Ralrorio.Tests
             Assert.Equal(300000m - 99m * 300, buyer.Balance);
             Assert.Equal(1300, buyer.AmountOf("600001"));
             Assert.Equal(101m * 200, buyer.Frozen);
+
+            var resting = _state.Orders.Single(o => o.Open);
+            var withdraw = new Dictionary<string, object> { ["MONEY_ACCOUNT"] = "10000002", ["CURRENCY_TYPE"] = "RMB", ["WITHDRAW_ENTRUST_NO"] = resting.No };
+            Assert.Equal(0, Send(FuncType.FUNC_SP_ORDER_WITHDRAW, "10000002", withdraw).ReturnCode);
+            Assert.Equal(0m, buyer.Frozen);
+            Assert.NotEqual(0, Send(FuncType.FUNC_SP_ORDER_WITHDRAW, "10000002", withdraw).ReturnCode);
         }
     }
 }

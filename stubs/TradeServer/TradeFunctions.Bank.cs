@@ -1,0 +1,304 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ralrorio.Base.Api;
+using Ralrorio.Base.Core;
+
+namespace Ralrorio.TradeServer
+{
+    /// <summary>
+    /// 银行：签约信息、支持的银行与支行、短信验证码、签约/解约/变更（浙商、光大、华夏）、民生银行页面
+    /// </summary>
+    public static partial class TradeFunctions
+    {
+        private static void AddBankFunctions(Dictionary<string, Action<Call>> functions)
+        {
+            functions["75BC"] = QueryBankSign;
+            functions["751E"] = QueryMainBank;
+            functions[TradeFuncNo.SupportBankList] = SupportBankList;
+            functions[TradeProtocol.QUERY_BANK_CHANNEL_DESC] = ChannelDesc;
+            functions[CommNames.Function("短信发送")] = SmsSend;
+            functions[CommNames.Function("银行签约")] = call => SignBank(call, true);
+            functions[CommNames.Function("光大银行签约")] = call => SignBank(call, false);
+            functions[CommNames.Function("解除签约")] = UnSignBank;
+            functions[CommNames.Function("光大解除签约")] = UnSignBank;
+            functions[CommNames.Function("银行签约变更")] = call => ChangeBankAcctNo(call, true);
+            functions[CommNames.Function("光大签约变更")] = call => ChangeBankAcctNo(call, false);
+            functions[CommNames.Function("修改客户银行")] = ModifyBankChannel;
+            functions[CommNames.Function("修改客户资料")] = ChangeCustomerInfo;
+            functions[CommNames.Function("查询省代码")] = functions[CommNames.Function("查询省代码EX")] = BankProvList;
+            functions[CommNames.Function("查询市代码")] = functions[CommNames.Function("查询市代码EX")] = BankCityList;
+            functions[CommNames.Function("查询支行代码")] = functions[CommNames.Function("查询支行代码EX")] = BankBranchList;
+            functions[CommNames.Function("光大查询支行代码")] = BankBranchCeb;
+            functions[TradeFuncNo.OpenAccountCMBC] = call => Cmbc(call, "0", "2");
+            functions[TradeFuncNo.SignBankCMBC] = call => Cmbc(call, "2", "3");
+            functions[TradeFuncNo.BindBankCMBC] = call => Cmbc(call, "3", "1");
+            functions[TradeFuncNo.UnBindBankCMBC] = call => Cmbc(call, "1", "4");
+            functions[TradeFuncNo.CancelAccountCMBC] = call => Cmbc(call, null, "0");
+            functions[TradeFuncNo.PersonalHomepageCMBC] = call => Cmbc(call, null, null);
+            functions[TradeFuncNo.ModifyCashInfo] = ModifyCashInfo;
+        }
+
+        private static string CommField(string name)
+        {
+            return CommNames.Field(name);
+        }
+
+        /// <summary>
+        /// 签约信息：账户的签约记录一行（银行代码、签约状态筛选）；各界面读的字段名都带上
+        /// </summary>
+        private static void QueryBankSign(Call call)
+        {
+            var sign = call.Login.BankSign;
+            if (sign.Count == 0 || !call.Matches("3F96", sign["BankCode"]) || !call.Matches("75AE", sign["BankAcctStatus"]))
+                return;
+            var row = call.Row();
+            foreach (var field in sign)
+                row[field.Key] = field.Value;
+            row["custAcctId"] = sign["BankSubAcct"];
+            row["Bank"] = sign["BankName"];
+        }
+
+        /// <summary>
+        /// 主银行：签约记录的银行与账号
+        /// </summary>
+        private static void QueryMainBank(Call call)
+        {
+            var sign = call.Login.BankSign;
+            if (sign.Count == 0)
+                return;
+            var row = call.Row();
+            row["Bank"] = sign["BankName"];
+            row["CapitalAccountSysNo"] = sign["BankCardNo"];
+            row["Remark"] = sign["Remark"];
+        }
+
+        private static Dictionary<string, string> FindBank(Call call, string channel, string code)
+        {
+            return call.State.Banks.FirstOrDefault(b => b["BankChannel"] == channel && b["BankCode"] == code)
+                ?? throw new TradeException("不支持的银行：" + channel + " " + code);
+        }
+
+        /// <summary>
+        /// 支持的银行：每个通道下每家银行一行（给了通道时只那个通道）；各界面读的字段名都带上
+        /// </summary>
+        private static void SupportBankList(Call call)
+        {
+            foreach (var bank in call.State.Banks.Where(b => call.Matches("bankChannel", b["BankChannel"])).GroupBy(b => b["BankChannel"] + "|" + b["BankCode"]).Select(g => g.First()))
+            {
+                var row = call.Row();
+                row["bankchannel"] = row["BankChannel"] = row["channel_code"] = row["BANKCHANNEL"] = bank["BankChannel"];
+                row["bankbranchno"] = row["BankCode"] = row["bank_code"] = row["BANKCODE"] = row["Code"] = bank["BankCode"];
+                row["bankname"] = row["BankName"] = row["bank_name"] = row["BANKNAME"] = row["Bank"] = bank["BankName"];
+            }
+        }
+
+        private static void ChannelDesc(Call call)
+        {
+            if (!call.State.ChannelDescs.TryGetValue(call["channel_code"] ?? "", out var desc))
+                throw new TradeException("不支持的银行通道：" + call["channel_code"]);
+            var row = call.Row();
+            row["bankchanneldesc"] = row["desc"] = row["BANKCHANNELDESC"] = desc;
+        }
+
+        /// <summary>
+        /// 发短信验证码，应答令牌；各界面读令牌的字段名都带上
+        /// </summary>
+        private static void SmsSend(Call call)
+        {
+            if (string.IsNullOrEmpty(call[CommField("手机号")]))
+                throw new TradeException("手机号为空");
+            var row = call.Row();
+            row["TOKEN_ID"] = row["smstoken"] = row["smsToken"] = row["SmsToken"] = call.State.SendSms(call[CommField("手机号")]);
+        }
+
+        /// <summary>
+        /// 签约：浙商通道须短信验证且姓名与账户相符；签约记录换成新的银行账号，银行密码为所给的
+        /// </summary>
+        private static void SignBank(Call call, bool withSms)
+        {
+            var account = call.Login;
+            if (account.BankSign.TryGetValue("BankAcctStatus", out var status) && status == "1")
+                throw new TradeException("已签约，请先解除签约");
+            if (withSms)
+            {
+                call.State.CheckSms(call[CommField("短信令牌")], call[CommField("短信验证码")]);
+                if (call[CommField("姓名")] != account.Name)
+                    throw new TradeException("姓名与账户不符");
+            }
+            var bank = FindBank(call, call[CommField("银行通道")], call[CommField("银行代码")]);
+            var now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            account.BankSign = new Dictionary<string, string>
+            {
+                ["BankChannel"] = bank["BankChannel"], ["BankChannelName"] = bank["BankName"], ["BankCode"] = bank["BankCode"], ["BankName"] = bank["BankName"],
+                ["BankCardNo"] = call[CommField("银行帐号")], ["BankAcctStatus"] = "1", ["BankAcctType"] = "0",
+                ["MobileTel"] = call[CommField("手机号")] ?? Info(account, "ClientMobile"), ["BankSubAcct"] = "S" + account.AccountNo, ["OrganFlag"] = "0",
+                ["OrganName"] = "", ["CurrCode"] = "RMB", ["BankRoute"] = "0", ["CreateTime"] = now, ["UpdateTime"] = now, ["Remark"] = ""
+            };
+            account.BankPassword = call[CommField("银行账号密码")];
+        }
+
+        private static Dictionary<string, string> SignedBank(Call call)
+        {
+            var sign = call.Login.BankSign;
+            if (!sign.TryGetValue("BankAcctStatus", out var status) || status != "1")
+                throw new TradeException("尚未签约银行");
+            return sign;
+        }
+
+        private static void UnSignBank(Call call)
+        {
+            var sign = SignedBank(call);
+            if (sign["BankChannel"] != call[CommField("银行通道")])
+                throw new TradeException("签约的不是此银行通道");
+            sign["BankAcctStatus"] = "4";
+            sign["UpdateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>
+        /// 签约变更：换银行与账号（浙商通道须短信验证）
+        /// </summary>
+        private static void ChangeBankAcctNo(Call call, bool withSms)
+        {
+            var sign = SignedBank(call);
+            if (withSms)
+                call.State.CheckSms(call[CommField("短信令牌")], call[CommField("短信验证码")]);
+            var bank = FindBank(call, call[CommField("银行通道")], call[CommField("银行代码")]);
+            sign["BankCode"] = bank["BankCode"];
+            sign["BankName"] = bank["BankName"];
+            sign["BankCardNo"] = call[CommField("银行帐号")];
+            if (withSms)
+                sign["MobileTel"] = call[CommField("手机号")];
+            sign["UpdateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            call.Login.BankPassword = call[CommField("银行账号密码")];
+        }
+
+        /// <summary>
+        /// 修改客户银行：换通道、银行、账号与账户类型；带了银行密码时一并更换
+        /// </summary>
+        private static void ModifyBankChannel(Call call)
+        {
+            var sign = SignedBank(call);
+            var bank = FindBank(call, call[CommField("银行通道")], call[CommField("银行代码")]);
+            sign["BankChannel"] = bank["BankChannel"];
+            sign["BankChannelName"] = sign["BankName"] = bank["BankName"];
+            sign["BankCode"] = bank["BankCode"];
+            sign["BankCardNo"] = call[CommField("银行帐号")];
+            sign["BankAcctType"] = call[CommField("账户类型")];
+            sign["UpdateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            if (!string.IsNullOrEmpty(call[CommField("银行账号密码")]))
+                call.Login.BankPassword = call[CommField("银行账号密码")];
+        }
+
+        /// <summary>
+        /// 修改客户资料：新旧手机号各验证一次短信，换预留手机号
+        /// </summary>
+        private static void ChangeCustomerInfo(Call call)
+        {
+            var sign = SignedBank(call);
+            call.State.CheckSms(call["smsToken"], call["smsVerifyCode"]);
+            call.State.CheckSms(call["smsTokenNew"], call["smsVerifyCodeNew"]);
+            sign["MobileTel"] = call["mobileTelNew"];
+            sign["UpdateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        private static IEnumerable<Dictionary<string, string>> Branches(Call call)
+        {
+            return call.State.Banks.Where(b => call.Matches(CommField("银行通道"), b["BankChannel"]) && call.Matches(CommField("银行省代码"), b["Province"])
+                && call.Matches(CommField("银行市代码"), b["City"]) && call.Matches(CommField("银行全称"), b["BankName"]));
+        }
+
+        private static void BankProvList(Call call)
+        {
+            foreach (var province in Branches(call).Select(b => b["Province"]).Distinct())
+            {
+                var row = call.Row();
+                row["bankprov"] = row["BankProvince"] = row["BankProv"] = province;
+            }
+        }
+
+        private static void BankCityList(Call call)
+        {
+            foreach (var city in Branches(call).Select(b => b["City"]).Distinct())
+            {
+                var row = call.Row();
+                row["bankcity"] = row["BankCity"] = city;
+            }
+        }
+
+        private static void BankBranchList(Call call)
+        {
+            foreach (var branch in Branches(call))
+            {
+                var row = call.Row();
+                row["bankname"] = row["SubBankName"] = row["BankBranch"] = branch["BranchName"];
+                row["bankbranchno"] = row["SubBankCode"] = branch["BranchNo"];
+            }
+        }
+
+        /// <summary>
+        /// 光大支行：该银行名称含查询条件的支行
+        /// </summary>
+        private static void BankBranchCeb(Call call)
+        {
+            foreach (var branch in call.State.Banks.Where(b => call.Matches(CommField("银行代码"), b["BankCode"]) && b["BranchName"].Contains(call[CommField("查询条件")] ?? "")))
+            {
+                var row = call.Row();
+                row["BANKNODE"] = row["branch_code"] = branch["BranchNo"];
+                row["BANKNODENAME"] = row["branch_brief_name"] = branch["BranchName"];
+            }
+        }
+
+        /// <summary>
+        /// 民生银行：开户、签约、绑定、解绑、销户依次改签约状态（from 为须处的状态，null 为不限），
+        /// 应答银行页面地址（BankPageUrl 加功能与客户号）
+        /// </summary>
+        private static void Cmbc(Call call, string from, string to)
+        {
+            var account = call.Login;
+            var status = account.BankSign.TryGetValue("BankAcctStatus", out var current) ? current : "0";
+            if (from != null && status != from && !(from == "0" && status == "4"))
+                throw new TradeException("当前签约状态下不能办理此业务");
+            if (to != null)
+            {
+                if (account.BankSign.Count == 0 || account.BankSign["BankChannel"] != "cmbc")
+                    account.BankSign = new Dictionary<string, string>(FindBank(call, "cmbc", "CMBC")) { ["BankCardNo"] = "", ["BankSubAcct"] = "S" + account.AccountNo, ["Remark"] = "" };
+                account.BankSign["BankAcctStatus"] = to;
+            }
+            call.Row()["BankUrl"] = call.State.BankPageUrl + "?func=" + call.FuncNo + "&custAcctId=" + call["custAcctId"];
+        }
+
+        /// <summary>
+        /// 修改资金账户信息：改签约记录的户名或预留手机号（旧号须相符），应答银行页面地址
+        /// </summary>
+        private static void ModifyCashInfo(Call call)
+        {
+            var sign = SignedBank(call);
+            if (call["operFlag"] == "MOBILETEL")
+            {
+                if (call["oldMobileTel"] != sign["MobileTel"])
+                    throw new TradeException("原手机号不符");
+                sign["MobileTel"] = call["newMobileTel"];
+            }
+            else
+                sign["BankAcctName"] = call["clientName"];
+            call.Row()["BankUrl"] = call.State.BankPageUrl + "?func=" + call.FuncNo + "&custAcctId=" + call["custAcctId"];
+        }
+    }
+
+    /// <summary>
+    /// 客户端 CoreComm 的银行与预设报单请求所用的字段名与功能号（AbstractComm 的 CommMap、SpCommMap），替身与之相同
+    /// </summary>
+    internal sealed class CommNames : AbstractComm
+    {
+        public static string Field(string name)
+        {
+            return CommMap(name);
+        }
+
+        public static string Function(string name)
+        {
+            return SpCommMap(name);
+        }
+    }
+}
