@@ -13,6 +13,7 @@ namespace Ralrorio.Tests
     /// CoreComm 把会话收到的应答交给登记的接收方：交易应答按功能号到同名 Res* 处理，公共应答到 ResLoad 等。
     /// 会话由测试交给 InitTrade/InitCommon，测试像通讯层那样触发它的 MessageReceived。
     /// </summary>
+    [Collection("ConnectionManager")]
     public class CoreCommTests
     {
         private class TestSession : ISession
