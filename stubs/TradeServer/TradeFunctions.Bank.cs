@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ralrorio.Base.Api;
+using Ralrorio.Base.Common;
 using Ralrorio.Base.Core;
 
 namespace Ralrorio.TradeServer
@@ -17,7 +18,9 @@ namespace Ralrorio.TradeServer
             functions["751E"] = QueryMainBank;
             functions[TradeFuncNo.SupportBankList] = SupportBankList;
             functions[TradeProtocol.QUERY_BANK_CHANNEL_DESC] = ChannelDesc;
-            functions[CommNames.Function("短信发送")] = SmsSend;
+            functions[CommNames.Function("短信发送")] = call => SmsSend(call, call[CommField("手机号")]);
+            functions[TradeProtocol.SMS_SENDSMS] = call => SmsSend(call, call["CUST_INFO.MOBILE"]);
+            functions[TradeProtocol.RESET_PWD] = ResetPwd;
             functions[CommNames.Function("银行签约")] = call => SignBank(call, true);
             functions[CommNames.Function("光大银行签约")] = call => SignBank(call, false);
             functions[CommNames.Function("解除签约")] = UnSignBank;
@@ -57,6 +60,7 @@ namespace Ralrorio.TradeServer
                 row[field.Key] = field.Value;
             row["custAcctId"] = sign["BankSubAcct"];
             row["Bank"] = sign["BankName"];
+            row[TradeFactoryConstant.CAPITAL_ACCOUNT_SYS_NO] = sign["BankCardNo"];
         }
 
         /// <summary>
@@ -90,6 +94,9 @@ namespace Ralrorio.TradeServer
                 row["bankchannel"] = row["BankChannel"] = row["channel_code"] = row["BANKCHANNEL"] = bank["BankChannel"];
                 row["bankbranchno"] = row["BankCode"] = row["bank_code"] = row["BANKCODE"] = row["Code"] = bank["BankCode"];
                 row["bankname"] = row["BankName"] = row["bank_name"] = row["BANKNAME"] = row["Bank"] = bank["BankName"];
+                row[TagName.BANK_CODE] = bank["BankCode"];
+                row[TagName.BANK_NAME] = bank["BankName"];
+                row[TagName.BANK_BRANCH_NAME] = bank["BranchName"];
             }
         }
 
@@ -102,14 +109,28 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 发短信验证码，应答令牌；各界面读令牌的字段名都带上
+        /// 发短信验证码（不须登录），应答令牌；各界面读令牌的字段名都带上
         /// </summary>
-        private static void SmsSend(Call call)
+        private static void SmsSend(Call call, string mobile)
         {
-            if (string.IsNullOrEmpty(call[CommField("手机号")]))
+            if (string.IsNullOrEmpty(mobile))
                 throw new TradeException("手机号为空");
             var row = call.Row();
-            row["TOKEN_ID"] = row["smstoken"] = row["smsToken"] = row["SmsToken"] = call.State.SendSms(call[CommField("手机号")]);
+            row["TOKEN_ID"] = row["smstoken"] = row["smsToken"] = row["SmsToken"] = row[TagName.SMS_TOKEN] = call.State.SendSms(mobile);
+        }
+
+        /// <summary>
+        /// 重置密码（不须登录）：客户号、证件号与预留手机号须相符，短信验证，两次新密码相同
+        /// </summary>
+        private static void ResetPwd(Call call)
+        {
+            var account = call.State.FindAccount(call[TagName.CLIENT_ID]);
+            if (account == null || call[TagName.ID_NO] != Info(account, "IdNo") || call[TagName.MOBILE_TEL] != Info(account, "ClientMobile"))
+                throw new TradeException("账户信息验证失败");
+            call.State.CheckSms(call[TagName.SMS_TOKEN], call[TagName.SMS_VERIFY_CODE]);
+            if (string.IsNullOrEmpty(call[TagName.ORIG_PWD]) || call[TagName.ORIG_PWD] != call[TagName.NEW_PWD])
+                throw new TradeException("两次输入的新密码不一致");
+            account.Password = call[TagName.ORIG_PWD];
         }
 
         /// <summary>

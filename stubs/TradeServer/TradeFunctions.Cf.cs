@@ -125,13 +125,13 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 意向单方向：0 或“求购”为买，1 或“求卖”为卖
+        /// 意向单方向：意向认购（CoreConfig.IntentSubscribe）或行情表的“求购”为买，意向赎回或“求卖”为卖
         /// </summary>
         private static bool CfIsBuy(string entrustBs)
         {
-            if (entrustBs == "0" || entrustBs == "求购")
+            if (entrustBs == CoreConfig.IntentSubscribe || entrustBs == "求购")
                 return true;
-            if (entrustBs == "1" || entrustBs == "求卖")
+            if (entrustBs == CoreConfig.IntentRedeem || entrustBs == "求卖")
                 return false;
             throw new TradeException("委托方向错误：" + entrustBs);
         }

@@ -28,6 +28,7 @@ namespace Ralrorio.TradeServer
                 [FuncType.FUNC_SP_QUERY_CANCEL_ORDER] = call => QueryOrders(call, call.State.Today, call.State.Today, true),
                 [FuncType.FUNC_SP_QUERY_HIS_ENTRUST] = call => QueryOrders(call, call["START_DATE"], call["END_DATE"], false),
                 [FuncType.FUNC_SP_QUERY_TRADE] = QueryTrade,
+                [FuncType.FUNC_SP_QUERY_HIS_TRADE] = QueryHisTrade,
                 [FuncType.FUNC_SP_BUY_AVAILABLE] = BuyAvailable,
                 [FuncType.FUNC_SP_SELL_AVAILABLE] = SellAvailable,
                 [FuncType.FUNC_SP_QUERY_ASSET] = QueryAsset,
@@ -65,6 +66,7 @@ namespace Ralrorio.TradeServer
             AddIssueFunctions(functions);
             AddBankFunctions(functions);
             AddCfFunctions(functions);
+            AddGoodsFunctions(functions);
             return functions;
         }
 
@@ -159,6 +161,26 @@ namespace Ralrorio.TradeServer
                 row[Field.EntrustProp] = call.State.Orders.First(o => o.No == journal.EntrustNo).Prop;
                 row[Field.BusinessTime] = journal.Time;
                 row[Field.BusinessNo] = journal.No;
+            }
+        }
+
+        /// <summary>
+        /// 历史成交：所给日期内的每笔成交
+        /// </summary>
+        private static void QueryHisTrade(Call call)
+        {
+            foreach (var journal in FundJournals(call, call["START_DATE"], call["END_DATE"]).Where(j => j.Bs != null))
+            {
+                var row = call.Row();
+                row[KeyString.StockCode] = journal.Code;
+                row[KeyString.StockName] = journal.Name;
+                row[KeyString.EntrustBs] = journal.Bs;
+                row[KeyString.BusinessAmount] = TradeState.Number(journal.Amount);
+                row[KeyString.BusinessPrice] = TradeState.Money(journal.Price);
+                row[KeyString.BusinessBalance] = TradeState.Money(journal.Balance);
+                row[KeyString.OccurBalance] = TradeState.Money(journal.Occur);
+                row[KeyString.BusinessTime] = journal.Time;
+                row[KeyString.InitDate] = journal.Date;
             }
         }
 
@@ -371,13 +393,18 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 个人资料：资料界面读 Client* 字段
+        /// 个人资料：资料界面读 Client* 字段，提货界面读联系人字段
         /// </summary>
         private static void QueryUserInfo(Call call)
         {
+            var account = call.Login;
             var row = call.Row();
             foreach (var key in new[] { "ClientName" }.Concat(ClientInfoKeys))
-                row[key] = Info(call.Login, key);
+                row[key] = Info(account, key);
+            row[ClientDataCode.CONTACTS] = Info(account, "ClientName");
+            row[ClientDataCode.CONTACTSTEL] = Info(account, "ClientMobile");
+            row[ClientDataCode.CONTACTSZIPCODE] = Info(account, "ClientZipcode");
+            row[ClientDataCode.CONTACTSADDRESS] = Info(account, "ClientAddress");
         }
 
         private static void ModifyClientInfo(Call call)
