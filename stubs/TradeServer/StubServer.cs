@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Newtonsoft.Json;
 using Ralrorio.Comm.Message;
 using Ralrorio.Comm.Protocol.Wfatc;
 
@@ -94,7 +95,16 @@ namespace Ralrorio.TradeServer
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
-                        var request = WfMessageCodec.Read(line);
+                        WfMessage request;
+                        try
+                        {
+                            request = WfMessageCodec.Read(line);
+                        }
+                        catch (JsonException ex)
+                        {
+                            Console.WriteLine("无法解析的消息：" + ex.Message);
+                            continue;
+                        }
                         var reply = new WfMessage { SystemNo = systemNo };
                         foreach (var unit in request.MessageUnits)
                             reply.MessageUnits.Add(Handle(functions, connection, unit));
@@ -112,12 +122,11 @@ namespace Ralrorio.TradeServer
         private WfMessageUnit Handle(Dictionary<string, Action<Call>> functions, Connection connection, WfMessageUnit unit)
         {
             var data = (TradeData)unit.Data;
-            var token = string.IsNullOrEmpty(unit.SenderId) ? null : WfToken.FromJson(unit.SenderId);
-            var call = new Call(_state, connection, data.Table.FirstOrDefault() ?? new Dictionary<string, string>(), data.OtherInfos);
-            call.FuncNo = unit.FuncNo;
+            var call = new Call(_state, connection, unit.FuncNo, data.Table.FirstOrDefault() ?? new Dictionary<string, string>());
             var reply = new WfMessageUnit { FuncNo = unit.FuncNo, SenderId = unit.SenderId, Data = call.Reply };
             try
             {
+                var token = string.IsNullOrEmpty(unit.SenderId) ? null : WfToken.FromJson(unit.SenderId);
                 lock (_state)
                 {
                     call.Account = _state.FindAccount(token?.UserToken) ?? _state.FindAccount(call["AccountCode"]) ?? connection.Account;
@@ -126,8 +135,11 @@ namespace Ralrorio.TradeServer
                     function(call);
                 }
             }
-            catch (TradeException ex)
+            catch (Exception ex)
             {
+                // 业务拒绝（TradeException）与请求缺字段等错误都应答给请求方，连接照常
+                if (!(ex is TradeException))
+                    Console.WriteLine(unit.FuncNo + " 处理出错：" + ex);
                 call.Reply.Table.Clear();
                 reply.ReturnCode = reply.ErrorNo = -1;
                 reply.ErrorInfo = ex.Message;
@@ -149,23 +161,21 @@ namespace Ralrorio.TradeServer
     /// </summary>
     public class Call
     {
-        public Call(TradeState state, Connection connection, Dictionary<string, string> request, Dictionary<string, string> otherInfos)
+        public Call(TradeState state, Connection connection, string funcNo, Dictionary<string, string> request)
         {
             State = state;
             Connection = connection;
+            FuncNo = funcNo;
             Request = request;
-            OtherInfos = otherInfos;
         }
 
         public TradeState State { get; }
 
         public Connection Connection { get; }
 
-        public string FuncNo { get; set; }
+        public string FuncNo { get; }
 
         public Dictionary<string, string> Request { get; }
-
-        public Dictionary<string, string> OtherInfos { get; }
 
         /// <summary>
         /// 请求所属的账户：令牌的 UserToken、请求的 AccountCode 或连接登录的账户；都没有时为 null
