@@ -103,5 +103,20 @@ namespace Ralrorio.Tests
             Assert.Equal(0m, buyer.Frozen);
             Assert.NotEqual(0, Send(FuncType.FUNC_SP_ORDER_WITHDRAW, "10000002", withdraw).ReturnCode);
         }
+
+        [Fact]
+        public void CashNeedsTheBankPasswordAndEnoughFundsAndIsListed()
+        {
+            Dictionary<string, object> Cash(string amount, string password) => new Dictionary<string, object> { ["7580"] = "10000002", ["758C"] = amount, ["74EE"] = password, ["4454"] = "", ["4472"] = "" };
+
+            Assert.NotEqual(0, Send("75B8", "10000002", Cash("1000", "wrong")).ReturnCode);
+            Assert.NotEqual(0, Send("75BA", "10000002", Cash("300000.01", "654321")).ReturnCode);
+            Assert.Equal(0, Send("75B8", "10000002", Cash("1000", "654321")).ReturnCode);
+            Assert.Equal(0, Send("75BA", "10000002", Cash("500", "654321")).ReturnCode);
+
+            Assert.Equal(300500m, _state.FindAccount("10000002").Balance);
+            var listed = ((TradeData)Send("75D4", "10000002", new Dictionary<string, object>()).Data).Table;
+            Assert.Equal(new[] { "1000.00", "500.00" }, listed.Select(row => row["CashAmount"]));
+        }
     }
 }
