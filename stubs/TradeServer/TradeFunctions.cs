@@ -67,6 +67,7 @@ namespace Ralrorio.TradeServer
             AddBankFunctions(functions);
             AddCfFunctions(functions);
             AddGoodsFunctions(functions);
+            AddSaleFunctions(functions);
             return functions;
         }
 

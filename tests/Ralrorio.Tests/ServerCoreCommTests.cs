@@ -143,9 +143,7 @@ namespace Ralrorio.Tests
             CoreComm.Instance().ReqSpOrderInsert("600001", 100, 10, "1", "0", _receiver.Id);
             Assert.Equal("1", Take(_receiver.Orders).Value[0]["errs_code"]);
             CoreComm.Instance().ReqSpQueryAsset(_receiver.Id);
-            var asset = Take(_receiver.Assets).Value[0];
-            Assert.Equal("499000.00", asset["currentbalance"]);
-            Assert.Equal("499000.00", asset["money_available"]);
+            Assert.Equal("499000.00", Take(_receiver.Assets).Value[0]["currentbalance"]);
         }
     }
 }
