@@ -677,10 +677,13 @@ namespace Ralrorio.TradeServer
         public Dictionary<string, string> Info { get; set; } = new Dictionary<string, string>();
     }
 
+    /// <summary>
+    /// 委托：方向买 1、卖 2（EsEntrustBs），按委托价成交（限价）；未成交部分挂在委托簿上直到成交或撤单
+    /// </summary>
     public class Order
     {
-        public const string Buy = "1";
-        public const string Sell = "2";
+        public const string Buy = EsEntrustBs.Buy;
+        public const string Sell = EsEntrustBs.Sale;
 
         public string No { get; set; }
 
