@@ -45,20 +45,10 @@ namespace Ralrorio.Client.Core {
                         // Language bracket symbols.
                         ViewModelLocator.StatusBarStatic.UserCurrentStatus = dataset.Value[0][CoreProtocol.USER_FLD__USER_NAME]
                         + Language.SYMBOLE_KUO + dataset.Value[0][CoreProtocol.USER_FLD__USER_CODE] + Language.SYMBOLE_KUO_R;
-                        // Sent before the wait below. The market scope reply handled further down
-                        // is what releases myLoginEvent.
+                        // The rest of the login is finished by the market scope reply below, so
+                        // the thread that delivers replies is never blocked waiting for it.
+                        this.loginDataSet = dataset;
                         ReqQueryTradeCodeInfo("");
-                        // WaitOne has no timeout, so this thread stays blocked until myLoginEvent
-                        // is set. This handler sets it only when a market scope reply arrives with
-                        // ReturnCode 0. A failed scope reply leaves the login branch waiting.
-                        myLoginEvent.WaitOne();
-                        // The trade windows are created or reset on the UI thread before the login
-                        // dataset is published. Receivers of the ITradeAccept message therefore
-                        // see the fresh windows.
-                        DispatcherHelper.CheckBeginInvokeOnUI(delegate () {
-                            CoreCache.Instance().CreatOrResetTradeWindows();
-                            Messenger.Default.Send<WfDataSet, Ralrorio.Base.API.ITradeAccept>(dataset);
-                        });
                         return;
                     }
                 } else {
@@ -69,8 +59,6 @@ namespace Ralrorio.Client.Core {
                 }
             } else if (dataset.FuncNo == F_ENTRUST_CENTER_GET_MARKET_SCOPE) {
                 if (dataset.ReturnCode == 0) {
-                    // The event is signalled before PriceUnitList is cleared and refilled. The
-                    // login branch can therefore resume while the list is still being rebuilt.
                     this.myLoginEvent.Set();
                     // The list is emptied first, so each successful scope reply replaces the price
                     // units rather than appending to them.
@@ -82,6 +70,15 @@ namespace Ralrorio.Client.Core {
                             BuyUnit = code[CoreProtocol.MARKET_SCOPE_FLD__SYMBOL_LEVEL]
                         }
                     );
+                    // A login waiting for the scope creates or resets the trade windows on the UI
+                    // thread and is then published, so its receivers see the fresh windows.
+                    var login = System.Threading.Interlocked.Exchange(ref this.loginDataSet, null);
+                    if (login != null) {
+                        DispatcherHelper.CheckBeginInvokeOnUI(delegate () {
+                            CoreCache.Instance().CreatOrResetTradeWindows();
+                            Messenger.Default.Send<WfDataSet, Ralrorio.Base.API.ITradeAccept>(login);
+                        });
+                    }
                     return;
                 }
             } else {

@@ -26,6 +26,10 @@ namespace Ralrorio.Client.Core
 
         AutoResetEvent myLoginEvent;
         /// <summary>
+        /// 等待市场范围应答的登录应答；应答到达后完成登录
+        /// </summary>
+        private WfDataSet loginDataSet;
+        /// <summary>
         /// Before login there is no MONEY_ACCOUNT, so this is empty, and receivers built then are
         /// registered under the empty key.
         /// </summary>
