@@ -25,4 +25,13 @@ namespace Ralrorio
             public const string QUOTE_SP = "QuoteSpSession";
         }
     }
+
+    /// <summary>
+    /// 界面消息的标题（键即文本）。与 Constant 同在 Ralrorio 命名空间，
+    /// 客户端中先于 System.Windows.ResourceKey 找到
+    /// </summary>
+    public static class ResourceKey
+    {
+        public const string MessageError = Ralrorio.Base.Core.CoreResource.ERROR_INFO;
+    }
 }

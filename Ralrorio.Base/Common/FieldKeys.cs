@@ -337,6 +337,24 @@ namespace Ralrorio.Base.Common
     }
 
     /// <summary>
+    /// 配售的申购状态
+    /// </summary>
+    public static class RationApplyStatus
+    {
+        /// <summary>未配售</summary>
+        public const string UNAPPLIED = "0";
+
+        /// <summary>允许配售</summary>
+        public const string ALLOW = "1";
+
+        /// <summary>符合条件但不允许配售</summary>
+        public const string NOALLOW = "2";
+
+        /// <summary>不符合条件</summary>
+        public const string NOT = "3";
+    }
+
+    /// <summary>
     /// 配售的类型
     /// </summary>
     public static class EnumOfferType

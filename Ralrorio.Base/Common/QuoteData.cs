@@ -86,6 +86,16 @@ namespace Ralrorio.Base.Common
         public double DownPrice { get; set; }
 
         public Tick CurrentTick { get; set; }
+
+        /// <summary>
+        /// 是否指数，由行情数据给出
+        /// </summary>
+        public bool IndexFlag { get; set; }
+
+        public bool IsIndex()
+        {
+            return IndexFlag;
+        }
     }
 
     /// <summary>

@@ -14,6 +14,7 @@ using Ralrorio.Expression.Controls;
 using Ralrorio.Expression;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Core;
+using static Ralrorio.Base.Common.OriginalSaleProtocol;
 
 namespace Ralrorio.Client.ViewModel
 {

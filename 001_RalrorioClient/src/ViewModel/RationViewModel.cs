@@ -21,6 +21,7 @@ using System.Data;
 using System.Globalization;
 using System.Timers;
 using System.Windows.Interop;
+using EnumApplyStatus = Ralrorio.Base.Common.RationApplyStatus;
 using Ralrorio.Client.ViewModel;
 
 namespace Ralrorio.Client.ViewModel
