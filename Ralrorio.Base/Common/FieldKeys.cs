@@ -143,7 +143,7 @@ namespace Ralrorio.Base.Common
         public const string APPLYING_CANCEL_STATUS = "2";
 
         /// <summary>申请成功-交割单</summary>
-        public const string DELIVERY_STATUS = "3";
+        public const string DELIVERY_STATUS = "10";
 
         /// <summary>已取消</summary>
         public const string DELIVERY_CANCEL_STATUS = "4";

@@ -58,7 +58,7 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 交收申请：所给货号的货（没给货号时取该代码下 count 件）须未在申请中，改为申请中，并记下收货地址
+        /// 交收申请：所给货号的货（没给货号时取该代码下 count 件）须未在申请中；替身没有后台审核，申请即成交割单，并记下收货地址
         /// </summary>
         private static void DeliveryApply(Call call, string code, string productCode, long count, string address, string postCode, string contact, string telephone)
         {
@@ -68,10 +68,10 @@ namespace Ralrorio.TradeServer
                 throw new TradeException("没有可申请交收的货物：" + code + " " + productCode);
             foreach (var goods in free)
             {
-                goods.Status = CommonStatus.APPLYING_STATUS;
+                goods.Status = CommonStatus.DELIVERY_STATUS;
                 var apply = NewApply(call, "Delivery", code);
                 apply.ProductCode = goods.ProductCode;
-                apply.Status = CommonStatus.APPLYING_STATUS;
+                apply.Status = CommonStatus.DELIVERY_STATUS;
                 apply.Info["Address"] = address;
                 apply.Info["PostCode"] = postCode;
                 apply.Info["Contact"] = contact;
@@ -80,9 +80,12 @@ namespace Ralrorio.TradeServer
             }
         }
 
+        /// <summary>
+        /// 撤销交收：交割单改为申请中-取消，货可再申请
+        /// </summary>
         private static void DeliveryCancel(Call call, Func<Apply, bool> match)
         {
-            var apply = FindApply(call, a => a.Kind == "Delivery" && a.Status == CommonStatus.APPLYING_STATUS && match(a));
+            var apply = FindApply(call, a => a.Kind == "Delivery" && a.Status == CommonStatus.DELIVERY_STATUS && match(a));
             apply.Status = CommonStatus.APPLYING_CANCEL_STATUS;
             call.Login.Goods.First(g => g.Code == apply.Code && g.ProductCode == apply.ProductCode).Status = CommonStatus.APPLYING_CANCEL_STATUS;
         }
@@ -106,7 +109,7 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 持仓明细：每个持仓一行，明细号即商品代码
+        /// 持仓明细：每个持仓一行，明细号即商品代码；可提数量（TOTALFETCHAMOUNT，提货界面预填）为未冻结的数量
         /// </summary>
         private static void PositionDetail(Call call)
         {
@@ -118,8 +121,7 @@ namespace Ralrorio.TradeServer
                 row[ClientDataCode.STOCKNAME] = call.State.NameOf(position.Code);
                 row[ClientDataCode.BUSINESSPRICE] = TradeState.Money(position.Cost);
                 row[ClientDataCode.BUSINESSAMOUNT] = row[ClientDataCode.TCURRENTAMOUNT] = row[ClientDataCode.CURRENTAMOUNT] = TradeState.Number(position.Amount);
-                row[ClientDataCode.ENABLEAMOUNT] = TradeState.Number(position.Enable);
-                row[ClientDataCode.TOTALFETCHAMOUNT] = TradeState.Number(position.Fetched);
+                row[ClientDataCode.ENABLEAMOUNT] = row[ClientDataCode.TOTALFETCHAMOUNT] = TradeState.Number(position.Enable);
                 row[ClientDataCode.FROZENAMOUNT] = TradeState.Number(position.Frozen);
                 row[ClientDataCode.PRICE] = TradeState.Money(price);
                 row[ClientDataCode.REFPL] = row[ClientDataCode.PL] = TradeState.Money((price - position.Cost) * position.Amount);

@@ -92,7 +92,7 @@ namespace Ralrorio.TradeServer
             row["ApplyAmt"] = TradeState.Money(apply.Balance);
             row["frozenMny"] = TradeState.Money(apply.Balance);
             row["excPrice"] = TradeState.Money(apply.Price);
-            row["MoneyType"] = "RMB";
+            row["MoneyType"] = "0";
             return row;
         }
 

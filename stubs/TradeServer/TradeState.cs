@@ -406,11 +406,6 @@ namespace Ralrorio.TradeServer
         /// </summary>
         public decimal Cost { get; set; }
 
-        /// <summary>
-        /// 累计提货数量
-        /// </summary>
-        public long Fetched { get; set; }
-
         [JsonIgnore] public long Enable => Amount - Frozen;
     }
 
