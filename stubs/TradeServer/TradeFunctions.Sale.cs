@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Ralrorio.Base.Core;
+using static Ralrorio.Base.Common.OriginalSaleProtocol;
 
 namespace Ralrorio.TradeServer
 {
@@ -11,40 +12,6 @@ namespace Ralrorio.TradeServer
     /// </summary>
     public static partial class TradeFunctions
     {
-        /// <summary>
-        /// 发售应答的字段名与申购状态值，即 OriginalSaleViewModel 读的 PROT_* 常量。树中尚无它们的定义，这里以常量名为值。
-        /// 状态：待申购（可撤）→ 品种截止申购（状态不再是 PREODR）后配售为待缴款 → 缴款后为已缴款。
-        /// </summary>
-        private static class Prot
-        {
-            public const string KX_ID = "PROT_KX_ID";
-            public const string KX_WTMRZQDM = "PROT_KX_WTMRZQDM";
-            public const string KX_ZQDMMC = "PROT_KX_ZQDMMC";
-            public const string ZDGM_WT = "PROT_ZDGM_WT";
-            public const string KX_FXSL = "PROT_KX_FXSL";
-            public const string KX_FXJ = "PROT_KX_FXJ";
-            public const string KX_SXFL = "PROT_KX_SXFL";
-            public const string KX_SGSLS = "PROT_KX_SGSLS";
-            public const string KX_SGJES = "PROT_KX_SGJES";
-            public const string KX_SGSXFS = "PROT_KX_SGSXFS";
-            public const string KX_ZQSLS = "PROT_KX_ZQSLS";
-            public const string KX_ZQJES = "PROT_KX_ZQJES";
-            public const string KX_ZQSXFS = "PROT_KX_ZQSXFS";
-            public const string KX_SGKSRQ = "PROT_KX_SGKSRQ";
-            public const string KX_SGZZR = "PROT_KX_SGZZR";
-            public const string KX_MZRQ = "PROT_KX_MZRQ";
-            public const string KX_JTRQ = "PROT_KX_JTRQ";
-            public const string KX_JSRQ = "PROT_KX_JSRQ";
-            public const string KX_SGSL = "PROT_KX_SGSL";
-            public const string KX_SGJE = "PROT_KX_SGJE";
-            public const string KX_SGSXF = "PROT_KX_SGSXF";
-            public const string KX_SGZT = "PROT_KX_SGZT";
-            public const string KX_SGRQ = "PROT_KX_SGRQ";
-            public const string SGZT_DAISHENGOU = "PROT_VALUE_KX_SGZT_DAISHENGOU";
-            public const string SGZT_DAIJIAOKUAN = "PROT_VALUE_KX_SGZT_DAIJIAOKUAN";
-            public const string SGZT_YIJIAOKUAN = "PROT_VALUE_KX_SGZT_YIJIAOKUAN";
-        }
-
         private static void AddSaleFunctions(Dictionary<string, Action<Call>> functions)
         {
             functions[TradeProtocol.ORIGINAL_SALE_REGIST_INFO_QUERY] = functions[TradeProtocol.PRODUCT_ADD_REGIST_INFO_QUERY] = SaleRegistRows;
@@ -61,11 +28,12 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
+        /// 状态：待申购（可撤）→ 品种截止申购（状态不再是 PREODR）后配售为待缴款 → 缴款后为已缴款。
         /// 配售：截止申购的品种，其待申购的申请按申购量配售（总量不超过发行数量时全额，否则按比例、按配号单位取整），改为待缴款
         /// </summary>
         private static void Allot(Call call, Issue issue)
         {
-            var waiting = SaleApplies(call, issue.Code).Where(a => a.Status == Prot.SGZT_DAISHENGOU).ToList();
+            var waiting = SaleApplies(call, issue.Code).Where(a => a.Status == PROT_VALUE_KX_SGZT_DAISHENGOU).ToList();
             if (issue.Status == "PREODR" || waiting.Count == 0)
                 return;
             var applied = waiting.Sum(a => a.Amount);
@@ -73,7 +41,7 @@ namespace Ralrorio.TradeServer
             {
                 var allotted = applied <= issue.Total ? apply.Amount : apply.Amount * issue.Total / applied / issue.LotteryUnit * issue.LotteryUnit;
                 apply.Info["Allotted"] = TradeState.Number(allotted);
-                apply.Status = Prot.SGZT_DAIJIAOKUAN;
+                apply.Status = PROT_VALUE_KX_SGZT_DAIJIAOKUAN;
             }
         }
 
@@ -90,23 +58,23 @@ namespace Ralrorio.TradeServer
                 var applies = SaleApplies(call, issue.Code).ToList();
                 var allotted = applies.Sum(Allotted);
                 var row = call.Row();
-                row[Prot.KX_WTMRZQDM] = issue.Code;
-                row[Prot.KX_ZQDMMC] = issue.Name;
-                row[Prot.ZDGM_WT] = TradeState.Number(issue.LotteryUnit);
-                row[Prot.KX_FXSL] = TradeState.Number(issue.Total);
-                row[Prot.KX_FXJ] = TradeState.Money(issue.Price);
-                row[Prot.KX_SXFL] = issue.FeeRate.ToString(CultureInfo.InvariantCulture);
-                row[Prot.KX_SGSLS] = TradeState.Number(applies.Sum(a => a.Amount));
-                row[Prot.KX_SGJES] = TradeState.Money(applies.Sum(a => a.Balance));
-                row[Prot.KX_SGSXFS] = TradeState.Money(applies.Sum(a => a.Fee));
-                row[Prot.KX_ZQSLS] = TradeState.Number(allotted);
-                row[Prot.KX_ZQJES] = TradeState.Money(allotted * issue.Price);
-                row[Prot.KX_ZQSXFS] = TradeState.Money(allotted * issue.Price * issue.FeeRate);
-                row[Prot.KX_SGKSRQ] = issue.StartDate;
-                row[Prot.KX_SGZZR] = issue.EndDate;
-                row[Prot.KX_MZRQ] = issue.LotteryDate;
-                row[Prot.KX_JTRQ] = issue.AllocateDate;
-                row[Prot.KX_JSRQ] = issue.MarketDate;
+                row[PROT_KX_WTMRZQDM] = issue.Code;
+                row[PROT_KX_ZQDMMC] = issue.Name;
+                row[PROT_ZDGM_WT] = TradeState.Number(issue.LotteryUnit);
+                row[PROT_KX_FXSL] = TradeState.Number(issue.Total);
+                row[PROT_KX_FXJ] = TradeState.Money(issue.Price);
+                row[PROT_KX_SXFL] = issue.FeeRate.ToString(CultureInfo.InvariantCulture);
+                row[PROT_KX_SGSLS] = TradeState.Number(applies.Sum(a => a.Amount));
+                row[PROT_KX_SGJES] = TradeState.Money(applies.Sum(a => a.Balance));
+                row[PROT_KX_SGSXFS] = TradeState.Money(applies.Sum(a => a.Fee));
+                row[PROT_KX_ZQSLS] = TradeState.Number(allotted);
+                row[PROT_KX_ZQJES] = TradeState.Money(allotted * issue.Price);
+                row[PROT_KX_ZQSXFS] = TradeState.Money(allotted * issue.Price * issue.FeeRate);
+                row[PROT_KX_SGKSRQ] = issue.StartDate;
+                row[PROT_KX_SGZZR] = issue.EndDate;
+                row[PROT_KX_MZRQ] = issue.LotteryDate;
+                row[PROT_KX_JTRQ] = issue.AllocateDate;
+                row[PROT_KX_JSRQ] = issue.MarketDate;
             }
         }
 
@@ -132,8 +100,8 @@ namespace Ralrorio.TradeServer
             apply.Price = issue.Price;
             apply.Balance = balance;
             apply.Fee = fee;
-            apply.Status = Prot.SGZT_DAISHENGOU;
-            call.Row()[Prot.KX_ID] = apply.No;
+            apply.Status = PROT_VALUE_KX_SGZT_DAISHENGOU;
+            call.Row()[PROT_KX_ID] = apply.No;
         }
 
         /// <summary>
@@ -142,7 +110,7 @@ namespace Ralrorio.TradeServer
         private static void SaleCancel(Call call)
         {
             var apply = FindApply(call, a => a.Kind == "OriginalSale" && a.No == call["ORIGINAL_SALE_APPLY.ID"]);
-            if (apply.Status != Prot.SGZT_DAISHENGOU)
+            if (apply.Status != PROT_VALUE_KX_SGZT_DAISHENGOU)
                 throw new TradeException("申请已不可撤销");
             call.Login.Frozen -= apply.Balance + apply.Fee;
             call.State.Applies.Remove(apply);
@@ -158,17 +126,17 @@ namespace Ralrorio.TradeServer
             {
                 var issue = FindIssue(call, apply.Code);
                 var row = call.Row();
-                row[Prot.KX_ID] = apply.No;
-                row[Prot.KX_WTMRZQDM] = apply.Code;
-                row[Prot.ZDGM_WT] = TradeState.Number(issue.LotteryUnit);
-                row[Prot.KX_SGSL] = TradeState.Number(apply.Amount);
-                row[Prot.KX_SGJE] = TradeState.Money(apply.Balance);
-                row[Prot.KX_SGSXF] = TradeState.Money(apply.Fee);
-                row[Prot.KX_FXSL] = TradeState.Number(issue.Total);
-                row[Prot.KX_FXJ] = TradeState.Money(issue.Price);
-                row[Prot.KX_SXFL] = issue.FeeRate.ToString(CultureInfo.InvariantCulture);
-                row[Prot.KX_SGZT] = apply.Status;
-                row[Prot.KX_SGRQ] = apply.Date;
+                row[PROT_KX_ID] = apply.No;
+                row[PROT_KX_WTMRZQDM] = apply.Code;
+                row[PROT_ZDGM_WT] = TradeState.Number(issue.LotteryUnit);
+                row[PROT_KX_SGSL] = TradeState.Number(apply.Amount);
+                row[PROT_KX_SGJE] = TradeState.Money(apply.Balance);
+                row[PROT_KX_SGSXF] = TradeState.Money(apply.Fee);
+                row[PROT_KX_FXSL] = TradeState.Number(issue.Total);
+                row[PROT_KX_FXJ] = TradeState.Money(issue.Price);
+                row[PROT_KX_SXFL] = issue.FeeRate.ToString(CultureInfo.InvariantCulture);
+                row[PROT_KX_SGZT] = apply.Status;
+                row[PROT_KX_SGRQ] = apply.Date;
             }
         }
 
@@ -179,14 +147,14 @@ namespace Ralrorio.TradeServer
         {
             var account = call.Login;
             var apply = FindApply(call, a => a.Kind == "OriginalSale" && a.No == call["ORIGINAL_SALE_APPLY.ID"]);
-            if (apply.Status != Prot.SGZT_DAIJIAOKUAN)
+            if (apply.Status != PROT_VALUE_KX_SGZT_DAIJIAOKUAN)
                 throw new TradeException("申请不在待缴款状态");
             var allotted = Allotted(apply);
             var balance = allotted * apply.Price;
             account.Frozen -= apply.Balance + apply.Fee;
             call.State.MovePosition(account, apply.Code, allotted, apply.Price, "发售缴款", apply.No);
             call.State.MoveFunds(account, -(balance + balance * FindIssue(call, apply.Code).FeeRate), "发售缴款", apply.Code, apply.No);
-            apply.Status = Prot.SGZT_YIJIAOKUAN;
+            apply.Status = PROT_VALUE_KX_SGZT_YIJIAOKUAN;
         }
 
         /// <summary>
@@ -212,9 +180,9 @@ namespace Ralrorio.TradeServer
             apply.Price = issue.Price;
             apply.Balance = balance;
             apply.Fee = fee;
-            apply.Status = Prot.SGZT_YIJIAOKUAN;
+            apply.Status = PROT_VALUE_KX_SGZT_YIJIAOKUAN;
             apply.Info["Allotted"] = TradeState.Number(amount);
-            call.Row()[Prot.KX_ID] = apply.No;
+            call.Row()[PROT_KX_ID] = apply.No;
         }
     }
 }
