@@ -6,6 +6,7 @@ namespace Ralrorio.Quote
     /// <summary>
     /// 主窗口的行情区：在行情报价、大盘指数、自选与分时走势之间切换。
     /// 客户端不连接行情服务器（CoreComm.InitQuote 为空），所以这里只记下当前视图并显示其名称，不显示行情数据。
+    /// 主窗口可把别的报表（如众筹报表）设为 Content 放在行情区，转到这里的视图时换回。
     /// </summary>
     public class MainQuote : UserControl
     {
@@ -70,6 +71,7 @@ namespace Ralrorio.Quote
         {
             viewQuote = quote;
             title.Text = name;
+            Content = title;
         }
     }
 }

@@ -48,6 +48,7 @@ namespace Ralrorio.Client
         /// </summary>
         private System.Windows.Forms.Timer _timer;
         private TopMenu _topMenu;
+        private View.CrowdFunding.CrowdFundingQuoteView _crowdFundingQuote;
         private static readonly object LoadLocked = new object();
 
         public MainWindow(DebugDelegate info)
@@ -750,6 +751,10 @@ namespace Ralrorio.Client
                     case MessageType.ForwardGeneralSortByMarket:
                         break;
                     case MessageType.ShowCrowdFunding:
+                        // 众筹报表显示在行情区；参数“求购”“求卖”等选其列表（别的参数只显示报表）
+                        _crowdFundingQuote = _crowdFundingQuote ?? new View.CrowdFunding.CrowdFundingQuoteView();
+                        QuoteMain.Content = _crowdFundingQuote;
+                        _crowdFundingQuote.SetShowView(ctrlMessage.Data as string);
                         break;
                     case MessageType.HideCrowdFunding:
                         break;

@@ -90,10 +90,10 @@ namespace Ralrorio.Base.Common
 
         public const string CfItemQuerySelf = "CfItemQuerySelf";
 
-        /// <summary>关闭意向交易窗口的消息</summary>
-        public const string COMMAND_CLOSE_CF_INTENT_BUY = "CloseCfIntentBuy";
+        /// <summary>关闭意向交易窗口的消息：券商设置中的字符串键，意向交易界面以 GetStringBrokerInSetting(100063/100061) 比较</summary>
+        public const string COMMAND_CLOSE_CF_INTENT_BUY = "100063";
 
-        public const string COMMAND_CLOSE_CF_INTENT_SELL = "CloseCfIntentSell";
+        public const string COMMAND_CLOSE_CF_INTENT_SELL = "100061";
 
         /// <summary>应答字段：产品名称、可用资金、可用份额</summary>
         public const string CfName = "cf_name";

@@ -4,6 +4,7 @@ using System.Linq;
 using Ralrorio.Base.Api;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Config;
+using Ralrorio.Base.Constant;
 
 namespace Ralrorio.TradeServer
 {
@@ -202,6 +203,14 @@ namespace Ralrorio.TradeServer
             holding.Amount -= amount;
             call.State.MoveFunds(seller, money, "众筹卖出", order.Code, order.No);
             order.Remaining -= amount;
+            // 成交方的这笔委托即时成交完，记在其当日委托中
+            var deal = new CfOrder
+            {
+                No = call.State.NextNo(), Account = account.AccountNo, Code = order.Code, IsBuy = !order.IsBuy, Price = order.Price,
+                Amount = amount, Remaining = 0, Date = call.State.Today
+            };
+            call.State.CfOrders.Add(deal);
+            call.Row()[ReadBackValue.ENTRUST_NO] = deal.No;
         }
 
         private static void CfOrderCancel(Call call)
@@ -230,10 +239,11 @@ namespace Ralrorio.TradeServer
                 row[ReadBackValue.ENTRUST_NO] = order.No;
                 row[ReadBackValue.LOCALSTOCKCODE] = order.Code;
                 row[ReadBackValue.NAME] = call.State.CfItems.First(i => i.Code == order.Code).Name;
-                row[ReadBackValue.B_NUMBER] = TradeState.Number(order.Remaining);
+                row[ReadBackValue.B_NUMBER] = TradeState.Number(order.Open ? order.Remaining : order.Amount);
                 row[ReadBackValue.OCCUR_BALANCE] = TradeState.Money(order.Price);
-                row[ReadBackValue.ACTUAL_OCCUR_TYPE] = order.IsBuy ? "求购" : "求卖";
-                row[ReadBackValue.ORDER_STATE] = order.Open ? "0" : "9";
+                row[ReadBackValue.ACTUAL_OCCUR_TYPE] = order.IsBuy ? ConstDefine.ORDER_BUY : ConstDefine.ORDER_SELL;
+                // 状态码同客户端 CrowdFundingQuoteModel：0 可撤（待撤）、2 已撤；成交完的为 9
+                row[ReadBackValue.ORDER_STATE] = order.Open ? "0" : order.Cancelled ? "2" : "9";
                 row[ReadBackValue.ARRIVE_DATE] = order.Date;
             }
         }

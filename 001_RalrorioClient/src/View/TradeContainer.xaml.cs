@@ -58,11 +58,14 @@ namespace Ralrorio.Client.View
         }
         public void ForwardCrowdFunding(CrowdFundingQuoteModel model)
         {
+            TabControlTrade.SelectedItem = TabItemCrowdFunding;
+            CrowdFundingView.ForwardCfDealTradeView(model);
         }
 
         public void ForwardCrowdFunding(CfItemQueryModel model)
         {
-            
+            TabControlTrade.SelectedItem = TabItemCrowdFunding;
+            CrowdFundingView.ForwardCfDealTradeView(model);
         }
     }
 }

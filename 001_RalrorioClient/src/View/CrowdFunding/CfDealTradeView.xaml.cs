@@ -30,14 +30,14 @@ namespace Ralrorio.Client.View.CrowdFunding
             // own view model are handled here.
             Messenger.Default.Register<GalaSoft.MvvmLight.Messaging.NotificationMessage>(this, this.ViewModel, message =>
             {
-                if (message.Notification.Equals("委托确认"))
+                if (message.Notification.Equals("OneKeyShareQuery"))
                 {
-                    // Both the confirm and the cancel outcomes refresh the crowdfunding list and
-                    // then clear the form.
+                    // Both the buy and the sell outcomes show the crowdfunding board and then
+                    // clear the form.
                     Messenger.Default.Send(CtrlMessage.CreateMessage(MessageType.ShowCrowdFunding, "买入赞成"));
                     this.Reset();
                 }
-                if (message.Notification.Equals("委托撤销"))
+                if (message.Notification.Equals("OneKeyShareSell"))
                 {
                     Messenger.Default.Send(CtrlMessage.CreateMessage(MessageType.ShowCrowdFunding, "买入反对"));
                     this.Reset();
@@ -55,8 +55,8 @@ namespace Ralrorio.Client.View.CrowdFunding
             this.textSymbol.Text = string.Empty;
             this.textName.Text = string.Empty;
             this.ViewModel.CfName = string.Empty;
-            // The available funds are cleared through the view model because that field is bound;
-            // the available sell quantity has no binding and is cleared directly.
+            // The available funds are cleared through the view model; the available sell quantity
+            // is bound two-way, so clearing it directly clears the view model's value too.
             this.ViewModel.MoneyAvailable = string.Empty;
             this.textSymbol.Text = string.Empty;
             this.buyNum.Text = string.Empty;
@@ -131,9 +131,10 @@ namespace Ralrorio.Client.View.CrowdFunding
             this.ViewModel.EntrustNum = model.CfEntrustNum;
             this.textSymbol.Text = model.CfCode;
             this.textName.Text = model.CfName;
-            // Only "B" and "S" choose a direction and fill that side's fields; any other value
-            // leaves the direction and those fields unchanged and sends no query.
-            if (model.CfEntrustBs == "B")
+            // The row is the other side's intent: a sell intent (赎回) is bought here and a buy
+            // intent (申购) is sold; any other value leaves the direction and those fields
+            // unchanged and sends no query.
+            if (model.CfEntrustBs == Ralrorio.Base.Constant.ConstString.ICOpt_Redem)
             {
                 this.BuySellComboBox.SelectedIndex = 0;
                 this.buyNum.Text = model.CfRightNumber;
@@ -143,7 +144,7 @@ namespace Ralrorio.Client.View.CrowdFunding
                 // available quantity, which is queried instead.
                 this.ViewModel.SendRequestQueryAsset();
             }
-            else if(model.CfEntrustBs == "S")
+            else if(model.CfEntrustBs == Ralrorio.Base.Constant.ConstString.ICOpt_Subs)
             {
                 this.BuySellComboBox.SelectedIndex = 1;
                 this.sellNum.Text = model.CfRightNumber;
