@@ -6,11 +6,13 @@ using System.Windows.Controls.Primitives;
 namespace Ralrorio.Quote.View
 {
     /// <summary>
-    /// 横排菜单：每项一个按钮，点击时选中该项并发出 MenuSelected。
+    /// 横排菜单：每项一个按钮，点击时选中该项并发出 MenuSelected；由代码选中别的项时也发出。
     /// </summary>
     public class HorizontalMenu : UserControl
     {
         private readonly StackPanel panel = new StackPanel { Orientation = Orientation.Horizontal };
+
+        private string selected;
 
         public HorizontalMenu()
         {
@@ -39,8 +41,9 @@ namespace Ralrorio.Quote.View
                 var item = new ToggleButton { Content = text, Width = MenuLength };
                 item.Click += (sender, e) =>
                 {
+                    var same = text == selected;
                     Select(text);
-                    if (MenuSelected != null)
+                    if (same && MenuSelected != null)
                     {
                         MenuSelected(text);
                     }
@@ -50,13 +53,21 @@ namespace Ralrorio.Quote.View
         }
 
         /// <summary>
-        /// 选中文字为 text 的项，其余取消选中。
+        /// 选中文字为 text 的项，其余取消选中；选中的项有变时发出 MenuSelected。
         /// </summary>
         public void Select(string text)
         {
             foreach (ToggleButton item in panel.Children)
             {
                 item.IsChecked = Equals(item.Content, text);
+            }
+            if (text != selected)
+            {
+                selected = text;
+                if (MenuSelected != null)
+                {
+                    MenuSelected(text);
+                }
             }
         }
     }

@@ -89,8 +89,8 @@ namespace Ralrorio.Client.View.CrowdFunding
 			this.numericUpDownQuantityBuy.Text = string.Empty;
 			this.tradeMoneyBuy.Text = string.Empty;
 
-			// Reset does not clear CfEnableNumber itself; that happens through TextChanged when
-			// the code box goes from non-empty to empty.
+			// The sellable quantity is bound two-way, so clearing it here clears CfEnableNumber too
+			// and the binding stays.
 			this.textAvailableSell.Text = string.Empty;
 			this.numericUpDownQuantitySell.Text = string.Empty;
 			this.tradeMoneySell.Text = string.Empty;
