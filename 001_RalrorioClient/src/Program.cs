@@ -15,6 +15,8 @@ namespace Ralrorio.Client
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void Main()
         {
+            Application.ThreadException += Application_ThreadException;
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
             App app = new App();
             // App.xaml must be loaded before Run so that its resources and startup settings apply
             // to the first window.

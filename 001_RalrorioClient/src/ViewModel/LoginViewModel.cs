@@ -137,19 +137,19 @@ namespace Ralrorio.Client.ViewModel
                     //登录检查
                     if (String.IsNullOrEmpty(Account))
                     {
-                        TextTip = CoreResource.GetString("account_empty");
+                        TextTip = CoreResource.GetString("Login_AccountNeeded");
                         return;
                     }
 
                     if (String.IsNullOrEmpty(Password))
                     {
-                        TextTip = CoreResource.GetString("password_empty");
+                        TextTip = CoreResource.GetString("Login_PwdNeeded");
                         return;
                     }
 
                     if (String.IsNullOrEmpty(IdentifyingCode))
                     {
-                        TextTip = CoreResource.GetString("identifying_code_empty");
+                        TextTip = CoreResource.GetString("Login_IdentifyingCodeNeeded");
                         return;
                     }
 
@@ -184,7 +184,7 @@ namespace Ralrorio.Client.ViewModel
             base.ResClientLogin(dataset);
             if (dataset.ReturnCode == 0)
             {
-                TextTip = CoreResource.GetString("loggin_success"); //登录成功
+                TextTip = CoreResource.GetString("Login_Success"); //登录成功
                 // The remembered account is the UserID from the first response row, not the typed
                 // Account. A response with an empty Value would throw here.
                 Settings.Default.RememberAccount = Settings.Default.IsRememberAccount ? dataset.Value[0]["UserID"] : String.Empty;

@@ -59,6 +59,7 @@ namespace Ralrorio.Client.View.Log
                     // A Close notification draws a new picture code, so the next try cannot reuse
                     // the old one.
                     IdentifyingCode();
+                    DispatcherHelper.CheckBeginInvokeOnUI(() => textPassword.Password = ViewModelLogin.Password);
                 }
             });
             IsVisibleChanged += (sender, e) =>
@@ -203,6 +204,11 @@ namespace Ralrorio.Client.View.Log
                 // "7290", for the view model to check against the typed code.
                 ViewModelLogin.IdentifyingCodeReal = string.Join("", imgMessages.Select(i => i.ToString(CultureInfo.InvariantCulture)).ToArray());
             });
+        }
+
+        private void TextPassword_OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ViewModelLogin.Password = textPassword.Password;
         }
 
         private void StackPanelIdentifyingCode_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -49,6 +49,16 @@ namespace Ralrorio.Client.View.Log
             });
         }
 
+        private void PasswordNew_OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ViewModelResetPwd.NewPassword = PasswordNew.Password;
+        }
+
+        private void PasswordConfirm_OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ViewModelResetPwd.NewPasswordAgain = PasswordConfirm.Password;
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             if (e.Key == Key.Escape)
