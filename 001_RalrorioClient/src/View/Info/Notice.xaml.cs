@@ -7,6 +7,7 @@ using mshtml;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Ralrorio.Base.Common;
+using Ralrorio.Client.Core;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Client.Properties;
 using Ralrorio.Expression.Controls;
@@ -47,6 +48,9 @@ namespace Ralrorio.Client.View.Info
                 });
             });
             Closing += OnClosing;
+            // 公告窗口在主窗口载入后才建，连上公共服务器时所发 ReqLoad 的应答已先到达；
+            // 在此再请求一次，应答交给本窗口的 ModelNoticeView
+            CoreComm.Instance().ReqLoad();
         }
 
         /// <summary>
