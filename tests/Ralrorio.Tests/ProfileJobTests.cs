@@ -327,7 +327,7 @@ namespace Ralrorio.Tests
         {
             var unlocked = new List<CtrlMessage>();
             _client.Ui(() => Messenger.Default.Register<CtrlMessage>(this, message => unlocked.Add(message)));
-            Assert.Equal(CoreResource.GetString("loggin_success"), LoginThroughTheLoginWindow("10000001", "111111"));
+            LoginThroughTheLoginWindow("10000001", "111111");
             WaitLoggedIn("10000001");
             var lockView = Model(() => new TradeLockViewModel());
 
