@@ -68,7 +68,7 @@ namespace Ralrorio.Client.View.Other
             // empty, and nothing is sent while the mobile is invalid.
             if (!CommonUtil.IsMobile(textMobile.Text))
             {
-                FXMessageManager.Instance().Show(RalrorioUI.GetString("TipTitle"), CoreResource.GetString("Msg_MobileError"), MessageBoxButton.OK, MessageBoxImage.Error);
+                FXMessageManager.Instance().Show(CoreResource.GetString("Msg_MobileError"), RalrorioUI.GetString("TipTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
             else
             {
@@ -174,7 +174,7 @@ namespace Ralrorio.Client.View.Other
             {
                 if (dataset.ReturnCode == 0)
                 {
-                    FXMessageManager.Instance().Show(RalrorioUI.GetString("Success"), CoreResource.GetString("Msg_ModifySucc"),MessageBoxButton.OK,MessageBoxImage.Information);
+                    FXMessageManager.Instance().Show(CoreResource.GetString("Msg_ModifySucc"), RalrorioUI.GetString("Success"),MessageBoxButton.OK,MessageBoxImage.Information);
                 }
                 else
                 {

@@ -38,7 +38,7 @@ namespace Ralrorio.Client.View.Status
             Settings.Default.Language = (string)LangButton.Content == "zh-CN" ? "en-US" : "zh-CN";
             // Saved right away, but the language only changes after a restart.
             Settings.Default.Save();
-            FXMessageManager.Instance().Show("About", "Setting has changed, please restart this application.", System.Windows.MessageBoxButton.OK, MessageBoxImage.Asterisk, MsgDirection.None);
+            FXMessageManager.Instance().Show("Setting has changed, please restart this application.", "About", System.Windows.MessageBoxButton.OK, MessageBoxImage.Asterisk, MsgDirection.None);
         }
     }
 }
