@@ -33,12 +33,12 @@ namespace Ralrorio.TradeServer
             functions[CommNames.Function("查询市代码")] = functions[CommNames.Function("查询市代码EX")] = BankCityList;
             functions[CommNames.Function("查询支行代码")] = functions[CommNames.Function("查询支行代码EX")] = BankBranchList;
             functions[CommNames.Function("光大查询支行代码")] = BankBranchCeb;
-            functions[TradeFuncNo.OpenAccountCMBC] = call => Cmbc(call, "0", "2");
-            functions[TradeFuncNo.SignBankCMBC] = call => Cmbc(call, "2", "3");
-            functions[TradeFuncNo.BindBankCMBC] = call => Cmbc(call, "3", "1");
-            functions[TradeFuncNo.UnBindBankCMBC] = call => Cmbc(call, "1", "4");
-            functions[TradeFuncNo.CancelAccountCMBC] = call => Cmbc(call, null, "0");
-            functions[TradeFuncNo.PersonalHomepageCMBC] = call => Cmbc(call, null, null);
+            functions[TradeFuncNo.OpenAccountCMBC] = call => Cmbc(call, "1", "2");
+            functions[TradeFuncNo.SignBankCMBC] = call => Cmbc(call, "2", "5");
+            functions[TradeFuncNo.BindBankCMBC] = call => Cmbc(call, "5", "4");
+            functions[TradeFuncNo.UnBindBankCMBC] = call => Cmbc(call, "34", "5");
+            functions[TradeFuncNo.CancelAccountCMBC] = call => Cmbc(call, "25", "1");
+            functions[TradeFuncNo.PersonalHomepageCMBC] = call => Cmbc(call, "2345", null);
             functions[TradeFuncNo.ModifyCashInfo] = ModifyCashInfo;
         }
 
@@ -94,9 +94,10 @@ namespace Ralrorio.TradeServer
                 row["bankchannel"] = row["BankChannel"] = row["channel_code"] = row["BANKCHANNEL"] = bank["BankChannel"];
                 row["bankbranchno"] = row["BankCode"] = row["bank_code"] = row["BANKCODE"] = row["Code"] = bank["BankCode"];
                 row["bankname"] = row["BankName"] = row["bank_name"] = row["BANKNAME"] = row["Bank"] = bank["BankName"];
+                // 修改银行通道界面以 BANK_NAME 为通道、BANK_BRANCH_NAME 为银行名称
                 row[TagName.BANK_CODE] = bank["BankCode"];
-                row[TagName.BANK_NAME] = bank["BankName"];
-                row[TagName.BANK_BRANCH_NAME] = bank["BranchName"];
+                row[TagName.BANK_NAME] = bank["BankChannel"];
+                row[TagName.BANK_BRANCH_NAME] = bank["BankName"];
             }
         }
 
@@ -134,7 +135,7 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 签约：浙商通道须短信验证且姓名与账户相符；签约记录换成新的银行账号，银行密码为所给的
+        /// 签约：浙商通道须短信验证且姓名与账户相符；签约记录换成新的银行账号与联行号
         /// </summary>
         private static void SignBank(Call call, bool withSms)
         {
@@ -154,9 +155,9 @@ namespace Ralrorio.TradeServer
                 ["BankChannel"] = bank["BankChannel"], ["BankChannelName"] = bank["BankName"], ["BankCode"] = bank["BankCode"], ["BankName"] = bank["BankName"],
                 ["BankCardNo"] = call[CommField("银行帐号")], ["BankAcctStatus"] = "1", ["BankAcctType"] = "0",
                 ["MobileTel"] = call[CommField("手机号")] ?? Info(account, "ClientMobile"), ["BankSubAcct"] = "S" + account.AccountNo, ["OrganFlag"] = "0",
-                ["OrganName"] = "", ["CurrCode"] = "RMB", ["BankRoute"] = "0", ["CreateTime"] = now, ["UpdateTime"] = now, ["Remark"] = ""
+                ["OrganName"] = "", ["CurrCode"] = "RMB", ["BankRoute"] = "0", ["CreateTime"] = now, ["UpdateTime"] = now, ["Remark"] = "",
+                ["BankPayNo"] = call[CommField("银行账号密码")]
             };
-            account.BankPassword = call[CommField("银行账号密码")];
         }
 
         private static Dictionary<string, string> SignedBank(Call call)
@@ -177,7 +178,7 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 签约变更：换银行与账号（浙商通道须短信验证）
+        /// 签约变更：换银行、账号与联行号（浙商通道须短信验证）
         /// </summary>
         private static void ChangeBankAcctNo(Call call, bool withSms)
         {
@@ -190,16 +191,18 @@ namespace Ralrorio.TradeServer
             sign["BankCardNo"] = call[CommField("银行帐号")];
             if (withSms)
                 sign["MobileTel"] = call[CommField("手机号")];
+            sign["BankPayNo"] = call[CommField("银行账号密码")];
             sign["UpdateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            call.Login.BankPassword = call[CommField("银行账号密码")];
         }
 
         /// <summary>
-        /// 修改客户银行：换通道、银行、账号与账户类型；带了银行密码时一并更换
+        /// 修改客户银行：未绑定时（签约信息界面只在此时可点）换通道、银行、账号与账户类型；带了联行号时一并更换
         /// </summary>
         private static void ModifyBankChannel(Call call)
         {
-            var sign = SignedBank(call);
+            var sign = call.Login.BankSign;
+            if (sign.Count == 0 || sign["BankAcctStatus"] == "1")
+                throw new TradeException("已绑定银行，请先解除签约");
             var bank = FindBank(call, call[CommField("银行通道")], call[CommField("银行代码")]);
             sign["BankChannel"] = bank["BankChannel"];
             sign["BankChannelName"] = sign["BankName"] = bank["BankName"];
@@ -208,16 +211,17 @@ namespace Ralrorio.TradeServer
             sign["BankAcctType"] = call[CommField("账户类型")];
             sign["UpdateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             if (!string.IsNullOrEmpty(call[CommField("银行账号密码")]))
-                call.Login.BankPassword = call[CommField("银行账号密码")];
+                sign["BankPayNo"] = call[CommField("银行账号密码")];
         }
 
         /// <summary>
-        /// 修改客户资料：新旧手机号各验证一次短信，换预留手机号
+        /// 修改客户资料：新手机号验证短信，机构户（界面只对其显示原手机号）原手机号也验证；换预留手机号
         /// </summary>
         private static void ChangeCustomerInfo(Call call)
         {
             var sign = SignedBank(call);
-            call.State.CheckSms(call["smsToken"], call["smsVerifyCode"]);
+            if (sign["OrganFlag"] != "0")
+                call.State.CheckSms(call["smsToken"], call["smsVerifyCode"]);
             call.State.CheckSms(call["smsTokenNew"], call["smsVerifyCodeNew"]);
             sign["MobileTel"] = call["mobileTelNew"];
             sign["UpdateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -271,21 +275,16 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 民生银行：开户、签约、绑定、解绑、销户依次改签约状态（from 为须处的状态，null 为不限），
-        /// 应答银行页面地址（BankPageUrl 加功能与客户号）
+        /// 民生银行：签约状态按签约信息界面民生通道的按钮（1 可开户；2 可签约、注销；5 可绑定、注销；3、4 可解绑；
+        /// 2 至 5 可进个人主页），from 为可办理的状态，to 为办理后的；应答银行页面地址（BankPageUrl 加功能与客户号）
         /// </summary>
         private static void Cmbc(Call call, string from, string to)
         {
-            var account = call.Login;
-            var status = account.BankSign.TryGetValue("BankAcctStatus", out var current) ? current : "0";
-            if (from != null && status != from && !(from == "0" && status == "4"))
+            var sign = call.Login.BankSign;
+            if (sign.Count == 0 || sign["BankChannel"] != "cmbc" || !from.Contains(sign["BankAcctStatus"]))
                 throw new TradeException("当前签约状态下不能办理此业务");
             if (to != null)
-            {
-                if (account.BankSign.Count == 0 || account.BankSign["BankChannel"] != "cmbc")
-                    account.BankSign = new Dictionary<string, string>(FindBank(call, "cmbc", "CMBC")) { ["BankCardNo"] = "", ["BankSubAcct"] = "S" + account.AccountNo, ["Remark"] = "" };
-                account.BankSign["BankAcctStatus"] = to;
-            }
+                sign["BankAcctStatus"] = to;
             call.Row()["BankUrl"] = call.State.BankPageUrl + "?func=" + call.FuncNo + "&custAcctId=" + call["custAcctId"];
         }
 
@@ -294,7 +293,9 @@ namespace Ralrorio.TradeServer
         /// </summary>
         private static void ModifyCashInfo(Call call)
         {
-            var sign = SignedBank(call);
+            var sign = call.Login.BankSign;
+            if (sign.Count == 0)
+                throw new TradeException("尚未签约银行");
             if (call["operFlag"] == "MOBILETEL")
             {
                 if (call["oldMobileTel"] != sign["MobileTel"])

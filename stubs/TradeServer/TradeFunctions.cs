@@ -439,15 +439,15 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 快捷出入金：须已签约（BankAcctStatus 1）且银行密码正确；带短信令牌时核对验证码
+        /// 快捷出入金：须已签约（BankAcctStatus 1）且资金密码正确；带短信令牌时核对验证码
         /// </summary>
         private static void SimpleCash(Call call, bool cashIn)
         {
             var account = call.Login;
             if (!account.BankSign.TryGetValue("BankAcctStatus", out var status) || status != "1")
                 throw new TradeException("尚未签约银行");
-            if (call["74EE"] != account.BankPassword)
-                throw new TradeException("银行密码错误");
+            if (call["74EE"] != account.FundPassword)
+                throw new TradeException("资金密码错误");
             if (!string.IsNullOrEmpty(call["4454"]))
                 call.State.CheckSms(call["4454"], call["4472"]);
             var journal = call.State.Cash(account, cashIn, call.Decimal("758C"), account.BankSign["BankName"]);

@@ -361,11 +361,9 @@ namespace Ralrorio.TradeServer
         public List<Dictionary<string, string>> ScoreUnfreeze { get; set; } = new List<Dictionary<string, string>>();
 
         /// <summary>
-        /// 银行签约记录；BankPassword 为银行密码，出入金时核对
+        /// 银行签约记录（BankPayNo 为签约时所给的联行号）
         /// </summary>
         public Dictionary<string, string> BankSign { get; set; } = new Dictionary<string, string>();
-
-        public string BankPassword { get; set; }
 
         /// <summary>
         /// 可交收的货物

@@ -105,14 +105,14 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
-        public void CashNeedsTheBankPasswordAndEnoughFundsAndIsListed()
+        public void CashNeedsTheFundPasswordAndEnoughFundsAndIsListed()
         {
             Dictionary<string, object> Cash(string amount, string password) => new Dictionary<string, object> { ["7580"] = "10000002", ["758C"] = amount, ["74EE"] = password, ["4454"] = "", ["4472"] = "" };
 
             Assert.NotEqual(0, Send("75B8", "10000002", Cash("1000", "wrong")).ReturnCode);
-            Assert.NotEqual(0, Send("75BA", "10000002", Cash("300000.01", "654321")).ReturnCode);
-            Assert.Equal(0, Send("75B8", "10000002", Cash("1000", "654321")).ReturnCode);
-            Assert.Equal(0, Send("75BA", "10000002", Cash("500", "654321")).ReturnCode);
+            Assert.NotEqual(0, Send("75BA", "10000002", Cash("300000.01", "222222")).ReturnCode);
+            Assert.Equal(0, Send("75B8", "10000002", Cash("1000", "222222")).ReturnCode);
+            Assert.Equal(0, Send("75BA", "10000002", Cash("500", "222222")).ReturnCode);
 
             Assert.Equal(300500m, _state.FindAccount("10000002").Balance);
             var listed = ((TradeData)Send("75D4", "10000002", new Dictionary<string, object>()).Data).Table;

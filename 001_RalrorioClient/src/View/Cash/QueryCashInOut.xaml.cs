@@ -623,10 +623,6 @@ namespace Ralrorio.Client.View.Cash
             {
                 // AbsoluteUri gives the parsed, escaped form of the address.
                 url = uri.AbsoluteUri;
-                Process p = new Process();
-                p.StartInfo = new ProcessStartInfo($"\"www.baidu.com\"", url);
-                p.Start();
-
                 try
                 {
                     //打开默认浏览器打开网址
@@ -636,7 +632,6 @@ namespace Ralrorio.Client.View.Cash
                 {
                     Process.Start(url);
                 }
-                Process.Start("explorer.exe", url);
             }
         }
 
