@@ -77,9 +77,12 @@ namespace Ralrorio.TradeServer
             row["Remark"] = sign["Remark"];
         }
 
+        /// <summary>
+        /// 通道与银行代码所指的银行；环迅界面以银行名称为通道
+        /// </summary>
         private static Dictionary<string, string> FindBank(Call call, string channel, string code)
         {
-            return call.State.Banks.FirstOrDefault(b => b["BankChannel"] == channel && b["BankCode"] == code)
+            return call.State.Banks.FirstOrDefault(b => (b["BankChannel"] == channel || b["BankName"] == channel) && b["BankCode"] == code)
                 ?? throw new TradeException("不支持的银行：" + channel + " " + code);
         }
 
@@ -196,15 +199,19 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 修改客户银行：未绑定时（签约信息界面只在此时可点）换通道、银行、账号与账户类型；带了联行号时一并更换
+        /// 修改客户银行：换通道、银行、账号与账户类型，带了联行号时一并更换。修改银行通道界面只在未绑定时可点；
+        /// 环迅界面（币种 EFUN_HX）修改银行账号，改为环迅通道
         /// </summary>
         private static void ModifyBankChannel(Call call)
         {
             var sign = call.Login.BankSign;
-            if (sign.Count == 0 || sign["BankAcctStatus"] == "1")
+            var hx = call[CommField("币种")] == "EFUN_HX";
+            if (sign.Count == 0)
+                throw new TradeException("尚未签约银行");
+            if (!hx && sign["BankAcctStatus"] == "1")
                 throw new TradeException("已绑定银行，请先解除签约");
             var bank = FindBank(call, call[CommField("银行通道")], call[CommField("银行代码")]);
-            sign["BankChannel"] = bank["BankChannel"];
+            sign["BankChannel"] = hx ? "hxpay" : bank["BankChannel"];
             sign["BankChannelName"] = sign["BankName"] = bank["BankName"];
             sign["BankCode"] = bank["BankCode"];
             sign["BankCardNo"] = call[CommField("银行帐号")];
@@ -227,9 +234,12 @@ namespace Ralrorio.TradeServer
             sign["UpdateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
+        /// <summary>
+        /// 按通道（环迅界面为银行名称）、省、市与银行名称筛选的支行
+        /// </summary>
         private static IEnumerable<Dictionary<string, string>> Branches(Call call)
         {
-            return call.State.Banks.Where(b => call.Matches(CommField("银行通道"), b["BankChannel"]) && call.Matches(CommField("银行省代码"), b["Province"])
+            return call.State.Banks.Where(b => (call.Matches(CommField("银行通道"), b["BankChannel"]) || call.Matches(CommField("银行通道"), b["BankName"])) && call.Matches(CommField("银行省代码"), b["Province"])
                 && call.Matches(CommField("银行市代码"), b["City"]) && call.Matches(CommField("银行全称"), b["BankName"]));
         }
 

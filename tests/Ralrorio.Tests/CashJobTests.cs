@@ -479,6 +479,42 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void HxAccountChangeTakesTheBankAsChannelAndMovesToHxPay()
+        {
+            _client.Login("10000001", "111111");
+            var account = _client.State.FindAccount("10000001");
+            // 签约信息页民生通道不设“修改银行账号”按钮的状态，按钮照常可点，打开环迅的对话框
+            account.BankSign = new Dictionary<string, string>(account.BankSign) { ["BankChannel"] = "cmbc", ["BankAcctStatus"] = "2" };
+            var modify = Dialog<ModifyBankAcctNoHxViewModel>(vm =>
+            {
+                vm.BankChannel = EnumBank.HXPAY.GetValue();
+                vm.MobileTel = "13800000001";
+            });
+            var errors = Watch(modify, out var finished);
+
+            Assert.True(_client.WaitFor(() => modify.BankCodeCollection != null));
+            Assert.Equal("浙商银行", modify.BankChannel);
+            _client.Ui(() => modify.BankCode = modify.BankCodeCollection.Single());
+            Assert.True(_client.WaitFor(() => modify.ProvCollection != null));
+            _client.Ui(() => modify.ProvSelected = modify.ProvCollection.Single());
+            Assert.True(_client.WaitFor(() => modify.CityCollection != null));
+            _client.Ui(() => modify.CitySelected = modify.CityCollection.Single());
+            Assert.True(_client.WaitFor(() => modify.BranchCollection != null));
+            _client.Ui(() =>
+            {
+                modify.BranchSelected = modify.BranchCollection.Single();
+                modify.BankAcctNo = "6222000000000055";
+                Call(modify, "OnSubmitEx");
+            });
+
+            Assert.True(_client.WaitFor(finished), "修改没有完成：" + string.Join("；", errors));
+            var changed = SignInfo();
+            Assert.Equal(EnumBank.HXPAY.GetValue(), changed["BankChannel"]);
+            Assert.Equal("6222000000000055", changed["BankCardNo"]);
+            Assert.Equal("浙商银行杭州分行", changed["BankPayNo"]);
+        }
+
+        [Fact]
         public void CustomerInfoChangeSetsTheNewMobileVerifiedBySms()
         {
             _client.Login("10000001", "111111");
