@@ -306,7 +306,7 @@ namespace Ralrorio.Client.ViewModel
                         {
                             if (result == MessageBoxResult.OK || result == MessageBoxResult.Yes)
                             {
-                                CoreComm.Instance().ReqSpOrderInsert(Symbol, price, quantity, "3",
+                                CoreComm.Instance().ReqSpOrderInsert(Symbol, price, quantity, "1",
                                     SelectedProp.Value, UniqueId);
                                 // Blocks further submissions until an order-insert response
                                 // arrives.
@@ -346,10 +346,10 @@ namespace Ralrorio.Client.ViewModel
             if (dataset.Token != null && dataset.Token.CtrlToken != UniqueId && dataset.Token.CtrlToken != UniqueId + Symbol)
                 return;
             Available = dataset.ReturnCode == 0 ? dataset.Value[0]["quantity_available"] : String.Empty;
-            // Only queries tagged with the symbol ask the view to refresh the symbol information.
+            // Only queries tagged with the symbol ask the view to set the default quantity.
             if (dataset.Token != null && dataset.Token.CtrlToken == UniqueId + Symbol)
             {
-                Messenger.Default.Send(new NotificationMessage("RefreshSymbolInformation"), UniqueId);
+                Messenger.Default.Send(new NotificationMessage("SetFixCount"), UniqueId);
             }
         }
 
@@ -373,7 +373,7 @@ namespace Ralrorio.Client.ViewModel
                         result =>
                         {
                             Messenger.Default.Send(CtrlMessage.CreateMessage(MessageType.RefreshCurQuerySp, null));
-                            Messenger.Default.Send(new NotificationMessage("OrderInsertSuccess"), UniqueId);
+                            Messenger.Default.Send(new NotificationMessage("FocusSymbol"), UniqueId);
                         })
                     {
                         Caption = CoreResource.GetString("WF_TFE1183"),
@@ -386,7 +386,7 @@ namespace Ralrorio.Client.ViewModel
                         dataset.Value[0]["errs_msg"], 
                         result =>
                         {
-                            Messenger.Default.Send(new NotificationMessage("OrderInsertFailure"), UniqueId);
+                            Messenger.Default.Send(new NotificationMessage("FocusToPrice"), UniqueId);
                         })
                     {
                         Caption = CoreResource.GetString("SYS_WARN"),
@@ -408,7 +408,7 @@ namespace Ralrorio.Client.ViewModel
                     dataset.ErrorInfo, 
                     result =>
                     {
-                        Messenger.Default.Send(new NotificationMessage("OrderInsertFailure"), UniqueId);
+                        Messenger.Default.Send(new NotificationMessage("FocusToPrice"), UniqueId);
                     })
                 {
                     Caption = CoreResource.GetString("SYS_WARN"),

@@ -219,8 +219,8 @@ namespace Ralrorio.Client.ViewModel
                             }
                         }
                         // Passing Symbol as the code makes the request token UniqueId + Symbol.
-                        // ResSpSellAvailable compares against that token before moving focus to
-                        // the volume field.
+                        // ResSpSellAvailable compares against that token before the view sets
+                        // the default quantity.
                         base.ReqSellAvailable.Execute(base.Symbol);
                         return;
                     }
@@ -282,7 +282,7 @@ namespace Ralrorio.Client.ViewModel
                                 // opened, not the fields at confirmation time. The flag is cleared
                                 // only on OK or Yes, and it blocks further sends until
                                 // ResSpOrderInsert runs.
-                                CoreComm.Instance().ReqSpOrderInsert(this.Symbol, price, quantity, "3", this.SelectedProp.Value, this.UniqueId);
+                                CoreComm.Instance().ReqSpOrderInsert(this.Symbol, price, quantity, "2", this.SelectedProp.Value, this.UniqueId);
                                 this.CanOrderInsert = false;
                             }
                         })
@@ -315,11 +315,11 @@ namespace Ralrorio.Client.ViewModel
                     if (current["TRD_CODE"] == base.Symbol)
                     {
                         base.Available = current["USABLE_QTY"];
-                        // Focus moves only for the answer to the request sent with UniqueId +
-                        // Symbol, which is the one issued from SymbolInputDone.
+                        // The default quantity is set only for the answer to the request sent
+                        // with UniqueId + Symbol, which is the one issued from SymbolInputDone.
                         if (dataset.Token.CtrlToken == base.UniqueId + base.Symbol)
                         {
-                            Messenger.Default.Send<NotificationMessage>(new NotificationMessage("FocusOnVol"), base.UniqueId);
+                            Messenger.Default.Send<NotificationMessage>(new NotificationMessage("OrderReenter"), base.UniqueId);
                         }
                         break;
                     }
@@ -352,7 +352,7 @@ namespace Ralrorio.Client.ViewModel
                         // After the success dialog is closed, the open-position query is refreshed
                         // and the symbol is reset.
                         Messenger.Default.Send<CtrlMessage>(CtrlMessage.CreateMessage(MessageType.RefreshCurQuerySp, null));
-                        Messenger.Default.Send<NotificationMessage>(new NotificationMessage("ResetSymbol"), this.UniqueId);
+                        Messenger.Default.Send<NotificationMessage>(new NotificationMessage("FocusOrderOk"), this.UniqueId);
                     })
                     {
                         Caption = CoreResource.GetString("提示"),
@@ -364,7 +364,7 @@ namespace Ralrorio.Client.ViewModel
                 {
                     dialogMessage = new DialogMessage(dataset.Value[0]["RESULT_MSG"], delegate(MessageBoxResult result)
                     {
-                        Messenger.Default.Send<NotificationMessage>(new NotificationMessage("FocusOnSymbol"), this.UniqueId);
+                        Messenger.Default.Send<NotificationMessage>(new NotificationMessage("FocusReset"), this.UniqueId);
                     })
                     {
                         Caption = CoreResource.GetString("错误"),
@@ -383,7 +383,7 @@ namespace Ralrorio.Client.ViewModel
             {
                 dialogMessage = new DialogMessage(dataset.ErrorInfo, delegate(MessageBoxResult result)
                 {
-                    Messenger.Default.Send<NotificationMessage>(new NotificationMessage("FocusOnSymbol"), this.UniqueId);
+                    Messenger.Default.Send<NotificationMessage>(new NotificationMessage("FocusReset"), this.UniqueId);
                 })
                 {
                     Caption = CoreResource.GetString("错误"),

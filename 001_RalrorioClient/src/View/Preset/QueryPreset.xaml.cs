@@ -28,6 +28,14 @@ namespace Ralrorio.Client.View.Preset
                     dlgmsg.ProcessCallback(rt);
                 }, null);
             });
+            // 报单出错的提示关闭后，视图模型发 "Enable"，报单按钮恢复可用
+            Messenger.Default.Register<NotificationMessage>(this, UniqueId, message =>
+            {
+                if (message.Notification == "Enable")
+                {
+                    ViewModelQueryPreset.CanOrderInsert = true;
+                }
+            });
             this.IsVisibleChanged += (sender, e) =>
             {
                 // Runs each time the panel becomes visible, including when the side panel is

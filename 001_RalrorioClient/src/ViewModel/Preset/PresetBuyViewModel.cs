@@ -477,7 +477,7 @@ namespace Ralrorio.Client.ViewModel.Preset
                                 // Any TradeField, including one with another direction, still
                                 // refreshes cash and buyable quantity. Passing Symbol as code
                                 // makes the reply token UniqueId + Symbol, which fires
-                                // FlashBuySetPrice.
+                                // ResetFixCount.
                                 ReqQueryAsset.Execute(null);
                                 ReqBuyAvailable.Execute(Symbol);
                                 TradeField = null;
@@ -735,7 +735,7 @@ namespace Ralrorio.Client.ViewModel.Preset
                                     var lastPrice = CommonUtil.FormatPriceDouble((double)Price, 2);
                                     // The token is UniqueId + code. A null code gives plain
                                     // UniqueId, so the reply updates Available without the
-                                    // FlashBuySetPrice notice.
+                                    // ResetFixCount notice.
                                     CoreComm.Instance().ReqSpBuyAvailable(Symbol, lastPrice, UniqueId + code);
                                     LastPrice = (double)Price;
                                     Console.WriteLine("请求数量是：" + LastPrice);
@@ -849,10 +849,10 @@ namespace Ralrorio.Client.ViewModel.Preset
             Available = dataset.ReturnCode == 0 ? CommonUtil.GetValue(dataset.Value[0],"qty") : string.Empty;
 
             // Only a request tagged with the symbol, from FlashBuy or SymbolInputDone, asks the
-            // view to set the flash-buy price.
+            // view to set the default quantity.
             if (dataset.Token != null && dataset.Token.CtrlToken == UniqueId + Symbol)
             {
-                Messenger.Default.Send(new NotificationMessage("FlashBuySetPrice"), UniqueId); // 一键买入 初步设置价格
+                Messenger.Default.Send(new NotificationMessage("ResetFixCount"), UniqueId);
             }
         }
 
@@ -877,7 +877,7 @@ namespace Ralrorio.Client.ViewModel.Preset
                     message = new DialogMessage("pre_entrSucesscontno" + dataset.Value[0]["ctrctno"], result =>
                     {
                         Messenger.Default.Send(MessageType.RefreshPreset);
-                        Messenger.Default.Send(new NotificationMessage("EntrustPresetAdded"), UniqueId);
+                        Messenger.Default.Send(new NotificationMessage("OrderInsertBuyReset"), UniqueId);
                     })
                     {
                         Caption = CoreResource.GetString("pub_tip"),
@@ -887,7 +887,7 @@ namespace Ralrorio.Client.ViewModel.Preset
                 }
                 else
                 {
-                    message = new DialogMessage(dataset.Value[0]["fderrMesg"], result => Messenger.Default.Send(new NotificationMessage(MessageType.Init.ToString()), UniqueId))
+                    message = new DialogMessage(dataset.Value[0]["fderrMesg"], result => Messenger.Default.Send(new NotificationMessage("OrderBuyReset"), UniqueId))
                     {
                         Caption = CoreResource.GetString("pub_error"),
                         Button = MessageBoxButton.OK,
@@ -904,7 +904,7 @@ namespace Ralrorio.Client.ViewModel.Preset
             }
             else
             {
-                message = new DialogMessage(dataset.ErrorInfo, result => Messenger.Default.Send(new NotificationMessage(MessageType.Init.ToString()), UniqueId))
+                message = new DialogMessage(dataset.ErrorInfo, result => Messenger.Default.Send(new NotificationMessage("OrderBuyReset"), UniqueId))
                 {
                     Caption = CoreResource.GetString("pub_error"),
                     Button = MessageBoxButton.OK,
