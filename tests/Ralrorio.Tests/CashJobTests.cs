@@ -241,16 +241,16 @@ namespace Ralrorio.Tests
                 confirm.Password = "111111";
                 confirm.MobileTel = "13800000001";
                 confirm.SmsVerifyCode = "000000";
-                LoginJobTests.Command(confirm, "OnSubmit");
+                ClientHarness.Command(confirm, "OnSubmit");
             });
             Assert.Equal(new[] { "请先获取短信验证码" }, errors);
 
-            _client.Ui(() => LoginJobTests.Command(confirm, "GetSmsCode"));
+            _client.Ui(() => ClientHarness.Command(confirm, "GetSmsCode"));
             Assert.True(_client.WaitFor(() => confirm.SmsEnabled && Field(confirm, "_smsToken") != null), "没有收到短信令牌");
             _client.Ui(() =>
             {
                 confirm.SmsVerifyCode = _client.State.SmsCodes[Field(confirm, "_smsToken")];
-                LoginJobTests.Command(confirm, "OnSubmit");
+                ClientHarness.Command(confirm, "OnSubmit");
             });
             Assert.True(_client.WaitFor(finished), "入金没有完成");
             Assert.Equal(before + 2000m, account.Balance);
@@ -262,13 +262,13 @@ namespace Ralrorio.Tests
             {
                 confirm.BizCash = EnumCashInOut.Out;
                 confirm.OccurBalance = TradeState.Money(account.Enable + 1m);
-                LoginJobTests.Command(confirm, "GetSmsCode");
+                ClientHarness.Command(confirm, "GetSmsCode");
             });
             Assert.True(_client.WaitFor(() => confirm.SmsEnabled && Field(confirm, "_smsToken") != used), "没有收到短信令牌");
             _client.Ui(() =>
             {
                 confirm.SmsVerifyCode = _client.State.SmsCodes[Field(confirm, "_smsToken")];
-                LoginJobTests.Command(confirm, "OnSubmit");
+                ClientHarness.Command(confirm, "OnSubmit");
             });
             Assert.True(_client.WaitFor(() => errors.Count == 2 && confirm.SubmitEnabled));
             Assert.Equal("可取资金不足", errors[1]);
@@ -345,14 +345,14 @@ namespace Ralrorio.Tests
             {
                 sign.BankCode = sign.BankCodeCollection.Single();
                 sign.SearchText = "上海";
-                LoginJobTests.Command(sign, "SeacrhBankBranch");
+                ClientHarness.Command(sign, "SeacrhBankBranch");
             });
             Assert.True(_client.WaitFor(() => sign.BranchCollection != null));
             _client.Ui(() =>
             {
                 sign.BranchSelected = sign.BranchCollection.Single();
                 sign.BankAcctNo = "6226000000000099";
-                LoginJobTests.Command(sign, "OnSubmit");
+                ClientHarness.Command(sign, "OnSubmit");
             });
 
             Assert.True(_client.WaitFor(finished), "签约没有完成：" + string.Join("；", errors));
@@ -434,14 +434,14 @@ namespace Ralrorio.Tests
             {
                 modify.BankCode = modify.BankCodeCollection.Single();
                 modify.SearchText = "光大";
-                LoginJobTests.Command(modify, "SeacrhBankBranch");
+                ClientHarness.Command(modify, "SeacrhBankBranch");
             });
             Assert.True(_client.WaitFor(() => modify.BranchCollection != null));
             _client.Ui(() =>
             {
                 modify.BranchSelected = modify.BranchCollection.Single();
                 modify.BankAcctNo = "6226000000000088";
-                LoginJobTests.Command(modify, "OnSubmit");
+                ClientHarness.Command(modify, "OnSubmit");
             });
 
             Assert.True(_client.WaitFor(finished), "修改没有完成：" + string.Join("；", errors));
@@ -462,14 +462,14 @@ namespace Ralrorio.Tests
                 modify.SelectBankChannel = modify.BankChannelCollection.Single(c => c.Value == EnumBank.CEB.GetValue());
                 modify.SelectBankCode = modify.BankCodeCollection.Single();
                 modify.BankAcctNo = "6226000000000066";
-                LoginJobTests.Command(modify, "OnSubmit");
+                ClientHarness.Command(modify, "OnSubmit");
             });
             Assert.True(_client.WaitFor(() => errors.Count == 1 && modify.SubmitEnabled));
             Assert.Equal("已绑定银行，请先解除签约", errors[0]);
 
             // 签约信息页只在未绑定时可点“修改银行通道”
             UnSign(EnumBank.ELRABEX.GetValue());
-            _client.Ui(() => LoginJobTests.Command(modify, "OnSubmit"));
+            _client.Ui(() => ClientHarness.Command(modify, "OnSubmit"));
 
             Assert.True(_client.WaitFor(finished), "修改没有完成：" + string.Join("；", errors));
             var changed = SignInfo();
@@ -528,13 +528,13 @@ namespace Ralrorio.Tests
                 info.MobileTel = "13800000001";
                 info.ShowOldMobile = false;
                 info.MobileTelNew = "13800000009";
-                LoginJobTests.Command(info, "GetSmsCodeNew");
+                ClientHarness.Command(info, "GetSmsCodeNew");
             });
             Assert.True(_client.WaitFor(() => info.SmsNewEnabled && Field(info, "_smsTokenNew") != null), "没有收到短信令牌");
             _client.Ui(() =>
             {
                 info.SmsVerifyCodeNew = _client.State.SmsCodes[Field(info, "_smsTokenNew")];
-                LoginJobTests.Command(info, "OnSubmit");
+                ClientHarness.Command(info, "OnSubmit");
             });
 
             Assert.True(_client.WaitFor(finished), "修改没有完成：" + string.Join("；", errors));

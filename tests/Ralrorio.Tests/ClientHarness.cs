@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
@@ -197,6 +198,21 @@ namespace Ralrorio.Tests
                 Thread.Sleep(20);
             }
             return false;
+        }
+
+        /// <summary>
+        /// 执行命令属性所包的方法体（RelayCommand 需要 PresentationCore，Mono 没有；方法体是编译器为其 lambda 生成的方法，
+        /// 不用 this 的 lambda 在嵌套类 &lt;&gt;c 中，取其单例）。在界面线程上调用
+        /// </summary>
+        public static void Command(object viewModel, string property, params object[] args)
+        {
+            var type = viewModel.GetType();
+            var lambdas = type.GetNestedType("<>c", BindingFlags.NonPublic);
+            var method = type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
+                .Concat(lambdas == null ? new MethodInfo[0] : lambdas.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
+                .Single(m => m.Name.StartsWith("<get_" + property + ">", StringComparison.Ordinal));
+            var target = method.DeclaringType == type ? viewModel : lambdas.GetField("<>9").GetValue(null);
+            method.Invoke(target, args.Length == 0 ? null : args);
         }
 
         /// <summary>

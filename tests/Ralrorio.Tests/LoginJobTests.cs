@@ -67,18 +67,10 @@ namespace Ralrorio.Tests
                 _login.Account = account;
                 _login.Password = password;
                 _login.IdentifyingCode = code;
-                Command(_login, "OnSubmit");
+                ClientHarness.Command(_login, "OnSubmit");
             });
         }
 
-        /// <summary>
-        /// 执行命令属性所包的方法体（RelayCommand 需要 PresentationCore，Mono 没有；方法体是编译器为其 lambda 生成的实例方法）
-        /// </summary>
-        internal static void Command(object viewModel, string property)
-        {
-            viewModel.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
-                .Single(method => method.Name.StartsWith("<get_" + property + ">")).Invoke(viewModel, null);
-        }
 
         [Fact]
         public void RightPasswordCachesTheUserUnderEveryKeyOpensTheTradePanelAndClosesTheWindow()
@@ -132,7 +124,7 @@ namespace Ralrorio.Tests
             reset.OnProcessFinish += values => finished = true;
             try
             {
-                _client.Ui(() => Command(reset, "GetSmsCode"));
+                _client.Ui(() => ClientHarness.Command(reset, "GetSmsCode"));
                 Assert.True(_client.WaitFor(() => reset.SmsEnabled && reset.SmsToken != null), "没有收到短信令牌");
                 _client.Ui(() =>
                 {
@@ -142,7 +134,7 @@ namespace Ralrorio.Tests
                     reset.PasswordType = reset.PasswordTypes[1];
                     reset.NewPassword = reset.NewPasswordAgain = "333333";
                     reset.SmsVerifyCode = _client.State.SmsCodes[reset.SmsToken];
-                    Command(reset, "OnSubmit");
+                    ClientHarness.Command(reset, "OnSubmit");
                 });
                 Assert.True(_client.WaitFor(() => finished), "重置密码没有完成");
                 Assert.Equal("333333", account.Password);

@@ -98,12 +98,11 @@ namespace Ralrorio.Tests
         }
 
         /// <summary>
-        /// 执行命令属性所包的方法体（RelayCommand 要 PresentationCore，Mono 没有；方法体是编译器为其 lambda 生成的实例方法）
+        /// 在界面线程上执行命令属性所包的方法体
         /// </summary>
         private void Command(object viewModel, string property, params object[] args)
         {
-            _client.Ui(() => viewModel.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
-                .Single(method => method.Name.StartsWith("<get_" + property + ">", StringComparison.Ordinal)).Invoke(viewModel, args));
+            _client.Ui(() => ClientHarness.Command(viewModel, property, args));
         }
 
         /// <summary>

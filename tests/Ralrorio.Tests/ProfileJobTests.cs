@@ -71,18 +71,11 @@ namespace Ralrorio.Tests
         }
 
         /// <summary>
-        /// 执行命令属性所包的方法体（RelayCommand 需要 PresentationCore，Mono 没有；方法体是编译器为其 lambda 生成的实例方法）
+        /// 在界面线程上执行命令属性所包的方法体
         /// </summary>
         private void Command(object viewModel, string property, params object[] parameter)
         {
-            var type = viewModel.GetType();
-            // 不用 this 的 lambda 在嵌套类 <>c 中，取其单例
-            var lambdas = type.GetNestedType("<>c", BindingFlags.NonPublic);
-            var method = type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
-                .Concat(lambdas == null ? new MethodInfo[0] : lambdas.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
-                .Single(m => m.Name.StartsWith("<get_" + property + ">"));
-            var target = method.DeclaringType == type ? viewModel : lambdas.GetField("<>9").GetValue(null);
-            _client.Ui(() => method.Invoke(target, parameter.Length == 0 ? null : parameter));
+            _client.Ui(() => ClientHarness.Command(viewModel, property, parameter));
         }
 
         /// <summary>
