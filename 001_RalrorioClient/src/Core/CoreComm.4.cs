@@ -59,7 +59,6 @@ namespace Ralrorio.Client.Core {
                 }
             } else if (dataset.FuncNo == F_ENTRUST_CENTER_GET_MARKET_SCOPE) {
                 if (dataset.ReturnCode == 0) {
-                    this.myLoginEvent.Set();
                     // The list is emptied first, so each successful scope reply replaces the price
                     // units rather than appending to them.
                     CoreCache.Instance().PriceUnitList.Clear();

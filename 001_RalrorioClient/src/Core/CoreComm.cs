@@ -24,7 +24,6 @@ namespace Ralrorio.Client.Core
         //登录成功后的注册
         private readonly Dictionary<string, object> _userTradeAcceptDictionary;
 
-        AutoResetEvent myLoginEvent;
         /// <summary>
         /// 等待市场范围应答的登录应答；应答到达后完成登录
         /// </summary>
@@ -43,7 +42,6 @@ namespace Ralrorio.Client.Core
         {
             _commonAcceptDictionary = new ConcurrentDictionary<string, ICommonAccept>();
             _userTradeAcceptDictionary = new Dictionary<string, object>();
-            myLoginEvent = new AutoResetEvent(false);
         }
 
         /// <summary>
