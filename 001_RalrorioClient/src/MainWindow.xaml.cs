@@ -49,6 +49,10 @@ namespace Ralrorio.Client
         private System.Windows.Forms.Timer _timer;
         private TopMenu _topMenu;
         private View.CrowdFunding.CrowdFundingQuoteView _crowdFundingQuote;
+        /// <summary>
+        /// 建众筹报表时的当前用户信息；报表的视图模型注册在这个用户的账户下
+        /// </summary>
+        private Dictionary<string, string> _crowdFundingUser;
         private static readonly object LoadLocked = new object();
 
         public MainWindow(DebugDelegate info)
@@ -752,7 +756,13 @@ namespace Ralrorio.Client
                         break;
                     case MessageType.ShowCrowdFunding:
                         // 众筹报表显示在行情区；参数“求购”“求卖”等选其列表（别的参数只显示报表）
-                        _crowdFundingQuote = _crowdFundingQuote ?? new View.CrowdFunding.CrowdFundingQuoteView();
+                        // Each login makes a fresh CurrentUserInfo. A board built under another one
+                        // (before a close of the trade panel, or for another account) gets no replies.
+                        if (_crowdFundingQuote == null || _crowdFundingUser != CoreCache.Instance().CurrentUserInfo)
+                        {
+                            _crowdFundingUser = CoreCache.Instance().CurrentUserInfo;
+                            _crowdFundingQuote = new View.CrowdFunding.CrowdFundingQuoteView();
+                        }
                         QuoteMain.Content = _crowdFundingQuote;
                         _crowdFundingQuote.SetShowView(ctrlMessage.Data as string);
                         break;

@@ -231,5 +231,33 @@ namespace Ralrorio.Tests
             _client.Ui(() => CoreComm.Instance().ReqCfOrderCancelTrade(no));
             Assert.True(_client.WaitFor(() => Holding("10000001").Frozen == frozen));
         }
+
+        [Fact]
+        public void Board_AnswersAfterCloseTradeAndNewLogin()
+        {
+            _client.Login("10000001", "111111");
+            New<CfItemQueryViewModel>();
+            New<CrowdFundingQuoteViewModel>();
+            // 关闭交易（主窗口的 CloseTrade）：各账户的接收者注销，用户信息清空
+            _client.Ui(() =>
+            {
+                foreach (Dictionary<string, string> user in CoreCache.Instance().UserInfoList.Values)
+                    CoreComm.Instance().UnRegisterTradeAcceptByUser(user["AccountID"]);
+                CoreCache.Instance().ClearUserInfo();
+                CoreComm.Instance().ResetTradeAccept();
+            });
+
+            // 再登录后的 ShowCrowdFunding 重建报表，其视图模型注册在新登录的账户下
+            _client.Login("10000001", "111111");
+            var frozen = Holding("10000001").Frozen;
+            var no = PlaceIntent(false, "1", "140");
+            var items = New<CfItemQueryViewModel>();
+            var board = New<CrowdFundingQuoteViewModel>();
+            _client.Ui(() => items.SendRequestItemQuery());
+            Assert.True(_client.WaitFor(() => items.DataList.Any(i => i.CfCode == Code)), "众筹列表为空");
+            Assert.Contains(Board(board, "求卖"), r => r.CfEntrustNum == no);
+            _client.Ui(() => CoreComm.Instance().ReqCfOrderCancelTrade(no));
+            Assert.True(_client.WaitFor(() => Holding("10000001").Frozen == frozen));
+        }
     }
 }
