@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器的银行功能号（签约、短信验证码、重置密码、民生银行页面）。
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,12 +49,15 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 签约信息：账户的签约记录一行（银行代码、签约状态筛选）；各界面读的字段名都带上
+        /// 签约信息：账户的签约记录一行（银行代码、签约状态筛选）；各界面读的字段名都带上。
+        /// 没有签约记录的账户记为第一个银行通道上未开户（状态 0），界面据此可签约
         /// </summary>
         private static void QueryBankSign(Call call)
         {
             var sign = call.Login.BankSign;
-            if (sign.Count == 0 || !call.Matches("3F96", sign["BankCode"]) || !call.Matches("75AE", sign["BankAcctStatus"]))
+            if (sign.Count == 0)
+                sign = call.Login.BankSign = NewSign(call.Login, call.State.Banks[0], "", "0", Info(call.Login, "ClientMobile"), "");
+            if (!call.Matches("3F96", sign["BankCode"]) || !call.Matches("75AE", sign["BankAcctStatus"]))
                 return;
             var row = call.Row();
             foreach (var field in sign)
@@ -124,17 +128,21 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 重置密码（不须登录）：客户号、证件号与预留手机号须相符，短信验证，两次新密码相同
+        /// 重置密码（不须登录）：客户号、证件号与预留手机号须相符，两次新密码相同，短信验证；
+        /// 密码类型 0 为资金密码，1 为交易密码
         /// </summary>
         private static void ResetPwd(Call call)
         {
             var account = call.State.FindAccount(call[TagName.CLIENT_ID]);
             if (account == null || call[TagName.ID_NO] != Info(account, "IdNo") || call[TagName.MOBILE_TEL] != Info(account, "ClientMobile"))
                 throw new TradeException("账户信息验证失败");
-            call.State.CheckSms(call[TagName.SMS_TOKEN], call[TagName.SMS_VERIFY_CODE]);
             if (string.IsNullOrEmpty(call[TagName.ORIG_PWD]) || call[TagName.ORIG_PWD] != call[TagName.NEW_PWD])
                 throw new TradeException("两次输入的新密码不一致");
-            account.Password = call[TagName.ORIG_PWD];
+            call.State.CheckSms(call[TagName.SMS_TOKEN], call[TagName.SMS_VERIFY_CODE]);
+            if (call[TagName.PWD_TYPE] == "0")
+                account.FundPassword = call[TagName.ORIG_PWD];
+            else
+                account.Password = call[TagName.ORIG_PWD];
         }
 
         /// <summary>
@@ -152,14 +160,19 @@ namespace Ralrorio.TradeServer
                     throw new TradeException("姓名与账户不符");
             }
             var bank = FindBank(call, call[CommField("银行通道")], call[CommField("银行代码")]);
+            account.BankSign = NewSign(account, bank, call[CommField("银行帐号")], "1", call[CommField("手机号")] ?? Info(account, "ClientMobile"), call[CommField("银行账号密码")]);
+        }
+
+        private static Dictionary<string, string> NewSign(Account account, Dictionary<string, string> bank, string cardNo, string status, string mobile, string payNo)
+        {
             var now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            account.BankSign = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 ["BankChannel"] = bank["BankChannel"], ["BankChannelName"] = bank["BankName"], ["BankCode"] = bank["BankCode"], ["BankName"] = bank["BankName"],
-                ["BankCardNo"] = call[CommField("银行帐号")], ["BankAcctStatus"] = "1", ["BankAcctType"] = "0",
-                ["MobileTel"] = call[CommField("手机号")] ?? Info(account, "ClientMobile"), ["BankSubAcct"] = "S" + account.AccountNo, ["OrganFlag"] = "0",
+                ["BankCardNo"] = cardNo, ["BankAcctStatus"] = status, ["BankAcctType"] = "0",
+                ["MobileTel"] = mobile, ["BankSubAcct"] = "S" + account.AccountNo, ["OrganFlag"] = "0",
                 ["OrganName"] = "", ["CurrCode"] = "RMB", ["BankRoute"] = "0", ["CreateTime"] = now, ["UpdateTime"] = now, ["Remark"] = "",
-                ["BankPayNo"] = call[CommField("银行账号密码")]
+                ["BankPayNo"] = payNo
             };
         }
 

@@ -116,14 +116,16 @@ namespace Ralrorio.Tests
         }
     
         [Fact]
-        public void ResetPasswordWithTheSmsCodeSetsTheNewPassword()
+        public void ResetPasswordWithTheSmsCodeSetsThePasswordOfTheChosenType()
         {
             var account = _client.State.FindAccount("10000002");
             var finished = false;
             var reset = _client.Ui(() => new ResetPwdViewModel { MobileTel = "13900000002" });
             reset.OnProcessFinish += values => finished = true;
-            try
+            // 取验证码，按类型（PasswordTypes 中的序号：0 资金密码、1 交易密码）提交
+            void Reset(int type, string password)
             {
+                finished = false;
                 _client.Ui(() => ClientHarness.Command(reset, "GetSmsCode"));
                 Assert.True(_client.WaitFor(() => reset.SmsEnabled && reset.SmsToken != null), "没有收到短信令牌");
                 _client.Ui(() =>
@@ -131,17 +133,25 @@ namespace Ralrorio.Tests
                     reset.ClientId = "10000002";
                     reset.IdKind = reset.IdKinds[0];
                     reset.IdNo = "310101199202020022";
-                    reset.PasswordType = reset.PasswordTypes[1];
-                    reset.NewPassword = reset.NewPasswordAgain = "333333";
+                    reset.PasswordType = reset.PasswordTypes[type];
+                    reset.NewPassword = reset.NewPasswordAgain = password;
                     reset.SmsVerifyCode = _client.State.SmsCodes[reset.SmsToken];
                     ClientHarness.Command(reset, "OnSubmit");
                 });
                 Assert.True(_client.WaitFor(() => finished), "重置密码没有完成");
+            }
+            try
+            {
+                Reset(0, "444444");
+                Assert.Equal("444444", account.FundPassword);
+                Assert.Equal("222222", account.Password);
+                Reset(1, "333333");
                 Assert.Equal("333333", account.Password);
+                Assert.Equal("444444", account.FundPassword);
             }
             finally
             {
-                account.Password = "222222";
+                account.Password = account.FundPassword = "222222";
                 _client.Ui(() => reset.Dispose());
             }
         }
