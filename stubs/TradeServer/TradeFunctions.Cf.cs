@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器的众筹与预设报单功能号。
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -179,12 +180,14 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 成交交易：与所选意向单（entrustNum）按其价格成交，方向与之相反；双方资金与份额随之变动
+        /// 成交交易：与所选意向单（entrustNum）按其价格成交，产品须与之相同、方向（entrustBs）须与之相反；双方资金与份额随之变动
         /// </summary>
         private static void CfDealTrade(Call call)
         {
             var account = call.Login;
             var order = call.State.CfOrders.FirstOrDefault(o => o.No == call["entrustNum"] && o.Open) ?? throw new TradeException("意向单不存在或已成交：" + call["entrustNum"]);
+            if (call["cfCode"] != order.Code || CfIsBuy(call["entrustBs"]) == order.IsBuy)
+                throw new TradeException("成交的产品或方向与意向单不符");
             if (order.Account == account.AccountNo)
                 throw new TradeException("不能与自己的意向单成交");
             var amount = call.Long("entrustAmount");
@@ -242,8 +245,8 @@ namespace Ralrorio.TradeServer
                 row[ReadBackValue.B_NUMBER] = TradeState.Number(order.Open ? order.Remaining : order.Amount);
                 row[ReadBackValue.OCCUR_BALANCE] = TradeState.Money(order.Price);
                 row[ReadBackValue.ACTUAL_OCCUR_TYPE] = order.IsBuy ? ConstDefine.ORDER_BUY : ConstDefine.ORDER_SELL;
-                // 状态码同客户端 CrowdFundingQuoteModel：0 可撤（待撤）、2 已撤；成交完的为 9
-                row[ReadBackValue.ORDER_STATE] = order.Open ? "0" : order.Cancelled ? "2" : "9";
+                // 状态码同客户端 CrowdFundingQuoteModel：0 可撤（待撤）、2 已撤、1999 已成交
+                row[ReadBackValue.ORDER_STATE] = order.Open ? "0" : order.Cancelled ? "2" : "1999";
                 row[ReadBackValue.ARRIVE_DATE] = order.Date;
             }
         }

@@ -189,6 +189,28 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void DealBuy_AgainstBuyIntent_IsRefused()
+        {
+            _client.Login("10000002", "222222");
+            var no = PlaceIntent(true, "2", "110");
+            _client.Login("10000001", "111111");
+            var deal = New<CfDealTradeViewModel>();
+            var balance = Account("10000001").Balance;
+            var enable = Holding("10000001").Enable;
+
+            // 求购单只能卖给它：在此买入被拒，之后查可卖数量，应答到时成交请求已处理
+            _client.Ui(() => CoreComm.Instance().ReqCfDealTrade(Code, "2", "110.00", CfDealTradeType.CF_BUY.GetValue(), no, Id(deal) + "-一键下单"));
+            _client.Ui(() => { deal.CfCode = Code; deal.SendRequestEnableAmount(); });
+            Assert.True(_client.WaitFor(() => deal.CfEnableNumber == enable.ToString()));
+            Assert.Equal(balance, Account("10000001").Balance);
+            Assert.Equal(2, _client.State.CfOrders.Single(o => o.No == no).Remaining);
+
+            _client.Login("10000002", "222222");
+            _client.Ui(() => CoreComm.Instance().ReqCfOrderCancelTrade(no));
+            Assert.True(_client.WaitFor(() => _client.State.CfOrders.Single(o => o.No == no).Cancelled));
+        }
+
+        [Fact]
         public void Query_CancelRemovesOrder_RightsWaySetIsReadBack()
         {
             _client.Login("10000001", "111111");
