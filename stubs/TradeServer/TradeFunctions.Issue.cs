@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器的发售申购、中签与配售功能号。
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -164,12 +165,14 @@ namespace Ralrorio.TradeServer
         {
             foreach (var issue in Issues(call, call["5374"]))
             {
+                var step = Step(call, issue);
                 var row = call.Row();
                 row["StockCode"] = issue.Code;
                 row["StockName"] = issue.Name;
-                row["TicketCode"] = issue.Code;
+                // 中签号：1、1 + 步长……直到已配出的最后一个号
+                row["TicketCode"] = string.Join(",", Enumerable.Range(0, (int)((Numbers(call, issue) + step - 1) / step)).Select(k => 1 + k * step));
                 row["StartNoCode"] = "1";
-                row["StepCode"] = TradeState.Number(Step(call, issue));
+                row["StepCode"] = TradeState.Number(step);
             }
         }
 

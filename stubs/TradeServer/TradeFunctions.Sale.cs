@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器的发售（原有份额挂牌）与增发功能号。
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -125,13 +126,15 @@ namespace Ralrorio.TradeServer
                 && (string.IsNullOrEmpty(code) || a.Code == code) && call.Matches("ORIGINAL_SALE_APPLY.APPLY_STATUS", a.Status)))
             {
                 var issue = FindIssue(call, apply.Code);
+                // 配售后报配售的数量、金额与手续费，即缴款时所付的
+                var amount = apply.Status == PROT_VALUE_KX_SGZT_DAISHENGOU ? apply.Amount : Allotted(apply);
                 var row = call.Row();
                 row[PROT_KX_ID] = apply.No;
                 row[PROT_KX_WTMRZQDM] = apply.Code;
                 row[PROT_ZDGM_WT] = TradeState.Number(issue.LotteryUnit);
-                row[PROT_KX_SGSL] = TradeState.Number(apply.Amount);
-                row[PROT_KX_SGJE] = TradeState.Money(apply.Balance);
-                row[PROT_KX_SGSXF] = TradeState.Money(apply.Fee);
+                row[PROT_KX_SGSL] = TradeState.Number(amount);
+                row[PROT_KX_SGJE] = TradeState.Money(amount * apply.Price);
+                row[PROT_KX_SGSXF] = TradeState.Money(amount * apply.Price * issue.FeeRate);
                 row[PROT_KX_FXSL] = TradeState.Number(issue.Total);
                 row[PROT_KX_FXJ] = TradeState.Money(issue.Price);
                 row[PROT_KX_SXFL] = issue.FeeRate.ToString(CultureInfo.InvariantCulture);
