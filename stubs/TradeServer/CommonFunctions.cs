@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替公共服务器的功能号（加载资料、股本信息、意见反馈）。
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器与公共服务器的网络端，在 127.0.0.1 上收发客户端的消息（见 Program.cs）。
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器的货物功能号（实物交收、提货、托管）。
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器的功能号（登录、委托、资产持仓、流水、积分、资料与密码、出入金）。
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器的数据库，存账户、商品、委托与各业务的状态（见 Program.cs）。
 using System;
 using System.Collections.Generic;
 using System.Globalization;
