@@ -58,6 +58,8 @@ namespace Ralrorio.Base.Core
         {
             // 语言设置在启动时生效
             Strings.Culture = new CultureInfo(Settings.Default.Language);
+            // The client looks up one key in several cases (error, Error, ERROR); the resx holds it once
+            Strings.ResourceManager.IgnoreCase = true;
         }
 
         private CoreResource()
@@ -86,7 +88,7 @@ namespace Ralrorio.Base.Core
         }
 
         /// <summary>
-        /// 按键取字符串，键可以是文本、代码或数字；Strings 中没有此键时返回键本身
+        /// 按键取字符串，键可以是文本、代码或数字，不分大小写；Strings 中没有此键时返回键本身
         /// </summary>
         public static string GetString(object key)
         {
