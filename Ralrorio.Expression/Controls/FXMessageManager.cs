@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Ralrorio.Base.Core;
 
 namespace Ralrorio.Expression.Controls
 {
@@ -23,8 +24,8 @@ namespace Ralrorio.Expression.Controls
         /// <summary>
         /// 显示消息框。
         /// </summary>
-        /// <param name="text">消息内容</param>
-        /// <param name="caption">标题</param>
+        /// <param name="text">消息内容，或 Strings 中的键</param>
+        /// <param name="caption">标题，或 Strings 中的键</param>
         /// <param name="button">按钮组合</param>
         /// <param name="icon">图标</param>
         /// <param name="direction">买卖方向，决定顶部色条</param>
@@ -39,6 +40,10 @@ namespace Ralrorio.Expression.Controls
             {
                 return dispatcher.Invoke(() => Show(text, caption, button, icon, direction, owner));
             }
+
+            // A key is looked up as CoreResource.GetString does; plain text is shown as it is.
+            text = CoreResource.GetString(text ?? "");
+            caption = CoreResource.GetString(caption ?? "");
 
             if (owner == null)
             {

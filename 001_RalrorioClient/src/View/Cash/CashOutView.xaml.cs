@@ -98,7 +98,7 @@ namespace Ralrorio.Client.View.Cash
             var tempAmount = CommonUtil.FormatPriceDouble(NumericUpDownAmount.Value.Value, 2);
             // The invariant culture keeps the decimal point as '.' whatever the user's locale.
             var strAmount = tempAmount.ToString(CultureInfo.InvariantCulture);
-            var content = "CashOutConfirm" + strAmount;
+            var content = string.Format(Ralrorio.Base.Core.CoreResource.GetString("CashOutConfirm"), strAmount);
 
             // For ELRABEX, CashConfirmView receives amount, password and mobile number. This view
             // sends no request on that path.
