@@ -104,6 +104,8 @@ namespace Ralrorio.Client.ViewModel
             EntrustProps = new ObservableCollection<EntrustProp>() { new EntrustProp(){Name = CoreResource.GetString("CONDITION_PRICE"),Value = "1"},
             new EntrustProp(){Name = CoreResource.GetString("CONDITION_UP"),Value = "2"},
             new EntrustProp(){Name = CoreResource.GetString("CONDITION_DOWN"),Value = "3"}};
+            // The view's order-type box starts on its first item.
+            SelectedProp = EntrustProps[0];
 
             // These defaults hold until a security is entered and AdjustByMarketType replaces
             // them.

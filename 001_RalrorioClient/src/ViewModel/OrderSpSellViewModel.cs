@@ -104,6 +104,8 @@ namespace Ralrorio.Client.ViewModel
                     Value = "O"
                 }
             };
+            // The view's order-type box starts on its first item.
+            base.SelectedProp = base.EntrustProps[0];
             // These are the defaults until a symbol is resolved: three decimals, a 0.001 step and
             // a quantity step of 10000.
             this.PriceFormatString = "F3";

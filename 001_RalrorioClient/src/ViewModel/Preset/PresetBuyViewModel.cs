@@ -49,6 +49,8 @@ namespace Ralrorio.Client.ViewModel.Preset
                                            Name = CoreResource.GetString("pre_secprior") , Value = "846"
                                        },
                                };
+            // The view's order-type box starts on its first item.
+            SelectedProp = EntrustProps[0];
             QuickPrices = new ObservableCollection<QuickPrice>();
             QuickNumbers = new ObservableCollection<QuickNumber>();
 

@@ -75,6 +75,8 @@ namespace Ralrorio.Client.ViewModel.Preset
                 new EntrustProp { Name = CoreResource.GetString("Sell_Value1"), Value = "0" },
                 new EntrustProp { Name = CoreResource.GetString("Sell_Value3"), Value = "fak" },
             };
+            // The view's order-type box starts on its first item.
+            this.SelectedProp = this.EntrustProps[0];
 
             // Defaults before any security is looked up; AdjustByMarketType replaces them.
             this.PriceFormatString = "F1";
