@@ -43,18 +43,18 @@ namespace Ralrorio.Base.Core
     }
 
     /// <summary>
-    /// 委托方式的取值
+    /// 委托方式的取值（即买入表单所发的委托属性：1 为限价）
     /// </summary>
     public static class EdEntrustProp
     {
         /// <summary>限价</summary>
-        public const string Limit = "0";
+        public const string Limit = "1";
 
         /// <summary>市价中心</summary>
-        public const string MarketCenter = "1";
+        public const string MarketCenter = "2";
 
         /// <summary>市价最优</summary>
-        public const string MarketTop = "2";
+        public const string MarketTop = "3";
     }
 
     /// <summary>
