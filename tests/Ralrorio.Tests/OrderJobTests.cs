@@ -121,11 +121,11 @@ namespace Ralrorio.Tests
         }
 
         /// <summary>
-        /// 如买入、卖出表单的确认回调：CoreComm.ReqSpOrderInsert，方向买 1、卖 2；返回委托编号
+        /// 如买入、卖出表单的确认回调：CoreComm.ReqSpOrderInsert，方向买 1、卖 2，委托属性为表单所选；返回委托编号
         /// </summary>
-        private string Order(string code, double price, int quantity, string direction)
+        private string Order(string code, double price, int quantity, string direction, string prop = "0")
         {
-            var reply = Ask("740A", () => CoreComm.Instance().ReqSpOrderInsert(code, price, quantity, direction, "0", _receiver.Id));
+            var reply = Ask("740A", () => CoreComm.Instance().ReqSpOrderInsert(code, price, quantity, direction, prop, _receiver.Id));
             Assert.True(reply.ReturnCode == 0, reply.ErrorInfo);
             return reply.Value[0][ReadBackValue.ENTRUST_NO];
         }
@@ -167,32 +167,45 @@ namespace Ralrorio.Tests
             Assert.Contains("SetFixCount", _notifications);
             Close(buy);
 
-            var entrustNo = Order("600003", 60, 10, "1");
+            // 新表单的委托属性是报价方式框的第一项（限价）
+            var entrustNo = Order("600003", 60, 10, "1", buy.SelectedProp.Value);
 
             var order = Orders(FuncType.FUNC_SP_QUERY_ORDER, () => CoreComm.Instance().ReqSpQueryOrder("")).Single(o => o.EntrustNo == entrustNo);
             Assert.Equal("600003", order.Symbol);
             Assert.Equal("10", order.EntrustAmount);
+            Assert.Equal(CoreResource.GetString("StrXianJia"), order.EntrustProp);
             var again = Form(() => new OrderSpBuyViewModel(), (form, id) => form.UniqueId = id);
             Command(again, "ReqQueryAsset");
             Assert.True(_client.WaitFor(() => again.MoneyAvailable == TradeState.Money(enable - 600)));
         }
 
         [Fact]
-        public void SellFormShowsTheHoldingAndASellBeyondItIsRefusedByTheServer()
+        public void SellFormShowsTheHoldingItsSellAppearsInTodaysOrdersAndASellBeyondItIsRefused()
         {
             var sell = Form(() => new OrderSpSellViewModel(), (form, id) => form.UniqueId = id);
-            _client.Ui(() => sell.Symbol = "600002");
+            // 代码、价格、数量如视图所绑定
+            _client.Ui(() =>
+            {
+                sell.Symbol = "600002";
+                sell.Price = 250.5;
+                sell.Quantity = 10;
+            });
             var holding = _account.Position("600002", false).Enable;
             Command(sell, "ReqSellAvailable", "600002");
             Assert.True(_client.WaitFor(() => sell.Available == TradeState.Number(holding)));
             Assert.Contains("OrderReenter", _notifications);
             Close(sell);
 
-            var reply = Ask("740A", () => CoreComm.Instance().ReqSpOrderInsert("600002", 250, (int)holding + 1, "2", "0", _receiver.Id));
+            // 卖出按钮经 OrderInsert 确认后所发：表单的代码、价格、数量与所选委托属性
+            var entrustNo = Order(sell.Symbol, sell.Price.Value, (int)sell.Quantity.Value, "2", sell.SelectedProp.Value);
 
+            var order = Orders(FuncType.FUNC_SP_QUERY_ORDER, () => CoreComm.Instance().ReqSpQueryOrder("")).Single(o => o.EntrustNo == entrustNo);
+            Assert.Equal("600002", order.Symbol);
+            Assert.Equal("250.50", order.EntrustPrice);
+            var reply = Ask("740A", () => CoreComm.Instance().ReqSpOrderInsert("600002", 250, (int)holding, "2", "0", _receiver.Id));
             Assert.NotEqual(0, reply.ReturnCode);
             Assert.Equal("可卖数量不足", reply.ErrorInfo);
-            Assert.Equal(holding, _account.Position("600002", false).Enable);
+            Assert.Equal(holding - 10, _account.Position("600002", false).Enable);
         }
 
         [Fact]
