@@ -276,6 +276,20 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void AClosedConfirmDialogsModelNoLongerAnswersTheSmsReply()
+        {
+            _client.Login("10000001", "111111");
+            // 确认框关闭时释放其视图模型（FXWindow.OnClosed）
+            var closed = _client.Ui(() => new CashConfirmViewModel());
+            _client.Ui(() => closed.Dispose());
+            var confirm = Track(_client.Ui(() => new CashConfirmViewModel { BankChannel = EnumBank.ELRABEX.GetValue(), OccurBalance = "100.00", MobileTel = "13800000001" }));
+
+            _client.Ui(() => ClientHarness.Command(confirm, "GetSmsCode"));
+            Assert.True(_client.WaitFor(() => Field(confirm, "_smsToken") != null), "没有收到短信令牌");
+            Assert.Null(_client.Ui(() => Field(closed, "_smsToken")));
+        }
+
+        [Fact]
         public void UnsigningChangesTheSignStatusAndStopsCash()
         {
             _client.Login("10000001", "111111");

@@ -89,6 +89,33 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void AClosedLoginWindowsModelNoLongerAnswersALaterLogin()
+        {
+            Submit("10000001", "111111");
+            Assert.True(_client.WaitFor(() => _notifications.Contains(CommonMessage.FocusClearAccount)), "登录窗口没有收到成功通知");
+            // 登录窗口关闭时释放其视图模型（FXWindow.OnClosed）
+            _client.Ui(() => _login.Dispose());
+
+            var next = _client.Ui(() => new LoginViewModel());
+            try
+            {
+                _client.Ui(() =>
+                {
+                    next.IdentifyingCodeReal = next.IdentifyingCode = "0123";
+                    next.Account = "10000002";
+                    next.Password = "wrong";
+                    ClientHarness.Command(next, "OnSubmit");
+                });
+                Assert.True(_client.WaitFor(() => next.TextTip == "账户或密码错误"), "后一次登录没有应答");
+                Assert.Equal("登录成功", _client.Ui(() => _login.TextTip));
+            }
+            finally
+            {
+                _client.Ui(() => next.Dispose());
+            }
+        }
+
+        [Fact]
         public void WrongPasswordShowsTheServersErrorAndRedrawsTheCaptcha()
         {
             Submit("10000001", "wrong");
