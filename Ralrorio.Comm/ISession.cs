@@ -24,7 +24,7 @@ namespace Ralrorio.Comm
         event EventHandler<NetEventArgs> Closed;
 
         /// <summary>
-        /// 连接超时
+        /// 连接超时或连接失败（如被拒绝），没有建立连接
         /// </summary>
         event EventHandler<NetEventArgs> ConnectTimeout;
 

@@ -142,6 +142,8 @@ namespace Ralrorio.Comm.Connection
                 tcp.Close();
                 lock (_lock) _connecting = false;
                 Raise(ExceptionCaught, client, new NetEventArgs { Exception = (ex as AggregateException)?.InnerException ?? ex });
+                // A refused connect ends like a timed-out one: no connection was made
+                Raise(ConnectTimeout, client, new NetEventArgs());
                 return;
             }
             if (SiteItem != null)

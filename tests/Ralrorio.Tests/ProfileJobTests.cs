@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Base.Api;
@@ -9,6 +11,7 @@ using Ralrorio.Base.Core;
 using Ralrorio.Client.Core;
 using Ralrorio.Client.ViewModel;
 using Ralrorio.Client.ViewModel.Base;
+using Ralrorio.Comm.Config;
 using Ralrorio.TradeServer;
 using Xunit;
 
@@ -313,6 +316,29 @@ namespace Ralrorio.Tests
             Assert.True(_client.WaitFor(() => common.IsConnected), "没有重连");
             // 重连后自动请求加载资料
             Reply(CommonFuncNo.Load);
+        }
+
+        [Fact]
+        public void SpeedTestShowsASiteThatRefusesAsFailed()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var refusing = new ServerItem { ServerName = "SpeedTestRefused", Sites = { new SiteItem { SiteName = "本机", Host = "127.0.0.1", Port = port } } };
+            var servers = Comm.Connection.ConnectionManager.Instance().Config.Servers;
+            servers.Add(refusing);
+            try
+            {
+                var sites = Model(() => new CommSetDisposable());
+                var row = _client.Ui(() => sites.Model.SiteItems.Single(item => item.ServerName == refusing.ServerName));
+                Command(sites.Model, "TestSpeed");
+                Assert.True(_client.WaitFor(() => row.RoundtripTime == CoreResource.GetString("CommSet.TestSpeed.ConnectTimeout")), "拒绝连接的站点没有测速结果");
+            }
+            finally
+            {
+                servers.Remove(refusing);
+            }
         }
 
         [Fact]
