@@ -508,6 +508,10 @@ namespace Ralrorio.Tests
 
             Assert.True(_client.WaitFor(() => modify.BankCodeCollection != null));
             Assert.Equal("浙商银行", modify.BankChannel);
+            // 换银行组，所属银行随之换成该组的
+            _client.Ui(() => modify.SelectedBankChannel = modify.BankChannelCollection[1]);
+            Assert.Equal("ICBC", _client.Ui(() => modify.BankCodeCollection.Single().Value));
+            _client.Ui(() => modify.SelectedBankChannel = modify.BankChannelCollection[0]);
             _client.Ui(() => modify.BankCode = modify.BankCodeCollection.Single());
             Assert.True(_client.WaitFor(() => modify.ProvCollection != null));
             _client.Ui(() => modify.ProvSelected = modify.ProvCollection.Single());

@@ -58,6 +58,8 @@ namespace Ralrorio.Client.ViewModel
                 // BankChannelName, and BankChannel is the key that ResSupportBankList uses right
                 // after.
                 BankChannel = _selectedBankChannel.Value;
+                // The bank list follows the chosen group
+                BankCodeCollection = SupportBankDictionary[BankChannel];
                 RaisePropertyChanged(()=>SelectedBankChannel);
             }
         }
