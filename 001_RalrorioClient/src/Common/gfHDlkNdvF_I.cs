@@ -492,11 +492,12 @@ namespace mshtml
     /// The GUID must stay exactly as written, because the TypeIdentifier attribute makes this local
     /// declaration stand for the real MSHTML interface, and the runtime matches the two by this
     /// GUID. If the GUID changes, casting the browser's document object to this type fails at run
-    /// time. The interface derives from IHTMLDocument, so the base interface's members sit ahead of
-    /// the ones declared here.
+    /// time. The interface derives from IHTMLDocument; as a dispatch interface its members are
+    /// called by DispId, not by their slot after the base interface's members.
     /// </summary>
     [Guid("332C4425-26CB-11D0-B483-00C04FD90119")]
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeIdentifier]
     public interface IHTMLDocument2 : IHTMLDocument
     {
@@ -519,6 +520,7 @@ namespace mshtml
     /// </summary>
     [Guid("626FC520-A41E-11CF-A731-00A0C9082637")]
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeIdentifier]
     public interface IHTMLDocument
     {
@@ -531,6 +533,7 @@ namespace mshtml
     /// </summary>
     [Guid("3050F2E3-98B5-11CF-BB82-00AA00BDCE0B")]
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeIdentifier]
     public interface IHTMLStyleSheet
     {
