@@ -1,14 +1,6 @@
 namespace Ralrorio.Base.Common
 {
     /// <summary>
-    /// 登录的功能号，与 ReqClientLogin 所发相同
-    /// </summary>
-    public static class FuncConst
-    {
-        public const string ReqClientLogin = "5A5A";
-    }
-
-    /// <summary>
     /// 当前用户信息中资金账号的字段名（与 FieldConstant.Account 同一字段）
     /// </summary>
     public static class CommQueryKeyConst

@@ -34,7 +34,6 @@ namespace Ralrorio.Base.Common
         ForwardTrend,
         GotInitInfo,
         HideCrowdFunding,
-        Init,
         LockTrade,
         MaximizeTrade,
         NoPermissionForSp,

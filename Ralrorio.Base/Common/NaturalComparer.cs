@@ -11,8 +11,6 @@ namespace Ralrorio.Base.Common
     [Flags]
     public enum NaturalComparerOptions
     {
-        None = 0,
-
         /// <summary>
         /// 罗马数字（I、V、X、L、C、D、M 组成的词）按数值比较
         /// </summary>

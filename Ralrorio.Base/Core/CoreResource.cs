@@ -12,27 +12,17 @@ namespace Ralrorio.Base.Core
     public class CoreResource
     {
         #region 字符串键（键即文本，Strings 中没有时原样返回）
-        public const string QueryError = "查询出错";
         public const string SHOW_INFO = "提示信息";
         public const string ERROR_INFO = "错误信息";
         public const string Tip = "提示";
         public const string INFO_PROCESSFINISH = "处理完成";
         public const string INFO_BANKSIGN_SUCC = "银行签约成功";
-        public const string Limit = "限价";
-        public const string LimitAndExpiredAbandon = "限价即时成交剩余撤销";
-        public const string All = "全额成交或撤销";
         public const string ConnectTip = "备用行情已连接";
         public const string DisConnectTip = "备用行情已断开";
         public const string TradeConnectTip = "交易已连接";
         public const string TradeDisConnectTip = "交易已断开";
         public const string CommonConnectTip = "公共服务已连接";
         public const string CommonDisConnectTip = "公共服务已断开";
-        public const string QUOTESP_CONNECTED = ConnectTip;
-        public const string QUOTESP_DISCONNECTED = DisConnectTip;
-        public const string CDM_CONNECTED = TradeConnectTip;
-        public const string CDM_DISCONNECTED = TradeDisConnectTip;
-        public const string COMM_CONNECTED = CommonConnectTip;
-        public const string COMM_DISCONNECTED = CommonDisConnectTip;
         #endregion
 
         /// <summary>
