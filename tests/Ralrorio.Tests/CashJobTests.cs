@@ -276,6 +276,20 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void AClosedConfirmDialogsModelNoLongerAnswersTheSmsReply()
+        {
+            _client.Login("10000001", "111111");
+            // 确认框关闭时释放其视图模型（FXWindow.OnClosed）
+            var closed = _client.Ui(() => new CashConfirmViewModel());
+            _client.Ui(() => closed.Dispose());
+            var confirm = Track(_client.Ui(() => new CashConfirmViewModel { BankChannel = EnumBank.ELRABEX.GetValue(), OccurBalance = "100.00", MobileTel = "13800000001" }));
+
+            _client.Ui(() => ClientHarness.Command(confirm, "GetSmsCode"));
+            Assert.True(_client.WaitFor(() => Field(confirm, "_smsToken") != null), "没有收到短信令牌");
+            Assert.Null(_client.Ui(() => Field(closed, "_smsToken")));
+        }
+
+        [Fact]
         public void UnsigningChangesTheSignStatusAndStopsCash()
         {
             _client.Login("10000001", "111111");
@@ -494,6 +508,10 @@ namespace Ralrorio.Tests
 
             Assert.True(_client.WaitFor(() => modify.BankCodeCollection != null));
             Assert.Equal("浙商银行", modify.BankChannel);
+            // 换银行组，所属银行随之换成该组的
+            _client.Ui(() => modify.SelectedBankChannel = modify.BankChannelCollection[1]);
+            Assert.Equal("ICBC", _client.Ui(() => modify.BankCodeCollection.Single().Value));
+            _client.Ui(() => modify.SelectedBankChannel = modify.BankChannelCollection[0]);
             _client.Ui(() => modify.BankCode = modify.BankCodeCollection.Single());
             Assert.True(_client.WaitFor(() => modify.ProvCollection != null));
             _client.Ui(() => modify.ProvSelected = modify.ProvCollection.Single());
