@@ -173,7 +173,7 @@ namespace Ralrorio.Tests
             var order = Orders(FuncType.FUNC_SP_QUERY_ORDER, () => CoreComm.Instance().ReqSpQueryOrder("")).Single(o => o.EntrustNo == entrustNo);
             Assert.Equal("600003", order.Symbol);
             Assert.Equal("10", order.EntrustAmount);
-            Assert.Equal(CoreResource.GetString("StrXianJia"), order.EntrustProp);
+            Assert.Equal("限价", order.EntrustProp);
             var again = Form(() => new OrderSpBuyViewModel(), (form, id) => form.UniqueId = id);
             Command(again, "ReqQueryAsset");
             Assert.True(_client.WaitFor(() => again.MoneyAvailable == TradeState.Money(enable - 600)));
