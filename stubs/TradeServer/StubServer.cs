@@ -14,8 +14,8 @@ using Ralrorio.Comm.Protocol.Wfatc;
 namespace Ralrorio.TradeServer
 {
     /// <summary>
-    /// 两个 127.0.0.1 上的监听：交易（SystemNo 100）与公共（SystemNo 101）。每个连接一个线程，
-    /// 每收到一行消息即逐个单元应答，整条应答写成一行；各单元在状态锁内处理。
+    /// 三个 127.0.0.1 上的监听：交易（SystemNo 100）、公共（SystemNo 101）与行情（SystemNo 102，见 QuoteFunctions）。
+    /// 每个连接一个线程，每收到一行消息即逐个单元应答，整条应答写成一行；各单元在状态锁内处理。
     /// </summary>
     public class StubServer
     {
@@ -38,13 +38,16 @@ namespace Ralrorio.TradeServer
 
         public int CommonPort { get; private set; }
 
+        public int QuotePort { get; private set; }
+
         /// <summary>
-        /// 开始监听；端口为 0 时由系统选一个空闲端口（见 TradePort、CommonPort）
+        /// 开始监听；端口为 0 时由系统选一个空闲端口（见 TradePort、CommonPort、QuotePort）
         /// </summary>
-        public void Start(int tradePort, int commonPort)
+        public void Start(int tradePort, int commonPort, int quotePort = 0)
         {
             TradePort = Listen(tradePort, _trade, 100);
             CommonPort = Listen(commonPort, _common, 101);
+            QuotePort = Listen(quotePort, QuoteFunctions.Create(), QuoteFunctions.SystemNo);
         }
 
         public void Stop()
@@ -91,7 +94,7 @@ namespace Ralrorio.TradeServer
                 {
                     var stream = client.GetStream();
                     var reader = new StreamReader(stream, Utf8);
-                    var writer = new StreamWriter(stream, Utf8) { NewLine = "\n", AutoFlush = true };
+                    var writer = connection.Writer = new StreamWriter(stream, Utf8) { NewLine = "\n", AutoFlush = true };
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
@@ -108,7 +111,7 @@ namespace Ralrorio.TradeServer
                         var reply = new WfMessage { SystemNo = systemNo };
                         foreach (var unit in request.MessageUnits)
                             reply.MessageUnits.Add(Handle(functions, connection, unit));
-                        writer.WriteLine(WfMessageCodec.Write(reply));
+                        lock (writer) writer.WriteLine(WfMessageCodec.Write(reply));
                     }
                 }
             }
@@ -154,6 +157,11 @@ namespace Ralrorio.TradeServer
     public class Connection
     {
         public Account Account { get; set; }
+
+        /// <summary>
+        /// 写往客户端（应答与行情推送共用，写时锁住它）
+        /// </summary>
+        public TextWriter Writer { get; set; }
     }
 
     /// <summary>

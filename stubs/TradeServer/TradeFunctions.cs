@@ -89,7 +89,7 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 市场范围：每个商品一行，代码、最小变动价位与交易单位（客户端以代码为键存价格单位）
+        /// 市场范围：每个商品一行，代码、最小变动价位（以千分之一价格为单位，0.10 为 "100"）与交易单位（客户端以代码为键存价格单位）
         /// </summary>
         private static void MarketScope(Call call)
         {
@@ -97,7 +97,7 @@ namespace Ralrorio.TradeServer
             {
                 var row = call.Row();
                 row[CoreProtocol.MARKET_SCOPE_FLD__MARKET_CODE] = product.Code;
-                row[CoreProtocol.MARKET_SCOPE_FLD__PRICE_UNIT] = TradeState.Money(product.PriceUnit);
+                row[CoreProtocol.MARKET_SCOPE_FLD__PRICE_UNIT] = TradeState.Number((long)(product.PriceUnit * 1000));
                 row[CoreProtocol.MARKET_SCOPE_FLD__SYMBOL_LEVEL] = TradeState.Number(product.BuyUnit);
             }
         }

@@ -87,6 +87,11 @@ namespace Ralrorio.TradeServer
         /// </summary>
         [JsonIgnore] public List<string> Suggestions { get; } = new List<string>();
 
+        /// <summary>
+        /// 商品的成交或委托簿有变（下单、撤单之后），参数为商品代码
+        /// </summary>
+        public event Action<string> ProductChanged;
+
         public static TradeState Load(string path)
         {
             return JsonConvert.DeserializeObject<TradeState>(File.ReadAllText(path));
@@ -193,6 +198,7 @@ namespace Ralrorio.TradeServer
             };
             Orders.Add(order);
             Match(order);
+            ProductChanged?.Invoke(code);
             return order;
         }
 
@@ -238,7 +244,7 @@ namespace Ralrorio.TradeServer
                 journal.Balance = balance;
                 journal.Profit = profit;
             }
-            FindProduct(buy.Code).Price = price;
+            FindProduct(buy.Code).Trade(price, balance);
         }
 
         /// <summary>
@@ -256,6 +262,7 @@ namespace Ralrorio.TradeServer
             else
                 account.Position(order.Code, false).Frozen -= order.Remaining;
             order.CancelAmount = order.Remaining;
+            ProductChanged?.Invoke(order.Code);
             return order;
         }
 
@@ -407,7 +414,7 @@ namespace Ralrorio.TradeServer
         [JsonIgnore] public long Enable => Amount - Frozen;
     }
 
-    public class Product
+    public partial class Product
     {
         public string Code { get; set; }
 
