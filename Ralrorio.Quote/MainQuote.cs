@@ -1,11 +1,18 @@
+using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using GalaSoft.MvvmLight.Messaging;
+using Ralrorio.Base.Common;
+using Ralrorio.Quote.Core;
 
 namespace Ralrorio.Quote
 {
     /// <summary>
     /// 主窗口的行情区：在行情报价、大盘指数、自选与分时走势之间切换。
-    /// 客户端不连接行情服务器（CoreComm.InitQuote 为空），所以这里只记下当前视图并显示其名称，不显示行情数据。
+    /// 行情报价列出行情缓存中的商品及其最新行情，随行情刷新；选中一行发送该商品（Messenger&lt;Security&gt;），
+    /// 双击一行发送闪电交易（MessageType.FlashTrade）。其余视图只显示其名称。
     /// 主窗口可把别的报表（如众筹报表）设为 Content 放在行情区，转到这里的视图时换回。
     /// </summary>
     public class MainQuote : UserControl
@@ -17,11 +24,39 @@ namespace Ralrorio.Quote
             VerticalAlignment = VerticalAlignment.Center
         };
 
+        private readonly ListView list = new ListView();
+        private readonly DockPanel root = new DockPanel();
+
         private bool viewQuote;
+        private Dictionary<string, Security> shown;
 
         public MainQuote()
         {
-            Content = title;
+            var columns = new GridView();
+            AddColumn(columns, "代码", "Code");
+            AddColumn(columns, "名称", "StockName");
+            AddColumn(columns, "最新价", "CurrentTick.NewPrice");
+            AddColumn(columns, "开盘价", "CurrentTick.Open");
+            AddColumn(columns, "最高价", "CurrentTick.MaxPrice");
+            AddColumn(columns, "最低价", "CurrentTick.MinPrice");
+            AddColumn(columns, "昨收价", "PrevClose");
+            AddColumn(columns, "成交金额", "CurrentTick.TotalAmount");
+            list.View = columns;
+            list.SelectionChanged += (sender, e) =>
+            {
+                var security = list.SelectedItem as Security;
+                if (security != null)
+                    Messenger.Default.Send(security);
+            };
+            list.MouseDoubleClick += (sender, e) =>
+            {
+                var security = list.SelectedItem as Security;
+                if (security != null)
+                    Messenger.Default.Send(CtrlMessage.CreateMessage(MessageType.FlashTrade, new FlashTradeField { Direction = BuyOrSell.Buy, Symbol = security.Code }));
+            };
+            DockPanel.SetDock(title, Dock.Top);
+            // Ticks arrive on the connection's thread; the list is refreshed on its own.
+            QuoteComm.Instance().GotTick += (tick, isAutoPush) => Dispatcher.BeginInvoke(new Action(Refresh));
             OnForwardQuoteMarket(string.Empty);
         }
 
@@ -71,7 +106,35 @@ namespace Ralrorio.Quote
         {
             viewQuote = quote;
             title.Text = name;
-            Content = title;
+            // The title stands above the list in the quote view and alone in the others.
+            Content = null;
+            root.Children.Clear();
+            if (quote)
+            {
+                root.Children.Add(title);
+                root.Children.Add(list);
+            }
+            Content = quote ? (UIElement)root : title;
+        }
+
+        private void Refresh()
+        {
+            // A new product list replaces the cache's dictionary; ticks only replace each product's tick.
+            var securities = QuoteCacheInstance.Instance().AllSecurities;
+            if (shown != securities)
+            {
+                shown = securities;
+                list.ItemsSource = securities.Values;
+            }
+            else
+            {
+                list.Items.Refresh();
+            }
+        }
+
+        private static void AddColumn(GridView columns, string header, string path)
+        {
+            columns.Columns.Add(new GridViewColumn { Header = header, DisplayMemberBinding = new Binding(path) });
         }
     }
 }

@@ -63,6 +63,29 @@ namespace Ralrorio.Base.Common
         public double SellPrice4 { get; set; }
 
         public double SellPrice5 { get; set; }
+
+        /// <summary>
+        /// 买一至买五、卖一至卖五各档的挂单数量
+        /// </summary>
+        public double BuyVolume1 { get; set; }
+
+        public double BuyVolume2 { get; set; }
+
+        public double BuyVolume3 { get; set; }
+
+        public double BuyVolume4 { get; set; }
+
+        public double BuyVolume5 { get; set; }
+
+        public double SellVolume1 { get; set; }
+
+        public double SellVolume2 { get; set; }
+
+        public double SellVolume3 { get; set; }
+
+        public double SellVolume4 { get; set; }
+
+        public double SellVolume5 { get; set; }
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 namespace Ralrorio.Indicator.Core
 {
     /// <summary>
-    /// 技术指标的载入。指标只供行情图使用，客户端不接收行情、没有行情图，所以没有要载入的指标。
+    /// 技术指标的载入。指标只供行情图使用，客户端没有行情图，所以没有要载入的指标。
     /// </summary>
     public class IndicatorLoader
     {

@@ -5,13 +5,13 @@ using Ralrorio.Base.Common;
 namespace Ralrorio.Quote.Core
 {
     /// <summary>
-    /// 行情缓存：商品、市场与联动商品。缓存由行情连接填充；客户端不建立行情连接，所以它保持为空。
+    /// 行情缓存：商品与市场。由行情连接（QuoteComm）收到商品列表时整体换新，商品的当前行情随推送更新。
     /// </summary>
     public class QuoteCacheInstance
     {
         private static readonly QuoteCacheInstance instance = new QuoteCacheInstance();
 
-        private readonly Dictionary<ushort, string> marketTypes = new Dictionary<ushort, string>();
+        private Dictionary<ushort, string> marketTypes = new Dictionary<ushort, string>();
 
         /// <summary>
         /// 获取唯一实例。
@@ -24,12 +24,7 @@ namespace Ralrorio.Quote.Core
         /// <summary>
         /// 全部商品，按代码。
         /// </summary>
-        public Dictionary<string, Security> AllSecurities { get; } = new Dictionary<string, Security>();
-
-        /// <summary>
-        /// 各类别（如指数）启动时联动显示的商品。
-        /// </summary>
-        public Dictionary<ushort, List<Security>> InitLinkedSecurities { get; } = new Dictionary<ushort, List<Security>>();
+        public Dictionary<string, Security> AllSecurities { get; private set; } = new Dictionary<string, Security>();
 
         /// <summary>
         /// 市场类别，按行情服务器给出的顺序。
@@ -64,6 +59,15 @@ namespace Ralrorio.Quote.Core
         public string GetShortcutsByMarketType(ushort marketType, int kind)
         {
             return kind.ToString() + (MarketTypeList.IndexOf(marketType) + 1);
+        }
+
+        /// <summary>
+        /// 换上新的商品与市场（各换一个新字典，读者看到的总是完整的一份）。
+        /// </summary>
+        internal void Update(Dictionary<string, Security> securities, Dictionary<ushort, string> markets)
+        {
+            AllSecurities = securities;
+            marketTypes = markets;
         }
     }
 }

@@ -62,11 +62,13 @@ namespace Ralrorio.Client.Core {
                     // The list is emptied first, so each successful scope reply replaces the price
                     // units rather than appending to them.
                     CoreCache.Instance().PriceUnitList.Clear();
-                    // Keyed by code, as the order screens look the units up.
+                    // Keyed by code, as the order screens look the units up. The price unit is in
+                    // thousandths of a price; the one trading unit serves the buy and sell forms.
                     dataset.Value.ForEach(code => CoreCache.Instance().PriceUnitList[code[CoreProtocol.MARKET_SCOPE_FLD__MARKET_CODE]] =
                         new PriceUnitModel() {
                             PriceStep = code[CoreProtocol.MARKET_SCOPE_FLD__PRICE_UNIT],
-                            BuyUnit = code[CoreProtocol.MARKET_SCOPE_FLD__SYMBOL_LEVEL]
+                            BuyUnit = code[CoreProtocol.MARKET_SCOPE_FLD__SYMBOL_LEVEL],
+                            SellUnit = code[CoreProtocol.MARKET_SCOPE_FLD__SYMBOL_LEVEL]
                         }
                     );
                     // A login waiting for the scope creates or resets the trade windows on the UI

@@ -66,16 +66,16 @@ namespace Ralrorio.Client.Core
         #region Override
 
         /// <summary>
-        /// Quote connections are not set up by this client, so both quote initializers do nothing.
+        /// The quote module owns the quote sessions; without a session it is given the default site's.
         /// </summary>
         public override void InitQuote(ISession session = null)
         {
-
+            Ralrorio.Quote.Core.QuoteComm.Instance().InitQuote(session ?? ConnectionManager.Instance().GetSession(Constant.ServerType.QUOTE, Settings.Default.DefaultQuoteSite, true));
         }
 
         public override void InitQuoteSp(ISession session = null)
         {
-
+            Ralrorio.Quote.Core.QuoteComm.Instance().InitQuoteSp(session ?? ConnectionManager.Instance().GetSession(Constant.ServerType.QUOTE_SP, Settings.Default.DefaultQuoteSpSite, true));
         }
 
         public override void InitTrade(ISession session = null)

@@ -1,13 +1,15 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using Ralrorio.Base.Common;
+using Ralrorio.Quote.Core;
 
 namespace Ralrorio.Quote.View.BidAsk
 {
     /// <summary>
-    /// 下单界面旁的五档买卖盘：显示关联商品与卖五至买五各档。
-    /// 客户端不接收行情，各档没有价格与数量，显示为“--”，所以档位点击事件不会发出。
+    /// 下单界面旁的五档买卖盘：显示关联商品与其当前行情的卖五至买五各档（价格与数量，没有挂单的档为“--”），
+    /// 显示时随该商品的行情推送刷新。双击价格、单击数量发出相应事件。
     /// </summary>
     public class OrderBidAsk : UserControl
     {
@@ -22,7 +24,12 @@ namespace Ralrorio.Quote.View.BidAsk
             root.Children.Add(header);
             root.Children.Add(ladder);
             Content = root;
-            Loaded += (sender, e) => Init();
+            Loaded += (sender, e) =>
+            {
+                QuoteComm.Instance().GotTick += OnTick;
+                Init();
+            };
+            Unloaded += (sender, e) => QuoteComm.Instance().GotTick -= OnTick;
         }
 
         /// <summary>
@@ -65,6 +72,11 @@ namespace Ralrorio.Quote.View.BidAsk
         {
             RelatedSecurity = security;
             header.Text = security == null ? "--" : security.Code + " " + security.StockName;
+            var tick = (security == null ? null : security.CurrentTick) ?? new Tick();
+            var prices = new[] { tick.SellPrice5, tick.SellPrice4, tick.SellPrice3, tick.SellPrice2, tick.SellPrice1,
+                tick.BuyPrice1, tick.BuyPrice2, tick.BuyPrice3, tick.BuyPrice4, tick.BuyPrice5 };
+            var volumes = new[] { tick.SellVolume5, tick.SellVolume4, tick.SellVolume3, tick.SellVolume2, tick.SellVolume1,
+                tick.BuyVolume1, tick.BuyVolume2, tick.BuyVolume3, tick.BuyVolume4, tick.BuyVolume5 };
             ladder.Children.Clear();
             ladder.RowDefinitions.Clear();
             ladder.ColumnDefinitions.Clear();
@@ -77,8 +89,22 @@ namespace Ralrorio.Quote.View.BidAsk
                 ladder.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                 var level = row < 5 ? "卖" + "五四三二一"[row] : "买" + "一二三四五"[row - 5];
                 AddCell(level, row, 0);
-                AddCell("--", row, 1);
-                AddCell("--", row, 2);
+                if (prices[row] == 0)
+                {
+                    AddCell("--", row, 1);
+                    AddCell("--", row, 2);
+                    continue;
+                }
+                var price = prices[row].ToString("F" + security.Decimals, CultureInfo.InvariantCulture);
+                var count = (decimal)volumes[row];
+                var sell = row < 5;
+                AddCell(price, row, 1).MouseLeftButtonDown += (sender, e) =>
+                {
+                    if (e.ClickCount == 2)
+                        BidAskDoubleClick?.Invoke(price);
+                };
+                AddCell(count.ToString(CultureInfo.InvariantCulture), row, 2).MouseLeftButtonDown += (sender, e) =>
+                    (sell ? SellCountClick : BuyCountClick)?.Invoke(price, count);
             }
         }
 
@@ -90,7 +116,17 @@ namespace Ralrorio.Quote.View.BidAsk
             Init(null);
         }
 
-        private void AddCell(string text, int row, int column)
+        private void OnTick(Tick tick, bool isAutoPush)
+        {
+            // Ticks arrive on the connection's thread; the ladder is redrawn on its own.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (RelatedSecurity != null && RelatedSecurity.Code == tick.Code)
+                    Init(QuoteCacheInstance.Instance().GetSecurity(tick.Code) ?? RelatedSecurity);
+            }));
+        }
+
+        private TextBlock AddCell(string text, int row, int column)
         {
             var cell = new TextBlock
             {
@@ -101,6 +137,7 @@ namespace Ralrorio.Quote.View.BidAsk
             Grid.SetRow(cell, row);
             Grid.SetColumn(cell, column);
             ladder.Children.Add(cell);
+            return cell;
         }
     }
 }
