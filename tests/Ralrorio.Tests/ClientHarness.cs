@@ -12,6 +12,7 @@ using Ralrorio.Client.Core;
 using Ralrorio.Comm;
 using Ralrorio.Comm.Connection;
 using Ralrorio.Comm.Protocol.Wfatc;
+using Ralrorio.Quote.Core;
 using Ralrorio.TradeServer;
 using Xunit;
 
@@ -80,7 +81,8 @@ namespace Ralrorio.Tests
     }
 
     /// <summary>
-    /// 客户端连到进程内的替身服务器（127.0.0.1 的空闲端口），经站点表的 TradeSession 与 CommonSession。
+    /// 客户端连到进程内的替身服务器（127.0.0.1 的空闲端口），经站点表的 TradeSession、CommonSession 与两个行情会话
+    /// （连上后行情缓存已填好）。
     /// 应答在一条测试的“界面线程”上交给 CoreComm（DispatcherHelper 在这条线程上初始化；Mono 的 Dispatcher
     /// 不能从别的线程投递），测试也在这条线程上调用视图模型。整个测试运行共用一个实例，
     /// 用它的测试同在 "ConnectionManager" 组里，依次运行。
@@ -151,14 +153,20 @@ namespace Ralrorio.Tests
             var servers = ConnectionManager.Instance().Config.Servers;
             servers.Single(server => server.ServerName == Constant.AppName).Sites[0].Port = Server.TradePort;
             servers.Single(server => server.ServerName == Constant.AppCommonName).Sites[0].Port = Server.CommonPort;
+            servers.Single(server => server.ServerName == Constant.ServerType.QUOTE).Sites[0].Port = Server.QuotePort;
+            servers.Single(server => server.ServerName == Constant.ServerType.QUOTE_SP).Sites[0].Port = Server.QuotePort;
             var trade = new UiSession(ConnectionManager.Instance().GetSession(Constant.AppName, "", true), this);
             var common = new UiSession(ConnectionManager.Instance().GetSession(Constant.AppCommonName, "", true), this);
+            var quote = new UiSession(ConnectionManager.Instance().GetSession(Constant.ServerType.QUOTE, "", true), this);
+            var quoteSp = new UiSession(ConnectionManager.Instance().GetSession(Constant.ServerType.QUOTE_SP, "", true), this);
             Ui(() =>
             {
                 CoreComm.Instance().InitTrade(trade);
                 CoreComm.Instance().InitCommon(common);
+                CoreComm.Instance().InitQuote(quote);
+                CoreComm.Instance().InitQuoteSp(quoteSp);
             });
-            Assert.True(WaitFor(() => trade.IsConnected && common.IsConnected));
+            Assert.True(WaitFor(() => trade.IsConnected && common.IsConnected && quote.IsConnected && quoteSp.IsConnected && QuoteCacheInstance.Instance().AllSecurities.Count > 0));
         }
 
         /// <summary>
@@ -213,6 +221,19 @@ namespace Ralrorio.Tests
                 .Single(m => m.Name.StartsWith("<get_" + property + ">", StringComparison.Ordinal));
             var target = method.DeclaringType == type ? viewModel : lambdas.GetField("<>9").GetValue(null);
             method.Invoke(target, args.Length == 0 ? null : args);
+        }
+
+        /// <summary>
+        /// 执行命令体直到它执行内层命令（如 ReqQueryAsset.Execute）：内层的 RelayCommand 在 Mono 下建不出，方法体在那里停下
+        /// （没有走到那里即为错）；再依次执行 then 中的命令体（属性名与参数），如方法体接着所做。在界面线程上调用
+        /// </summary>
+        public static void CommandThen(object viewModel, string property, params (string Property, object Argument)[] then)
+        {
+            var error = Record.Exception(() => Command(viewModel, property));
+            Assert.True(error is TargetInvocationException && (error.InnerException is FileNotFoundException || error.InnerException is TypeLoadException),
+                property + " 没有走到内层命令：" + error);
+            foreach (var command in then)
+                Command(viewModel, command.Property, command.Argument == null ? new object[0] : new[] { command.Argument });
         }
 
         /// <summary>

@@ -155,12 +155,12 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
-        public void ShippedSiteListHasTheTradeAndCommonSessionsOnThisMachine()
+        public void ShippedSiteListHasTheTradeCommonAndQuoteSessionsOnThisMachine()
         {
             var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../001_RalrorioClient", ConnectionManager.ConfigFileName);
             var servers = ServerConfig.Load(path).Servers;
 
-            Assert.Equal(new[] { NetType.Trade, NetType.Common }, servers.Select(server => server.ServerName));
+            Assert.Equal(new[] { NetType.Trade, NetType.Common, Constant.ServerType.QUOTE, Constant.ServerType.QUOTE_SP }, servers.Select(server => server.ServerName));
             Assert.All(servers, server => Assert.Equal("127.0.0.1", server.Sites.Single().Host));
         }
     }
