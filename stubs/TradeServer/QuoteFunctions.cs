@@ -7,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
-using Ralrorio.Comm.Message;
 using Ralrorio.Comm.Protocol.Wfatc;
 
 namespace Ralrorio.TradeServer
@@ -46,7 +45,7 @@ namespace Ralrorio.TradeServer
             var state = call.State;
             foreach (var product in state.Products)
                 Quote(state, product, call.Row());
-            var writer = call.Connection.Writer;
+            var connection = call.Connection;
             Action<string> push = null;
             push = code =>
             {
@@ -55,7 +54,7 @@ namespace Ralrorio.TradeServer
                 var message = new WfMessage { SystemNo = SystemNo, MessageUnits = { new WfMessageUnit { FuncNo = TickPush, Data = data } } };
                 try
                 {
-                    lock (writer) writer.WriteLine(WfMessageCodec.Write(message));
+                    connection.Write(message);
                 }
                 catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
                 {

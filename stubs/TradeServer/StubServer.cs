@@ -1,4 +1,4 @@
-// 替身服务器（stubs/TradeServer）的一部分：代替交易服务器与公共服务器的网络端，在 127.0.0.1 上收发客户端的消息（见 Program.cs）。
+// 替身服务器（stubs/TradeServer）的一部分：代替交易、公共与行情服务器的网络端，在 127.0.0.1 上收发客户端的消息（见 Program.cs）。
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -95,7 +95,7 @@ namespace Ralrorio.TradeServer
                 {
                     var stream = client.GetStream();
                     var reader = new StreamReader(stream, Utf8);
-                    var writer = connection.Writer = new StreamWriter(stream, Utf8) { NewLine = "\n", AutoFlush = true };
+                    connection.Writer = new StreamWriter(stream, Utf8) { NewLine = "\n", AutoFlush = true };
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
@@ -112,7 +112,7 @@ namespace Ralrorio.TradeServer
                         var reply = new WfMessage { SystemNo = systemNo };
                         foreach (var unit in request.MessageUnits)
                             reply.MessageUnits.Add(Handle(functions, connection, unit));
-                        lock (writer) writer.WriteLine(WfMessageCodec.Write(reply));
+                        connection.Write(reply);
                     }
                 }
             }
@@ -160,9 +160,17 @@ namespace Ralrorio.TradeServer
         public Account Account { get; set; }
 
         /// <summary>
-        /// 写往客户端（应答与行情推送共用，写时锁住它）
+        /// 写往客户端（应答与行情推送共用，经 Write 写）
         /// </summary>
         public TextWriter Writer { get; set; }
+
+        /// <summary>
+        /// 把一条消息写成一行发给客户端；应答与推送可能来自不同线程，写时锁住 Writer
+        /// </summary>
+        public void Write(WfMessage message)
+        {
+            lock (Writer) Writer.WriteLine(WfMessageCodec.Write(message));
+        }
     }
 
     /// <summary>
