@@ -78,8 +78,11 @@ namespace Ralrorio.Update
             //杀进程
             if (_called)
             {
-                WindowState = FormWindowState.Normal;
-                Show();
+                Invoke((MethodInvoker) delegate
+                {
+                    WindowState = FormWindowState.Normal;
+                    Show();
+                });
                 SetLabel(labelDownInfo, "关闭" + _processToKill);
                 Thread.Sleep(500);
 
@@ -121,8 +124,7 @@ namespace Ralrorio.Update
                     }
                     else
                     {
-                        Hide();
-                        if (MessageBox.Show("文件校验失败，是否重新下载？", "更新失败", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes && _postProcessExe != string.Empty)
+                        if (AskAgain("文件校验失败，是否重新下载？") == DialogResult.Yes && _postProcessExe != string.Empty)
                         {
                             PostDownload();
                         }
@@ -130,7 +132,19 @@ namespace Ralrorio.Update
                 }
             }
 
-            Close();
+            Invoke((MethodInvoker) Close);
+        }
+
+        /// <summary>
+        /// 在界面线程上隐藏窗体，问用户是否重试
+        /// </summary>
+        private DialogResult AskAgain(string text)
+        {
+            return (DialogResult) Invoke(new Func<DialogResult>(() =>
+            {
+                Hide();
+                return MessageBox.Show(text, "更新失败", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
+            }));
         }
 
         private void DoCopyAndRestart()
@@ -147,8 +161,7 @@ namespace Ralrorio.Update
             }
             catch (Exception)
             {
-                Hide();
-                if (MessageBox.Show("拷贝文件失败，是否重新拷贝？", "更新失败", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes)
+                if (AskAgain("拷贝文件失败，是否重新拷贝？") == DialogResult.Yes)
                 {
                     DoCopyAndRestart();
                 }
@@ -276,6 +289,11 @@ namespace Ralrorio.Update
 
         private void Bytesdownloaded(ByteArgs args)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new BytesDownloadedEventHandler(Bytesdownloaded), args);
+                return;
+            }
             progressBar.Maximum = args.Total;
             if (progressBar.Value + args.Downloaded <= progressBar.Maximum)
             {
@@ -292,7 +310,7 @@ namespace Ralrorio.Update
 
         private bool CheckDownloadFile()
         {
-            var infoList = PopulateInfoFromWeb("file", _updateFolder, 0);
+            var infoList = PopulateInfoFromWeb(Configs.FileName, _updateFolder, 0);
             foreach (var item in infoList)
             {
                 var inlist = item.Split(':');

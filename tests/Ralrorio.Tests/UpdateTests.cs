@@ -37,7 +37,7 @@ namespace Ralrorio.Tests
             Directory.CreateDirectory(Srv);
             Directory.CreateDirectory(Inst);
             var url = "http://127.0.0.1:" + FreePort() + "/";
-            File.WriteAllText(Path.Combine(Inst, "Config.ini"), "[CONFIG]\n_URL=" + url + "\n_FILENAME=file\n_STORAGENAME=RalrorioTest\n");
+            File.WriteAllText(Path.Combine(Inst, "Config.ini"), "[CONFIG]\n_URL=" + url + "\n_FILENAME=filelist\n_STORAGENAME=RalrorioTest\n");
             Environment.CurrentDirectory = Inst;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "cfg"));
             _server.Prefixes.Add(url);
@@ -57,7 +57,9 @@ namespace Ralrorio.Tests
         [Fact]
         public void DoCheck_ChangedFile_StartsTheUpdaterThatInstallsItAndRestarts()
         {
-            Publish("a.txt", "new", "sub/b.txt", "b");
+            // 几百 KB 的文件：下载进度要更新界面几百次
+            var big = new string('n', 300 * 1024);
+            Publish("a.txt", big, "sub/b.txt", "b");
             File.WriteAllText(Path.Combine(Inst, "a.txt"), "old");
             var post = Path.Combine(Root, "post.sh");
             File.WriteAllText(post, "#!/bin/sh\ntouch '" + Root + "/restarted'\n");
@@ -65,11 +67,11 @@ namespace Ralrorio.Tests
 
             Assert.True(new CheckUpdate().DoCheck("", post));
 
-            Assert.Equal(File.ReadAllText(Path.Combine(Srv, "file")), File.ReadAllText(Path.Combine(Updates, "file")));
+            Assert.Equal(File.ReadAllText(Path.Combine(Srv, "filelist")), File.ReadAllText(Path.Combine(Updates, "filelist")));
             for (var i = 0; i < 300 && !File.Exists(Path.Combine(Root, "restarted")); i++)
                 Thread.Sleep(100);
             Assert.True(File.Exists(Path.Combine(Root, "restarted")));
-            Assert.Equal("new", File.ReadAllText(Path.Combine(Inst, "a.txt")));
+            Assert.Equal(big, File.ReadAllText(Path.Combine(Inst, "a.txt")));
             Assert.Equal("b", File.ReadAllText(Path.Combine(Inst, "sub", "b.txt")));
             Assert.All(UpdaterProcesses(), updater => Assert.True(updater.WaitForExit(10000)));
         }
@@ -97,7 +99,7 @@ namespace Ralrorio.Tests
         public void Updater_ChecksDownloadedFilesAgainstTheHashList(string downloaded, bool accepted)
         {
             Publish("a.txt", "new");
-            File.Copy(Path.Combine(Srv, "file"), Path.Combine(Directory.CreateDirectory(Updates).FullName, "file"));
+            File.Copy(Path.Combine(Srv, "filelist"), Path.Combine(Directory.CreateDirectory(Updates).FullName, "filelist"));
             var download = Directory.CreateDirectory(Path.Combine(Updates, "today")).FullName + "/";
             File.WriteAllText(download + "a.txt", downloaded);
 
@@ -110,7 +112,7 @@ namespace Ralrorio.Tests
             }
         }
 
-        // 把文件放到服务器上，并写出文件清单 file（每行 相对路径:md5）
+        // 把文件放到服务器上，并写出文件清单 filelist（Config.ini 的 _FILENAME，每行 相对路径:md5）
         private static void Publish(params string[] nameAndText)
         {
             var list = "";
@@ -121,7 +123,7 @@ namespace Ralrorio.Tests
                 File.WriteAllText(path, nameAndText[i + 1]);
                 list += nameAndText[i] + ":" + HashHelper.ComputeMD5(path) + "\n";
             }
-            File.WriteAllText(Path.Combine(Srv, "file"), list);
+            File.WriteAllText(Path.Combine(Srv, "filelist"), list);
         }
 
         private void Serve()
