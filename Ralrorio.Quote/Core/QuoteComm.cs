@@ -138,14 +138,39 @@ namespace Ralrorio.Quote.Core
         }
 
         /// <summary>
-        /// 行中与 Tick 的数值属性同名的字段读入 Tick。
+        /// 按字段名读出行中的当前行情。
         /// </summary>
         private static Tick ReadTick(Dictionary<string, string> row)
         {
-            var tick = new Tick { Code = row["Code"] };
-            foreach (var property in typeof(Tick).GetProperties().Where(property => property.PropertyType == typeof(double) && row.ContainsKey(property.Name)))
-                property.SetValue(tick, Number(row[property.Name]));
-            return tick;
+            return new Tick
+            {
+                Code = row["Code"],
+                NewPrice = Number(row["NewPrice"]),
+                Open = Number(row["Open"]),
+                MaxPrice = Number(row["MaxPrice"]),
+                MinPrice = Number(row["MinPrice"]),
+                TotalAmount = Number(row["TotalAmount"]),
+                BuyPrice1 = Number(row["BuyPrice1"]),
+                BuyPrice2 = Number(row["BuyPrice2"]),
+                BuyPrice3 = Number(row["BuyPrice3"]),
+                BuyPrice4 = Number(row["BuyPrice4"]),
+                BuyPrice5 = Number(row["BuyPrice5"]),
+                BuyVolume1 = Number(row["BuyVolume1"]),
+                BuyVolume2 = Number(row["BuyVolume2"]),
+                BuyVolume3 = Number(row["BuyVolume3"]),
+                BuyVolume4 = Number(row["BuyVolume4"]),
+                BuyVolume5 = Number(row["BuyVolume5"]),
+                SellPrice1 = Number(row["SellPrice1"]),
+                SellPrice2 = Number(row["SellPrice2"]),
+                SellPrice3 = Number(row["SellPrice3"]),
+                SellPrice4 = Number(row["SellPrice4"]),
+                SellPrice5 = Number(row["SellPrice5"]),
+                SellVolume1 = Number(row["SellVolume1"]),
+                SellVolume2 = Number(row["SellVolume2"]),
+                SellVolume3 = Number(row["SellVolume3"]),
+                SellVolume4 = Number(row["SellVolume4"]),
+                SellVolume5 = Number(row["SellVolume5"])
+            };
         }
 
         private static double Number(string text)

@@ -258,7 +258,7 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 预设报单：存下代码、方向（1 买、0 卖）、属性、价量，发送时才下单；应答带买卖两种界面的字段名
+        /// 预设报单：存下代码、方向（表单的 1 买、0 卖存为委托的 1 买、2 卖，列表亦然）、属性、价量，发送时才下单；应答带买卖两种界面的字段名
         /// </summary>
         private static void PresetAdd(Call call)
         {
@@ -268,7 +268,7 @@ namespace Ralrorio.TradeServer
             var preset = NewApply(call, "Preset", code);
             preset.Price = call.Decimal(CommField("委托价格"));
             preset.Amount = call.Long(CommField("委托数量"));
-            preset.Info["Bs"] = call[CommField("买卖方向")];
+            preset.Info["Bs"] = call[CommField("买卖方向")] == "1" ? Order.Buy : Order.Sell;
             preset.Info["Prop"] = call[CommField("委托属性")];
             var row = call.Row();
             row["fdcode"] = "0";
@@ -314,7 +314,7 @@ namespace Ralrorio.TradeServer
             {
                 try
                 {
-                    var order = call.State.PlaceOrder(call.Login, preset.Code, preset.Info["Bs"] == "1" ? Order.Buy : Order.Sell, preset.Price, preset.Amount, preset.Info["Prop"]);
+                    var order = call.State.PlaceOrder(call.Login, preset.Code, preset.Info["Bs"], preset.Price, preset.Amount, preset.Info["Prop"]);
                     call.State.Applies.Remove(preset);
                     call.Row()[ReadBackValue.ENTRUST_NO] = order.No;
                 }

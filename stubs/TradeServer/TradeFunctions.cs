@@ -160,7 +160,8 @@ namespace Ralrorio.TradeServer
                 row[Field.BusinessAmount] = TradeState.Number(journal.Amount);
                 row[Field.BusinessPrice] = TradeState.Money(journal.Price);
                 row[Field.BusinessBalance] = TradeState.Money(journal.Balance);
-                row[Field.EntrustProp] = call.State.Orders.First(o => o.No == journal.EntrustNo).Prop;
+                // 委托属性栏按客户端 TradeSpModel 的取值给成交的方向：0 买入、2 卖出
+                row[Field.EntrustProp] = journal.Bs == Order.Buy ? "0" : "2";
                 row[Field.BusinessTime] = journal.Time;
                 row[Field.BusinessNo] = journal.No;
             }

@@ -163,7 +163,8 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 下单：买入冻结资金，卖出冻结持仓，再与对手盘撮合，余量挂在委托簿上
+        /// 下单：买入冻结资金，卖出冻结持仓，再与对手盘撮合，余量挂在委托簿上。
+        /// 价格为 0 的是市价委托：以对手盘最差一档为价，与对手盘撮合（最优价先成交），余量撤销；对手盘为空时拒绝
         /// </summary>
         public Order PlaceOrder(Account account, string code, string bs, decimal price, long amount, string prop)
         {
@@ -172,8 +173,16 @@ namespace Ralrorio.TradeServer
                 throw new TradeException("商品代码不存在：" + code);
             if (bs != Order.Buy && bs != Order.Sell)
                 throw new TradeException("买卖方向错误：" + bs);
-            if (price <= 0 || amount <= 0)
-                throw new TradeException("委托价格与数量须大于零");
+            if (price < 0 || amount <= 0)
+                throw new TradeException("委托价格不能为负，数量须大于零");
+            var market = price == 0;
+            if (market)
+            {
+                var book = Orders.Where(o => o.Code == code && o.Bs != bs && o.Open).Select(o => o.Price).ToList();
+                if (book.Count == 0)
+                    throw new TradeException("没有对手盘，市价委托不能成交");
+                price = bs == Order.Buy ? book.Max() : book.Min();
+            }
             if (price % product.PriceUnit != 0)
                 throw new TradeException("委托价格须为最小变动价位 " + Money(product.PriceUnit) + " 的整数倍");
             if (amount % product.BuyUnit != 0)
@@ -199,6 +208,8 @@ namespace Ralrorio.TradeServer
             };
             Orders.Add(order);
             Match(order);
+            if (market && order.Open)
+                CancelOrder(account, order.No);
             ProductChanged?.Invoke(code);
             return order;
         }

@@ -183,15 +183,15 @@ namespace Ralrorio.Tests
         public void SellFormShowsTheHoldingItsSellAppearsInTodaysOrdersAndASellBeyondItIsRefused()
         {
             var sell = Form(() => new OrderSpSellViewModel(), (form, id) => form.UniqueId = id);
-            // 代码、价格、数量如视图所绑定
+            // 代码、价格、数量如视图所绑定；代码输满后视图执行 SymbolInputDone，它查可卖数量
             _client.Ui(() =>
             {
                 sell.Symbol = "600002";
                 sell.Price = 250.5;
                 sell.Quantity = 10;
+                ClientHarness.CommandThen(sell, "SymbolInputDone", ("ReqSellAvailable", "600002"));
             });
             var holding = _account.Position("600002", false).Enable;
-            Command(sell, "ReqSellAvailable", "600002");
             Assert.True(_client.WaitFor(() => sell.Available == TradeState.Number(holding)));
             Assert.Contains("OrderReenter", _notifications);
             Close(sell);
@@ -202,6 +202,7 @@ namespace Ralrorio.Tests
             var order = Orders(FuncType.FUNC_SP_QUERY_ORDER, () => CoreComm.Instance().ReqSpQueryOrder("")).Single(o => o.EntrustNo == entrustNo);
             Assert.Equal("600002", order.Symbol);
             Assert.Equal("250.50", order.EntrustPrice);
+            Assert.Equal("限价", order.EntrustProp);
             var reply = Ask("740A", () => CoreComm.Instance().ReqSpOrderInsert("600002", 250, (int)holding, "2", "0", _receiver.Id));
             Assert.NotEqual(0, reply.ReturnCode);
             Assert.Equal("可卖数量不足", reply.ErrorInfo);

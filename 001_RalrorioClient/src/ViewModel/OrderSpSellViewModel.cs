@@ -223,7 +223,7 @@ namespace Ralrorio.Client.ViewModel
                         // Passing Symbol as the code makes the request token UniqueId + Symbol.
                         // ResSpSellAvailable compares against that token before the view sets
                         // the default quantity.
-                        base.ReqSellAvailable.Execute(base.Symbol);
+                        ReqSellAvailable.Execute(base.Symbol);
                         return;
                     }
                     base.SymbolName = "";
@@ -346,10 +346,10 @@ namespace Ralrorio.Client.ViewModel
             if (dataset.ReturnCode == 0)
             {
                 // A missing ENTRUST_LI, or a value of "0", takes the success branch. Any other
-                // value shows RESULT_MSG as an error.
+                // value shows RESULT_MSG as an error. The order number is the reply's ENTRUST_NO.
                 if (dataset.Value != null && (!dataset.Value[0].ContainsKey("ENTRUST_LI") || dataset.Value[0]["ENTRUST_LI"] == "0"))
                 {
-                    dialogMessage = new DialogMessage(CoreResource.GetString("委托已经成功, 委托编号为#") + dataset.Value[0]["ENTRUST_LI"], delegate(MessageBoxResult result)
+                    dialogMessage = new DialogMessage(CoreResource.GetString("委托已经成功, 委托编号为#") + CommonUtil.GetDicValueByKey(dataset.Value[0], Ralrorio.Base.Config.ReadBackValue.ENTRUST_NO), delegate(MessageBoxResult result)
                     {
                         // After the success dialog is closed, the open-position query is refreshed
                         // and the symbol is reset.

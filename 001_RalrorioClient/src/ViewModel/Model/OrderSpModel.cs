@@ -208,8 +208,9 @@ namespace Ralrorio.Client.ViewModel.Model
             // to stay const. A null or unlisted code falls to default.
             switch (prop)
             {
-                // 限价
+                // 限价（买入表单发 1，卖出与预设表单发 0）
                 case EdEntrustProp.Limit:
+                case Ralrorio.Base.Common.DataUtils.SELECT_LIMIT:
                     return CoreResource.GetString("StrXianJia");
 
                 // 市价中心

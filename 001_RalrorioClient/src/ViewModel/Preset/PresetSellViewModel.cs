@@ -71,8 +71,8 @@ namespace Ralrorio.Client.ViewModel.Preset
             // Order matters: ResetExceptSymbol selects index 0.
             this.EntrustProps = new ObservableCollection<EntrustProp>
             {
-                new EntrustProp { Name = CoreResource.GetString("Sell_Value2"), Value = "liquidation" },
                 new EntrustProp { Name = CoreResource.GetString("Sell_Value1"), Value = "0" },
+                new EntrustProp { Name = CoreResource.GetString("Sell_Value2"), Value = "liquidation" },
                 new EntrustProp { Name = CoreResource.GetString("Sell_Value3"), Value = "fak" },
             };
             // The view's order-type box starts on its first item.
