@@ -312,7 +312,8 @@ namespace Ralrorio.Client.ViewModel
             {
                 MoreBtnText = CommonText.MORE_BTN_ENABLE_TEXT;
                 // The next page is keyed by the PositionStr of the last row held, which serves as
-                // a cursor. Rows must therefore stay in the order the server returned them.
+                // a cursor. Rows must therefore stay in the order the server returned them (a
+                // header sort only sorts the view).
                 CoreComm.Instance().ReqSpQueryPositionSingleProduct(DeliveryItemCollection[DeliveryItemCollection.Count - 1].PositionStr, limitNum, "", "", "", "");
             }
         }

@@ -151,8 +151,8 @@ namespace Ralrorio.Client.View.FaShou
 
         private void ButtonOperation_OnClick(object sender, RoutedEventArgs e)
         {
-            // CommandParameter holds a 1-based row number, so the model index and the list index
-            // are rowNo - 1.
+            // CommandParameter holds the row's 1-based Index, its load position, so the model is
+            // DeliveryItemCollection[rowNo - 1]; a header sort leaves the collection in load order.
             int rowNo = Convert.ToInt32((sender as Button).CommandParameter);
             var model = ViewModel.GetModel(rowNo - 1);
             // Status "0" or "2" reopens the request in the form with its codes filled in. Status
@@ -162,7 +162,8 @@ namespace Ralrorio.Client.View.FaShou
                 ViewModel.StockCode = model.StockCode;
                 ViewModel.ProductCode = model.ProductCode;
 
-                listViewDelivery.SelectedIndex = rowNo - 1;
+                // The row is selected by item: SelectedIndex counts in the sorted view.
+                listViewDelivery.SelectedItem = model;
 
                 // ButtonClosePanel being collapsed means the form panel is closed, so the panel is
                 // opened before focus moves into it.

@@ -226,8 +226,8 @@ namespace Ralrorio.Client.View.FaShou
         /// </summary>
         private void ButtonOperation_OnClick(object sender, RoutedEventArgs e)
         {
-            // CommandParameter is the row's Index, taken as 1-based; DoOperation expects 0-based,
-            // like SelectedIndex.
+            // CommandParameter is the row's 1-based Index, its load position; DoOperation expects
+            // the 0-based position in ApplyItemCollection, which a header sort leaves in load order.
             int index = Convert.ToInt32((sender as Button).CommandParameter);
             DoOperation(index - 1);
         }
@@ -237,8 +237,10 @@ namespace Ralrorio.Client.View.FaShou
         /// </summary>
         private void ListViewApplyQuery_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // SelectedIndex is -1 when nothing is selected, and DoOperation ignores that.
-            DoOperation(listViewApplyQuery.SelectedIndex);
+            // The picked row (SelectedItem) is passed as its position in ApplyItemCollection, not
+            // as SelectedIndex, which counts in the sorted view. With nothing selected IndexOf
+            // gives -1, and DoOperation ignores that.
+            DoOperation(ViewModel.ApplyItemCollection.IndexOf(listViewApplyQuery.SelectedItem as OriginalSaleApplyModel));
         }
 
         private void DoOperation(int index)

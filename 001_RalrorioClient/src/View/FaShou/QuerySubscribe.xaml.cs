@@ -390,15 +390,12 @@ namespace Ralrorio.Client.View.FaShou
         /// </summary>
         private void OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // SelectedIndex is -1 when nothing is selected, for example after a double-click on
+            // The issue sent is the row the user picked (SelectedItem), whatever the sort order.
+            // SelectedItem is null when nothing is selected, for example after a double-click on
             // the header or on empty space. In that case nothing is sent.
-            var selectedIndex = this.ListViewSubcribeGoodQuery.SelectedIndex;
-            if (selectedIndex >= 0)
+            var goodStock = this.ListViewSubcribeGoodQuery.SelectedItem as SubscribeGoodQuery;
+            if (goodStock != null)
             {
-                // The row position is used as an index into SubscribeGoodQueryCollection, so the
-                // list view must show its rows in the same order as that collection for the right
-                // issue to be sent.
-                var goodStock = this.ViewModel.SubscribeGoodQueryCollection[selectedIndex];
                 // The issue is delivered to whoever is registered for SubscribeGoodQuery messages.
                 // This view only sends it and does not open the form itself.
                 Messenger.Default.Send<SubscribeGoodQuery>(goodStock);

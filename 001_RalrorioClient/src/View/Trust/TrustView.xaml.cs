@@ -234,8 +234,9 @@ namespace Ralrorio.Client.View.Trust
             var btn = sender as Button;
             if(btn!=null)
             {
-                // The parameter counts rows from 1. For example, a button on row 3 acts on list
-                // index 2.
+                // The parameter is the row's Index, its load position counted from 1. For example,
+                // a button on the row loaded third acts on ApplyItemCollection[2]; a header sort
+                // only sorts the view, so the collection stays in load order.
                 var listIndex = Convert.ToInt32(btn.CommandParameter);
                 // listIndex从1开始
                 DoApplyQueryOperation(listIndex-1);
@@ -245,7 +246,9 @@ namespace Ralrorio.Client.View.Trust
         // 申请请求
         private void ListViewApplyQuery_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            DoApplyQueryOperation(ListViewApplyQuery.SelectedIndex);
+            // The picked row (SelectedItem) is passed as its position in ApplyItemCollection, not
+            // as SelectedIndex, which counts in the sorted view.
+            DoApplyQueryOperation(ViewModel.ApplyItemCollection.IndexOf(ListViewApplyQuery.SelectedItem as TrusteeshipApplyModel));
         }
 
         private void DoApplyQueryOperation(int index)
@@ -264,7 +267,8 @@ namespace Ralrorio.Client.View.Trust
         // 计划查询
         private void ListViewPlanQuery_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            DoPlanQueryOperation(ListViewPlanQuery.SelectedIndex);
+            // As above: the picked row's position in PlanItemCollection, -1 with nothing selected.
+            DoPlanQueryOperation(ViewModel.PlanItemCollection.IndexOf(ListViewPlanQuery.SelectedItem as TrusteeshipPlanModel));
         }
         private void DoPlanQueryOperation(int index)
         {
