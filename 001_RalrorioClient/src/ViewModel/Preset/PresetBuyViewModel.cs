@@ -632,7 +632,7 @@ namespace Ralrorio.Client.ViewModel.Preset
                     }
                     else
                     {
-                        SymbolName = "pre_stockINotExist";
+                        SymbolName = CoreResource.GetString("pre_stockINotExist");
                         SetQuickPrices(null);
                     }
                 });
@@ -791,14 +791,14 @@ namespace Ralrorio.Client.ViewModel.Preset
                     double price = CommonUtil.FormatPriceDouble((double)Price, int.Parse(PriceDecimals));
                     int quantity = (int)CommonUtil.FormatPriceDouble((double)Quantity, 0);
 
-                    var message = "btn_Buy:" + Symbol + "(" + SymbolName + ")";
+                    var message = CoreResource.GetString("btn_Buy") + ":" + Symbol + "(" + SymbolName + ")";
                     if (SelectedProp.Value == "0")
                     {
-                        message = message + ",[" + price + "pre_tip17" + quantity + "pre_tip18";
+                        message = message + ",[" + price + CoreResource.GetString("pre_tip17") + quantity + CoreResource.GetString("pre_tip18");
                     }
                     else
                     {
-                        message = message + ",[" + SelectedProp.Name + "pre_tip17" + quantity + "pre_tip18";
+                        message = message + ",[" + SelectedProp.Name + CoreResource.GetString("pre_tip17") + quantity + CoreResource.GetString("pre_tip18");
                     }
                     var dialogMessage = new DialogMessage(message, result =>
                                                                         {
@@ -876,7 +876,7 @@ namespace Ralrorio.Client.ViewModel.Preset
                 // fdcode shows "fderrMesg" as an error.
                 if (dataset.Value != null && (!dataset.Value[0].ContainsKey("fdcode") || dataset.Value[0]["fdcode"] == "0"))
                 {
-                    message = new DialogMessage("pre_entrSucesscontno" + dataset.Value[0]["ctrctno"], result =>
+                    message = new DialogMessage(CoreResource.GetString("pre_entrSucesscontno") + dataset.Value[0]["ctrctno"], result =>
                     {
                         Messenger.Default.Send(MessageType.RefreshPreset);
                         Messenger.Default.Send(new NotificationMessage("OrderInsertBuyReset"), UniqueId);
