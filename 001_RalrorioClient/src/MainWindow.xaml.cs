@@ -50,7 +50,7 @@ namespace Ralrorio.Client
         private TopMenu _topMenu;
         private View.CrowdFunding.CrowdFundingQuoteView _crowdFundingQuote;
         /// <summary>
-        /// 建众筹报表时的当前用户信息；报表的视图模型注册在这个用户的账户下
+        /// 建众筹报表时的当前用户信息；报表的视图模型注册在这个用户的账户下。关闭交易注销了报表的视图模型，这里随之清空
         /// </summary>
         private Dictionary<string, string> _crowdFundingUser;
         private static readonly object LoadLocked = new object();
@@ -303,6 +303,7 @@ namespace Ralrorio.Client
                         CoreCache.Instance().ClearUserInfo();
                         ViewModelLocator.StatusBarStatic.ResetUserCurrentStatus();
                         CoreComm.Instance().ResetTradeAccept();
+                        _crowdFundingUser = null;
                         CollapseTrade(true);
                     }
                     break;
@@ -332,6 +333,7 @@ namespace Ralrorio.Client
                     CoreCache.Instance().ClearUserInfo();
                     ViewModelLocator.StatusBarStatic.ResetUserCurrentStatus();
                     CoreComm.Instance().ResetTradeAccept();
+                    _crowdFundingUser = null;
                     CollapseTrade(true);
                     break;
 
@@ -426,6 +428,7 @@ namespace Ralrorio.Client
                             {
                                 ViewModelLocator.StatusBarStatic.ResetUserCurrentStatus();
                                 CoreComm.Instance().ResetTradeAccept();
+                                _crowdFundingUser = null;
                                 CollapseTrade(true);
                             }
                         }
@@ -573,6 +576,11 @@ namespace Ralrorio.Client
                     });
                     _timer.Start();
                     break;
+            }
+            // A board on screen follows a login, an account switch or a close of trade at once.
+            if (_crowdFundingQuote != null && QuoteMain.Content == _crowdFundingQuote)
+            {
+                ShowCrowdFundingQuote(null);
             }
         }
 
@@ -755,21 +763,29 @@ namespace Ralrorio.Client
                     case MessageType.ForwardGeneralSortByMarket:
                         break;
                     case MessageType.ShowCrowdFunding:
-                        // 众筹报表显示在行情区；参数“求购”“求卖”等选其列表（别的参数只显示报表）
-                        // Each login makes a fresh CurrentUserInfo. A board built under another one
-                        // (before a close of the trade panel, or for another account) gets no replies.
-                        if (_crowdFundingQuote == null || _crowdFundingUser != CoreCache.Instance().CurrentUserInfo)
-                        {
-                            _crowdFundingUser = CoreCache.Instance().CurrentUserInfo;
-                            _crowdFundingQuote = new View.CrowdFunding.CrowdFundingQuoteView();
-                        }
-                        QuoteMain.Content = _crowdFundingQuote;
-                        _crowdFundingQuote.SetShowView(ctrlMessage.Data as string);
+                        ShowCrowdFundingQuote(ctrlMessage.Data as string);
                         break;
                     case MessageType.HideCrowdFunding:
                         break;
                 }
             });
+        }
+
+        /// <summary>
+        /// 众筹报表显示在行情区；参数“求购”“求卖”等选其列表（别的参数只显示报表）。
+        /// 每次登录都有新的 CurrentUserInfo：建报表时的用户信息换了（登录、切换账户）或已清空（关闭交易），
+        /// 就换一块新报表，旧报表连同其视图模型注销
+        /// </summary>
+        private void ShowCrowdFundingQuote(string parameter)
+        {
+            if (_crowdFundingQuote == null || _crowdFundingUser != CoreCache.Instance().CurrentUserInfo)
+            {
+                _crowdFundingQuote?.UnRegister();
+                _crowdFundingUser = CoreCache.Instance().CurrentUserInfo;
+                _crowdFundingQuote = new View.CrowdFunding.CrowdFundingQuoteView();
+            }
+            QuoteMain.Content = _crowdFundingQuote;
+            _crowdFundingQuote.SetShowView(parameter);
         }
 
         private void DoCollapseTradePanel()

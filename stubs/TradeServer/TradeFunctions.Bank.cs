@@ -50,13 +50,13 @@ namespace Ralrorio.TradeServer
 
         /// <summary>
         /// 签约信息：账户的签约记录一行（银行代码、签约状态筛选）；各界面读的字段名都带上。
-        /// 没有签约记录的账户记为第一个银行通道上未开户（状态 0），界面据此可签约
+        /// 没有签约记录的账户报第一个银行通道上未开户的一行（状态 0，不存下），界面据此可签约
         /// </summary>
         private static void QueryBankSign(Call call)
         {
             var sign = call.Login.BankSign;
             if (sign.Count == 0)
-                sign = call.Login.BankSign = NewSign(call.Login, call.State.Banks[0], "", "0", Info(call.Login, "ClientMobile"), "");
+                sign = NewSign(call.Login, call.State.Banks[0], "", "0", Info(call.Login, "ClientMobile"), "");
             if (!call.Matches("3F96", sign["BankCode"]) || !call.Matches("75AE", sign["BankAcctStatus"]))
                 return;
             var row = call.Row();

@@ -245,8 +245,9 @@ namespace Ralrorio.TradeServer
                 row[ReadBackValue.B_NUMBER] = TradeState.Number(order.Open ? order.Remaining : order.Amount);
                 row[ReadBackValue.OCCUR_BALANCE] = TradeState.Money(order.Price);
                 row[ReadBackValue.ACTUAL_OCCUR_TYPE] = order.IsBuy ? ConstDefine.ORDER_BUY : ConstDefine.ORDER_SELL;
-                // 状态码同客户端 CrowdFundingQuoteModel：0 可撤（待撤）、2 已撤、1999 已成交
-                row[ReadBackValue.ORDER_STATE] = order.Open ? "0" : order.Cancelled ? "2" : "1999";
+                // 状态码同客户端 CrowdFundingQuoteModel：ORDER_BUY 待撤、ORDER_SELL 部撤（成交过一部分后撤单）、ORDER_UNKNOW 已撤、1999 已成交
+                row[ReadBackValue.ORDER_STATE] = order.Open ? ConstDefine.ORDER_BUY : order.Cancelled
+                    ? (order.Remaining < order.Amount ? ConstDefine.ORDER_SELL : ConstDefine.ORDER_UNKNOW) : "1999";
                 row[ReadBackValue.ARRIVE_DATE] = order.Date;
             }
         }

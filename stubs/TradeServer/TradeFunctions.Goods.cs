@@ -73,6 +73,7 @@ namespace Ralrorio.TradeServer
                 var apply = NewApply(call, "Delivery", code);
                 apply.ProductCode = goods.ProductCode;
                 apply.Status = CommonStatus.DELIVERY_STATUS;
+                apply.Fee = call.State.FindProduct(code).Price * call.State.GoodsFeeRate;
                 apply.Info["Address"] = address;
                 apply.Info["PostCode"] = postCode;
                 apply.Info["Contact"] = contact;
@@ -105,7 +106,9 @@ namespace Ralrorio.TradeServer
                 row[CommonCode.TELEPHONE] = apply.Info["Telephone"];
                 row[CommonCode.POSTCODE] = apply.Info["PostCode"];
                 row[CommonCode.CONTACT] = apply.Info["Contact"];
-                row[CommonCode.DELIVER_EXPFEE_FROZEN] = row[CommonCode.DELIVER_EXPFEE] = row[CommonCode.DELIVER_FEE] = TradeState.Money(0);
+                // 替身不收物流费
+                row[CommonCode.DELIVER_EXPFEE_FROZEN] = row[CommonCode.DELIVER_EXPFEE] = TradeState.Money(0);
+                row[CommonCode.DELIVER_FEE] = TradeState.Money(apply.Fee);
             }
         }
 
@@ -143,6 +146,7 @@ namespace Ralrorio.TradeServer
             position.Frozen += amount;
             var apply = NewApply(call, "PickUp", code);
             apply.Amount = amount;
+            apply.Fee = amount * (call.State.FindProduct(code)?.Price ?? position.Cost) * call.State.GoodsFeeRate;
             apply.Status = "apy";
             apply.Info["TakeWay"] = call["CS_TAKE_APPLY.TAKE_WAY"];
             apply.Info["Contact"] = call["CUST_TAKE_APPLY.CONTACT"];
@@ -169,7 +173,9 @@ namespace Ralrorio.TradeServer
                 row[ClientDataCode.CONTACTSADDRESS] = apply.Info["Address"];
                 row[ClientDataCode.CONTACTSZIPCODE] = apply.Info["PostCode"];
                 row[ClientDataCode.TAKEAMOUNT] = TradeState.Number(apply.Amount);
-                row[ClientDataCode.TAKEFARE0] = row[ClientDataCode.TAKEEXPCOST] = TradeState.Money(0);
+                row[ClientDataCode.TAKEFARE0] = TradeState.Money(apply.Fee);
+                // 替身不收快递费
+                row[ClientDataCode.TAKEEXPCOST] = TradeState.Money(0);
                 row[ClientDataCode.TAKESTATUS] = apply.Status;
                 row[ClientDataCode.APPLYDTTM] = apply.Date + " " + apply.Time;
                 row[ClientDataCode.REMARK] = apply.Info["Remark"];

@@ -41,6 +41,11 @@ namespace Ralrorio.TradeServer
         public List<TrustPlan> TrustPlans { get; set; } = new List<TrustPlan>();
 
         /// <summary>
+        /// 交收与提货的手续费率：费用为申请时的货值（最新价乘件数或提货数量）乘以费率
+        /// </summary>
+        public decimal GoodsFeeRate { get; set; }
+
+        /// <summary>
         /// 众筹（分级）产品
         /// </summary>
         public List<CfItem> CfItems { get; set; } = new List<CfItem>();

@@ -234,6 +234,31 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void Query_ShowsFilledAndPartlyCancelledStatus()
+        {
+            _client.Login("10000001", "111111");
+            var frozen = Holding("10000001").Frozen;
+            var no = PlaceIntent(false, "2", "160");
+            _client.Login("10000002", "222222");
+            var deal = New<CfDealTradeViewModel>();
+            var buyer = New<CfQueryViewModel>();
+            var before = _client.State.CfOrders.Count;
+            _client.Ui(() => CoreComm.Instance().ReqCfDealTrade(Code, "1", "160.00", CfDealTradeType.CF_BUY.GetValue(), no, Id(deal) + "-一键下单"));
+            Assert.True(_client.WaitFor(() => _client.State.CfOrders.Count > before));
+            var dealNo = _client.State.CfOrders.Last().No;
+            _client.Ui(() => buyer.SendRequestOrder());
+            Assert.True(_client.WaitFor(() => buyer.OrderDataList.Any(o => o.CfEntrustNum == dealNo && o.CfEntrustStatus == "已成交")));
+
+            // 成交过一部分后撤单
+            _client.Login("10000001", "111111");
+            var seller = New<CfQueryViewModel>();
+            _client.Ui(() => CoreComm.Instance().ReqCfOrderCancelTrade(no));
+            Assert.True(_client.WaitFor(() => Holding("10000001").Frozen == frozen));
+            _client.Ui(() => seller.SendRequestOrder());
+            Assert.True(_client.WaitFor(() => seller.OrderDataList.Any(o => o.CfEntrustNum == no && o.CfEntrustStatus == ConstString.ICOpt_PartUnsub)));
+        }
+
+        [Fact]
         public void Board_ListsItemsAndSellIntents()
         {
             var items = New<CfItemQueryViewModel>();

@@ -279,21 +279,15 @@ namespace Ralrorio.Client.Core
             }
         }
         /// <summary>
-        /// Only the current account's handlers are searched. An id registered under another account
-        /// is not removed.
+        /// Every account's handlers are searched, the empty key included, so a receiver registered
+        /// while another account was current is removed too.
         /// </summary>
         public void UnRegisterTradeAccept(string id)
         {
-            if (_userTradeAcceptDictionary.ContainsKey(CurrentAccount))
+            foreach (var l in _userTradeAcceptDictionary.Values)
             {
-                var dict = (ConcurrentDictionary<string, ITradeAccept>)_userTradeAcceptDictionary[CurrentAccount];
-                if (dict.ContainsKey(id))
-                {
-                    dict.TryRemove(id, out ITradeAccept v);
-                }
+                ((ConcurrentDictionary<string, ITradeAccept>)l).TryRemove(id, out ITradeAccept v);
             }
-            // A receiver built before login stays under the empty key.
-            GetDictionary("", false)?.TryRemove(id, out ITradeAccept before);
         }
 
         /// <summary>

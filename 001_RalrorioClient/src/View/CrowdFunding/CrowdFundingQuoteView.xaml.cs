@@ -63,6 +63,17 @@ namespace Ralrorio.Client.View.CrowdFunding
             this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(OnIsVisibleChanged);
         }
 
+        /// <summary>
+        /// 报表被替换时连同三个列表的视图模型一起注销，它们不再接收应答
+        /// </summary>
+        public override void UnRegister()
+        {
+            itemQueryViewModel.Dispose();
+            intentBuyViewModel.Dispose();
+            intentSellViewModel.Dispose();
+            base.UnRegister();
+        }
+
         public void SetShowView(String parameter)
         {
             switch (parameter)

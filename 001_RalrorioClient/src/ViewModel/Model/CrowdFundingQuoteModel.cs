@@ -76,6 +76,8 @@ namespace Ralrorio.Client.ViewModel.Model
                     return Ralrorio.Base.Constant.ConstString.ICOpt_AllUnsub;
                 case Ralrorio.Base.Constant.ConstDefine.ORDER_EXCEPTION :
                     return Ralrorio.Base.Constant.ConstString.ICOpt_ExceptionString;
+                case "1999": //已成交
+                    return "已成交";
                 default:
                     return "";
             }
