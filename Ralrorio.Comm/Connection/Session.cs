@@ -16,6 +16,11 @@ namespace Ralrorio.Comm.Connection
     /// </summary>
     public class Session : ISession
     {
+        /// <summary>
+        /// 会话属性名：值为 true 时，收到的消息按读到的顺序逐条处理
+        /// </summary>
+        public const string InOrder = "InOrder";
+
         private const int ConnectTimeoutMilliseconds = 5000;
         private static readonly Encoding Utf8 = new UTF8Encoding(false);
 
@@ -170,8 +175,12 @@ namespace Ralrorio.Comm.Connection
                         Raise(ExceptionCaught, client, new NetEventArgs { Exception = ex });
                         continue;
                     }
-                    // 每条消息在线程池上分发：处理者可以阻塞等待后面的消息（如登录等待市场范围应答），读取不停
-                    ThreadPool.QueueUserWorkItem(_ => Dispatch(client, message));
+                    // 按序的会话（如行情推送）在读取线程上逐条处理，后读到的不会先处理
+                    if (true.Equals(GetAttribute(InOrder)))
+                        Dispatch(client, message);
+                    else
+                        // 其他消息在线程池上分发：处理者可以阻塞等待后面的消息（如登录等待市场范围应答），读取不停
+                        ThreadPool.QueueUserWorkItem(_ => Dispatch(client, message));
                 }
             }
             catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)

@@ -6,6 +6,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Ralrorio.Base.Common;
 using Ralrorio.Base.Core;
 using Ralrorio.Comm;
+using Ralrorio.Comm.Connection;
 using Ralrorio.Comm.Protocol.Wfatc;
 
 namespace Ralrorio.Quote.Core
@@ -75,6 +76,8 @@ namespace Ralrorio.Quote.Core
                 session.Closed += (sender, e) => SetConnStatus(connType, ConnStatus.DisConnected);
                 session.MessageReceived += (sender, e) => Received(e.Message as WfMessage);
                 session.SetAttribute("SessionStatus", true);
+                // Pushes are applied in the order read, so the cache ends on the server's last tick.
+                session.SetAttribute(Session.InOrder, true);
             }
             if (!session.IsConnected)
                 session.Connect();

@@ -140,6 +140,36 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void QuoteSessionHandlesPushesInTheOrderRead()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            AddServer("CommTestQuote", ((IPEndPoint)listener.LocalEndpoint).Port);
+            var session = ConnectionManager.Instance().GetSession("CommTestQuote", "", true);
+            var handled = new List<string>();
+            var done = new CountdownEvent(2);
+            // 第一条推送的处理者慢，第二条仍须在它之后处理
+            session.MessageReceived += (s, e) =>
+            {
+                var funcNo = ((WfMessage)e.Message).MessageUnits.Single().FuncNo;
+                if (funcNo == "1")
+                    Thread.Sleep(300);
+                lock (handled) handled.Add(funcNo);
+                done.Signal();
+            };
+            Ralrorio.Quote.Core.QuoteComm.Instance().InitQuote(session);
+
+            using (var server = listener.AcceptTcpClient())
+            {
+                var bytes = Encoding.UTF8.GetBytes("{\"MessageUnits\":[{\"FuncNo\":\"1\"}]}\n{\"MessageUnits\":[{\"FuncNo\":\"2\"}]}\n");
+                server.GetStream().Write(bytes, 0, bytes.Length);
+                Assert.True(done.Wait(5000));
+            }
+            Assert.Equal(new[] { "1", "2" }, handled);
+            listener.Stop();
+        }
+
+        [Fact]
         public void GetSessionKeepsOneSessionPerServerAndMovesItToTheChosenSite()
         {
             AddServer("CommTestSites", 1, 2);
