@@ -246,8 +246,9 @@ namespace Ralrorio.TradeServer
                 row[ReadBackValue.OCCUR_BALANCE] = TradeState.Money(order.Price);
                 row[ReadBackValue.ACTUAL_OCCUR_TYPE] = order.IsBuy ? ConstDefine.ORDER_BUY : ConstDefine.ORDER_SELL;
                 // 状态码同客户端 CrowdFundingQuoteModel：ORDER_BUY 待撤、ORDER_SELL 部撤（成交过一部分后撤单）、ORDER_UNKNOW 已撤、1999 已成交
-                row[ReadBackValue.ORDER_STATE] = order.Open ? ConstDefine.ORDER_BUY : order.Cancelled
-                    ? (order.Remaining < order.Amount ? ConstDefine.ORDER_SELL : ConstDefine.ORDER_UNKNOW) : "1999";
+                row[ReadBackValue.ORDER_STATE] = order.Open ? ConstDefine.ORDER_BUY
+                    : order.Cancelled ? (order.Remaining < order.Amount ? ConstDefine.ORDER_SELL : ConstDefine.ORDER_UNKNOW)
+                    : "1999";
                 row[ReadBackValue.ARRIVE_DATE] = order.Date;
             }
         }
@@ -259,17 +260,20 @@ namespace Ralrorio.TradeServer
         }
 
         /// <summary>
-        /// 预设报单：存下代码、方向（表单的 1 买、0 卖存为委托的 1 买、2 卖，列表亦然）、属性、价量，发送时才下单；应答带买卖两种界面的字段名
+        /// 预设报单：存下代码、方向（表单的 1 买、0 卖存为委托的 1 买、2 卖，列表亦然；其他方向拒绝）、属性、价量，发送时才下单；应答带买卖两种界面的字段名
         /// </summary>
         private static void PresetAdd(Call call)
         {
             var code = call[CommField("证券代码")];
             if (call.State.FindProduct(code) == null)
                 throw new TradeException("商品代码不存在：" + code);
+            var side = call[CommField("买卖方向")];
+            if (side != "1" && side != "0")
+                throw new TradeException("买卖方向错误：" + side);
             var preset = NewApply(call, "Preset", code);
             preset.Price = call.Decimal(CommField("委托价格"));
             preset.Amount = call.Long(CommField("委托数量"));
-            preset.Info["Bs"] = call[CommField("买卖方向")] == "1" ? Order.Buy : Order.Sell;
+            preset.Info["Bs"] = side == "1" ? Order.Buy : Order.Sell;
             preset.Info["Prop"] = call[CommField("委托属性")];
             var row = call.Row();
             row["fdcode"] = "0";

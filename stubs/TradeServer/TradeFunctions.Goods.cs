@@ -67,13 +67,15 @@ namespace Ralrorio.TradeServer
                 && (g.Status == CommonStatus.RECEIVED_STATUS || g.Status == CommonStatus.APPLYING_CANCEL_STATUS)).Take((int)count).ToList();
             if (free.Count == 0 || free.Count < count)
                 throw new TradeException("没有可申请交收的货物：" + code + " " + productCode);
+            // 费用按商品的价格，没有该商品时按同代码发售品种的价格
+            var price = call.State.FindProduct(code)?.Price ?? FindIssue(call, code).Price;
             foreach (var goods in free)
             {
                 goods.Status = CommonStatus.DELIVERY_STATUS;
                 var apply = NewApply(call, "Delivery", code);
                 apply.ProductCode = goods.ProductCode;
                 apply.Status = CommonStatus.DELIVERY_STATUS;
-                apply.Fee = call.State.FindProduct(code).Price * call.State.GoodsFeeRate;
+                apply.Fee = price * call.State.GoodsFeeRate;
                 apply.Info["Address"] = address;
                 apply.Info["PostCode"] = postCode;
                 apply.Info["Contact"] = contact;
