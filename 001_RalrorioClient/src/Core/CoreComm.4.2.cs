@@ -59,8 +59,7 @@ namespace Ralrorio.Client.Core
                         // This blocks the receiving thread until the Ufx3176 branch calls
                         // myLoginEvent.Set(), so the login success is not sent to the UI before
                         // the price-unit request has been answered. A Ufx3176 reply with a nonzero
-                        // return code returns without calling Set(), so this wait does not end on
-                        // that reply.
+                        // return code also calls Set(), so this wait ends on that reply too.
                         myLoginEvent.WaitOne();
                         DispatcherHelper.CheckBeginInvokeOnUI(() =>
                         {
@@ -84,21 +83,27 @@ namespace Ralrorio.Client.Core
             {
                 if (dataset.ReturnCode == 0)
                 {
-                    // The event is set before the list is refilled, so the waiting login thread
-                    // can go on and post its message while PriceUnitList is still being cleared
-                    // and refilled here.
-                    myLoginEvent.Set();
-                    // Each successful reply replaces the whole list. An empty Value leaves it
-                    // empty, and a null Value would throw in ForEach after the list has already
-                    // been cleared.
-                    CoreCache.Instance().PriceUnitList.Clear();
-                    dataset.Value.ForEach((dicInfo) =>
+                    // The event is set after the list is refilled, so the waiting login thread
+                    // goes on only once PriceUnitList is complete.
+                    try
                     {
-                        CoreCache.Instance().PriceUnitList.Add(dicInfo);
-                    });
+                        // Each successful reply replaces the whole list. An empty Value leaves it
+                        // empty, and a null Value would throw in ForEach after the list has already
+                        // been cleared.
+                        CoreCache.Instance().PriceUnitList.Clear();
+                        dataset.Value.ForEach((dicInfo) =>
+                        {
+                            CoreCache.Instance().PriceUnitList.Add(dicInfo);
+                        });
+                    }
+                    finally
+                    {
+                        myLoginEvent.Set();
+                    }
                     return;
                 }
                 // A failed Ufx3176 reply leaves the old price units in place.
+                myLoginEvent.Set();
                 return;
             }
 
