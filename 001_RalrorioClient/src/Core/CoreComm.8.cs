@@ -335,10 +335,9 @@ namespace Ralrorio.Client.Core
             {
                 ((ConcurrentDictionary<string, ITradeAccept>) map).Values.ToList().ForEach(accept => accept.Dispose());
             }
-            // Every account's listeners are disposed, but only the entry keyed "NONE" is removed
-            // from the map; other accounts keep their now-disposed listeners until
-            // UnRegisterTradeAcceptByUser is called for them.
-            foreach (var key in _userTradeAcceptDictionary.Keys.Where(d => d == "NONE").ToList())
+            // Every account's listeners are disposed, and every account entry is then removed
+            // from the map.
+            foreach (var key in _userTradeAcceptDictionary.Keys.ToList())
             {
                 _userTradeAcceptDictionary.Remove(key);
             }
