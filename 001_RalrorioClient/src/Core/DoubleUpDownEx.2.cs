@@ -34,7 +34,7 @@ namespace Ralrorio.Client.Core
       "Decimals"
       , typeof (int)
       , typeof (DoubleUpDownEx)
-      , new FrameworkPropertyMetadata(null));
+      , new FrameworkPropertyMetadata(default(int)));
 
     /// <summary>
     /// Assigning null clears the local value rather than storing null, so a style or inherited
