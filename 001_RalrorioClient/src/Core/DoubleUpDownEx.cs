@@ -189,6 +189,10 @@ namespace Ralrorio.Client.Core
             // duplicate shortcut later in the list is never reached. Items that are neither
             // QuickPrice nor QuickNumber are skipped. The comparison is ordinal string equality,
             // so it is case-sensitive.
+            if (ItemsSource == null)
+            {
+                return;
+            }
             foreach (object item in ItemsSource)
             {
                 if (item is QuickPrice)
