@@ -198,10 +198,10 @@ namespace Ralrorio.Client.View.Cash
             }
             // A reply that arrives while the view is hidden produces no message and does not reset
             // the form.
-            if(Visibility != Visibility.Visible)  
-                return;            
             SynContext.Post((state) =>
             {
+                if (Visibility != Visibility.Visible)
+                    return;
                 //取款成功
                 if (dataset.ReturnCode == (int)ErrorCode.Success)
                 {
