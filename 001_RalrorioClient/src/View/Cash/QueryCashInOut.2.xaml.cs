@@ -525,12 +525,6 @@ namespace Ralrorio.Client.View.Cash
                 && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
             {
                 url = uri.AbsoluteUri;
-                Process p = new Process();
-                //设置启动选项
-                p.StartInfo.FileName = "taskkill";
-                // 传参参数
-                p.StartInfo.Arguments = url;
-                p.Start();
                 // Internet Explorer is tried first. If it cannot be started, the address is handed
                 // to the shell, which opens the system's default handler.
                 try
