@@ -190,9 +190,9 @@ namespace Ralrorio.Client.View.CrowdFunding
         /// </summary>
         private void okButton_Click(object sender, RoutedEventArgs e)
         {
-            // Only emptiness is checked here. A code shorter than six digits still goes on to the
-            // side-specific checks.
-            if (string.IsNullOrEmpty(textSymbol.Text))
+            // A code shorter than six digits is treated as missing, so only a complete code goes
+            // on to the side-specific checks.
+            if (string.IsNullOrEmpty(textSymbol.Text) || textSymbol.Text.Length < 6)
             {
                 FXMessageManager.Instance().Show("需要输入代码", CoreResource.GetString("提示"),
                                                   MessageBoxButton.OK, MessageBoxImage.Hand, MsgDirection.None, null);
