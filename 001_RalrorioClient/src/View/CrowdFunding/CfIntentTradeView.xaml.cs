@@ -169,8 +169,8 @@ namespace Ralrorio.Client.View.CrowdFunding
 		/// <param name="e"></param>
 		private void okButton_Click(object sender, RoutedEventArgs e)
 		{
-			// Only emptiness is checked here; a code shorter than six characters still passes.
-			if (string.IsNullOrEmpty(this.textSymbol.Text))
+			// Only a six-character code, the one last handed to the view model, goes on.
+			if (string.IsNullOrEmpty(this.textSymbol.Text) || this.textSymbol.Text.Length != 6)
 			{
 				FXMessageManager.Instance().Show(CoreResource.GetStringBrokerInSetting(100152), CoreResource.GetString(200000), MessageBoxButton.OK, MessageBoxImage.Error, MsgDirection.None);
 				this.textSymbol.Focus();
