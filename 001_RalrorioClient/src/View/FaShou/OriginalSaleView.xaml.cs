@@ -254,7 +254,8 @@ namespace Ralrorio.Client.View.FaShou
             // nothing.
             if (applyModel.ApplyStatus == CommResources.Global_OriginalSaleApplyStatus_InitiationPriced)//已配号
             {
-                ViewModel.SendRequestOriginalSalePay(applyModel.Id, applyModel.StockCode, ViewModel.GetFashouModelByCode(applyModel.StockCode).StockName, applyModel.ApplyTotalAmount, applyModel.ApplyTotalBalance, applyModel.ApplyTotalFee, "");
+                OriginalSaleFashouModel fashouModel = ViewModel.GetFashouModelByCode(applyModel.StockCode);
+                ViewModel.SendRequestOriginalSalePay(applyModel.Id, applyModel.StockCode, fashouModel != null ? fashouModel.StockName : "", applyModel.ApplyTotalAmount, applyModel.ApplyTotalBalance, applyModel.ApplyTotalFee, "");
             }
             else if (applyModel.ApplyStatus == CommResources.Global_OriginalSaleApplyStatus_Submit)//已申报
             {
