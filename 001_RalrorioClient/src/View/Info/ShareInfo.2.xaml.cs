@@ -56,10 +56,10 @@ namespace Ralrorio.Client.View.Info
                                                                 // Each entry is assumed to be a Dictionary<string,
                                                                 // object>; any other element type makes the cast
                                                                 // yield null and ToDictionary throws. Values are
-                                                                // flattened with ToString, so a null value also
-                                                                // throws.
+                                                                // flattened with ToString; a null value stays
+                                                                // null.
                                                                 list = content.ConvertAll(tempObject => {
-                                                                    return (tempObject as Dictionary<string, object>).ToDictionary(k => k.Key, k => k.Value.ToString());
+                                                                    return (tempObject as Dictionary<string, object>).ToDictionary(k => k.Key, k => k.Value != null ? k.Value.ToString() : null);
                                                                 });
                                                             }
                                                         }
