@@ -173,16 +173,16 @@ namespace Ralrorio.Client.View.QuerySp
                 table.Columns.Add("价格");
                 table.Columns[7].DataType = typeof(double);
 
-                table.Columns.Add("成本价");
+                table.Columns.Add("发生金额");
                 table.Columns[8].DataType = typeof(double);
 
-                table.Columns.Add("盈亏");
+                table.Columns.Add("剩余数量");
                 table.Columns[9].DataType = typeof(double);
 
-                table.Columns.Add("手续费");
+                table.Columns.Add("剩余金额");
                 table.Columns[10].DataType = typeof(double);
 
-                table.Columns.Add("印花税");
+                table.Columns.Add("手续费");
                 table.Columns[11].DataType = typeof(double);
 
                 table.Columns.Add("交易时间");
@@ -197,8 +197,8 @@ namespace Ralrorio.Client.View.QuerySp
                     // declared above.
                     table.Rows.Add(m.Index,m.BusinessName,m.StockCode,m.StockName,
                         m.EntrustBs,CommonUtil.CheckDoubleString(m.BusinessAmount),
-                        CommonUtil.CheckDoubleString(m.BusinessPrice),
                         CommonUtil.CheckDoubleString(m.BusinessBalance),
+                        CommonUtil.CheckDoubleString(m.BusinessPrice),
                         CommonUtil.CheckDoubleString(m.OccurBalance),
                         CommonUtil.CheckDoubleString(m.PostAmount),
                         CommonUtil.CheckDoubleString(m.PostBalance),
@@ -292,8 +292,7 @@ namespace Ralrorio.Client.View.QuerySp
         {
             var index = 1;
             // One summary row per code, name, operation and direction. Every summed field goes
-            // through double.Parse, so each raw value in a group must be a parseable number; an
-            // empty string throws.
+            // through ParseNumber, so a raw value that is not a parseable number counts as zero.
             var modelList = HisDeliveryModels.GroupBy(
                 model => new {model.StockCode, model.StockName, model.BusinessName, model.EntrustBs})
                 .Select(models => new HisDelivery()
@@ -303,23 +302,29 @@ namespace Ralrorio.Client.View.QuerySp
                     StockName =  models.Key.StockName,
                     BusinessName = models.Key.BusinessName,
                     EntrustBs = models.Key.EntrustBs,
-                    BusinessAmount = models.Sum(model=> double.Parse(model.BusinessAmount)).ToString("N",null),
-                    BusinessBalance = models.Sum(model => double.Parse(model.BusinessBalance)).ToString("0.00"),
-                    BusinessPrice =((models.Sum(model => double.Parse(model.BusinessBalance))/models.Sum(model => double.Parse(model.BusinessAmount))).ToString("N", null)),
-                    OccurBalance = models.Sum(model => double.Parse(model.OccurBalance)).ToString("0.00"),
+                    BusinessAmount = models.Sum(model=> ParseNumber(model.BusinessAmount)).ToString("N",null),
+                    BusinessBalance = models.Sum(model => ParseNumber(model.BusinessBalance)).ToString("0.00"),
+                    BusinessPrice =((models.Sum(model => ParseNumber(model.BusinessBalance))/models.Sum(model => ParseNumber(model.BusinessAmount))).ToString("N", null)),
+                    OccurBalance = models.Sum(model => ParseNumber(model.OccurBalance)).ToString("0.00"),
                     PostAmount = "0",
                     PostBalance = "0",
-                    Fare = models.Sum(model => double.Parse(model.Fare)).ToString("0.00"),
+                    Fare = models.Sum(model => ParseNumber(model.Fare)).ToString("0.00"),
                     BusinessTime ="",
                     InitDate = "",
-                    ProfitBalance = models.Sum(model => double.Parse(model.ProfitBalance)).ToString("0.00"),
-                    LossBalance = models.Sum(model => double.Parse(model.LossBalance)).ToString("0.00"),
-                    ProfitDeductBalance = models.Sum(model => double.Parse(model.ProfitDeductBalance)).ToString("0.00"),
+                    ProfitBalance = models.Sum(model => ParseNumber(model.ProfitBalance)).ToString("0.00"),
+                    LossBalance = models.Sum(model => ParseNumber(model.LossBalance)).ToString("0.00"),
+                    ProfitDeductBalance = models.Sum(model => ParseNumber(model.ProfitDeductBalance)).ToString("0.00"),
                 }).ToList();
             // The collection is cleared and refilled rather than replaced, because the list view
             // and footer stay bound to this same instance.
             QueryItemCollection.Clear();
             modelList.ForEach(model => QueryItemCollection.Add(model));
+        }
+
+        private static double ParseNumber(string text)
+        {
+            double value;
+            return double.TryParse(text, out value) ? value : 0;
         }
 
         private void OnDetail()
