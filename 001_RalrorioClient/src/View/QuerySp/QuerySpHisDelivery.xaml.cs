@@ -284,8 +284,8 @@ namespace Ralrorio.Client.View.QuerySp
 		{
 			int index = 1;
 			// Groups are keyed on code, name, business name and side, and numbered in
-			// first-appearance order. Every summed field must parse as a number in the current
-			// culture, so a blank from a missing key makes Parse throw.
+			// first-appearance order. Summed fields are parsed in the current culture, and a
+			// blank or unparsable value counts as zero.
 			List<HisDelivery> source = HisDeliveryModels.GroupBy(model => new
 			{
 				model.StockCode,
@@ -299,27 +299,33 @@ namespace Ralrorio.Client.View.QuerySp
 				StockName = models.Key.StockName,
 				BusinessName = models.Key.BusinessName,
 				EntrustBs = models.Key.EntrustBs,
-				BusinessAmount = models.Sum(model => double.Parse(model.BusinessAmount)).ToString("0.00"),
+				BusinessAmount = models.Sum(model => ParseOrZero(model.BusinessAmount)).ToString("0.00"),
 				BusinessBalance =
-					models.Sum(model => double.Parse(model.BusinessBalance)).ToString(CultureInfo.InvariantCulture),
-				BusinessPrice = (models.Sum(model => double.Parse(model.BusinessBalance)) / 
-				models.Sum(model => double.Parse(model.BusinessAmount))).ToString("0.0000"),
+					models.Sum(model => ParseOrZero(model.BusinessBalance)).ToString(CultureInfo.InvariantCulture),
+				BusinessPrice = (models.Sum(model => ParseOrZero(model.BusinessBalance)) / 
+				models.Sum(model => ParseOrZero(model.BusinessAmount))).ToString("0.0000"),
 				OccurBalance =
-					models.Sum(model => double.Parse(model.OccurBalance)).ToString(CultureInfo.InvariantCulture),
+					models.Sum(model => ParseOrZero(model.OccurBalance)).ToString(CultureInfo.InvariantCulture),
 				PostAmount = "--",
 				PostBalance = "--",
-				Fare = models.Sum(model => double.Parse(model.Fare)).ToString(CultureInfo.InvariantCulture),
+				Fare = models.Sum(model => ParseOrZero(model.Fare)).ToString(CultureInfo.InvariantCulture),
 				BusinessTime = "--",
 				InitDate = "--",
 				ProfitBalance =
-					models.Sum(model => double.Parse(model.ProfitBalance)).ToString(CultureInfo.InvariantCulture),
+					models.Sum(model => ParseOrZero(model.ProfitBalance)).ToString(CultureInfo.InvariantCulture),
 				LossBalance =
-					models.Sum(model => double.Parse(model.LossBalance)).ToString(CultureInfo.InvariantCulture),
+					models.Sum(model => ParseOrZero(model.LossBalance)).ToString(CultureInfo.InvariantCulture),
 				ProfitDeductBalance =
-					models.Sum(model => double.Parse(model.ProfitDeductBalance)).ToString(CultureInfo.InvariantCulture)
+					models.Sum(model => ParseOrZero(model.ProfitDeductBalance)).ToString(CultureInfo.InvariantCulture)
 			}).ToList();
 			QueryItemCollection.Clear();
 			source.ForEach(model => QueryItemCollection.Add(model));
+		}
+
+		private static double ParseOrZero(string value)
+		{
+			double result;
+			return double.TryParse(value, out result) ? result : 0;
 		}
 
 		private void OnDetail()
