@@ -203,14 +203,25 @@ namespace Ralrorio.Client.View.QuerySp
 			}
 		}
 
+		private static object ToCell(string value)
+		{
+			return string.IsNullOrEmpty(value) ? (object)DBNull.Value : value;
+		}
+
+		private static double ParseOrZero(string value)
+		{
+			double result;
+			return double.TryParse(value, out result) ? result : 0;
+		}
+
 		private void OnExport(object sender, RoutedEventArgs e)
 		{
 			var saveFileDialog1 = new SaveFileDialog
 			                          {
 			                              FileName = "历史成交查询",
-			                              DefaultExt = ".xlsx",
+			                              DefaultExt = ".xls",
 			                              Filter =
-			                                  "EXCEL文件(*.xlsx) | *.xlsx"
+			                                  "EXCEL文件(*.xls) | *.xls"
 			                          };
 			var result = saveFileDialog1.ShowDialog();
 			// ShowDialog returns a nullable bool. Null or false means the user cancelled, and
@@ -241,8 +252,8 @@ namespace Ralrorio.Client.View.QuerySp
 				// are "汇总". The footer total is not included.
 				foreach(var model in QueryItemCollection)
 				{
-					dt.Rows.Add(model.Index, model.StockCode, model.StockName, model.EntrustBs, model.BusinessAmount, model.BusinessPrice, model.BusinessBalance,
-						model.OccurBalance, model.BusinessTime, model.InitDate);
+					dt.Rows.Add(ToCell(model.Index), model.StockCode, model.StockName, model.EntrustBs, ToCell(model.BusinessAmount), ToCell(model.BusinessPrice), ToCell(model.BusinessBalance),
+						ToCell(model.OccurBalance), model.BusinessTime, model.InitDate);
 				}
 				ds.Tables.Add(dt);
                 var excel = new NpoiHelper();
@@ -295,14 +306,14 @@ namespace Ralrorio.Client.View.QuerySp
 			                                   		          		StockCode = models.Key.StockCode,
 			                                   		          		StockName = models.Key.StockName,
 			                                   		          		EntrustBs = models.Key.EntrustBs,
-			                                   		          		BusinessAmount = models.Sum(model => double.Parse(model.BusinessAmount)).
+			                                   		          		BusinessAmount = models.Sum(model => ParseOrZero(model.BusinessAmount)).
 			                                   		          			ToString("0.0000"),
 			                                   		          		BusinessBalance =
-			                                   		          			models.Sum(model => double.Parse(model.BusinessBalance)).ToString("0.00"),
+			                                   		          			models.Sum(model => ParseOrZero(model.BusinessBalance)).ToString("0.00"),
 			                                   		          		BusinessPrice =
-			                                   		          			(models.Sum(model => double.Parse(model.BusinessBalance))/
-			                                   		          			 models.Sum(model => double.Parse(model.BusinessAmount))).ToString("0.0000"),
-			                                   		          		OccurBalance = models.Sum(model => double.Parse(model.OccurBalance)).ToString("0.00"),
+			                                   		          			(models.Sum(model => ParseOrZero(model.BusinessBalance))/
+			                                   		          			 models.Sum(model => ParseOrZero(model.BusinessAmount))).ToString("0.0000"),
+			                                   		          		OccurBalance = models.Sum(model => ParseOrZero(model.OccurBalance)).ToString("0.00"),
 																		BusinessTime = "汇总",
 																		 InitDate = "汇总"
 			                                   		          	}).ToList();
