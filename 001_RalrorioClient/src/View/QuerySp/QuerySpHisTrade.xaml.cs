@@ -177,7 +177,7 @@ namespace Ralrorio.Client.View.QuerySp
             {
                 FileName = "历史成交",
                 DefaultExt = ".xls",
-                Filter = "Excel文件|*.xls|Excel文件|*.xlsx"
+                Filter = "Excel文件|*.xls"
             };
             var result = dialog.ShowDialog();
             if (result == true)
@@ -205,8 +205,8 @@ namespace Ralrorio.Client.View.QuerySp
                 // Export writes whatever mode is on screen, detail or summary.
                 QueryItemCollection.ToList().ForEach(model =>
                 {
-                    datatable.Rows.Add(model.Index, model.StockCode, model.StockName, model.EntrustBs, model.BusinessAmount,
-                        model.BusinessPrice, model.BusinessBalance, model.OccurBalance, model.BusinessTime, model.InitDate);
+                    datatable.Rows.Add(model.Index, model.StockCode, model.StockName, model.EntrustBs, CommonUtil.CheckDoubleString(model.BusinessAmount),
+                        CommonUtil.CheckDoubleString(model.BusinessPrice), CommonUtil.CheckDoubleString(model.BusinessBalance), CommonUtil.CheckDoubleString(model.OccurBalance), model.BusinessTime, model.InitDate);
                 });
                 dataset.Tables.Add(datatable);
                 var npoiHelper = new NpoiHelper();
@@ -251,8 +251,8 @@ namespace Ralrorio.Client.View.QuerySp
             int index = 1;
             // Rows are grouped by code, name and the already resolved side text, so buys and sells
             // of one security stay separate. GroupBy keeps first-appearance order, which sets the
-            // new 1-based Index. Amount, balance and occur balance must parse as doubles, and a
-            // field stored as "" makes double.Parse throw.
+            // new 1-based Index. Amount, balance and occur balance are parsed as doubles, and a
+            // field stored as "" or not numeric counts as zero.
             var tradeModels = HisTradeModels.GroupBy(model => new { model.StockCode, model.StockName, model.EntrustBs })
                 .Select(models => new HisTradeModel
                 {
@@ -260,10 +260,10 @@ namespace Ralrorio.Client.View.QuerySp
                     StockCode = models.Key.StockCode,
                     StockName = models.Key.StockName,
                     EntrustBs = models.Key.EntrustBs,
-                    BusinessAmount = models.Sum(model => double.Parse(model.BusinessAmount)).ToString("#0.00"),
-                    BusinessBalance = models.Sum(model => double.Parse(model.BusinessBalance)).ToString(),
-                    BusinessPrice = (models.Sum(model => double.Parse(model.BusinessBalance)) / models.Sum(model => double.Parse(model.BusinessAmount))).ToString("#0.0000"),
-                    OccurBalance = models.Sum(model => double.Parse(model.OccurBalance)).ToString(),
+                    BusinessAmount = models.Sum(model => ParseOrZero(model.BusinessAmount)).ToString("#0.00"),
+                    BusinessBalance = models.Sum(model => ParseOrZero(model.BusinessBalance)).ToString(),
+                    BusinessPrice = (models.Sum(model => ParseOrZero(model.BusinessBalance)) / models.Sum(model => ParseOrZero(model.BusinessAmount))).ToString("#0.0000"),
+                    OccurBalance = models.Sum(model => ParseOrZero(model.OccurBalance)).ToString(),
                     BusinessTime = "",
                     InitDate = ""
                 }).ToList();
@@ -272,6 +272,12 @@ namespace Ralrorio.Client.View.QuerySp
             {
                 QueryItemCollection.Add(model);
             });
+        }
+
+        private static double ParseOrZero(string value)
+        {
+            double result;
+            return double.TryParse(value, out result) ? result : 0;
         }
     }
 }
