@@ -233,9 +233,9 @@ namespace Ralrorio.Client.ViewModel
             base.ResSupportBankList(dataset);
             if (dataset.ReturnCode == 0)
             {
-                // The channel list is cleared in place and no change event is raised for it, so a
-                // bound view may not show the new entries until the collection is set again.
-                BankChannelCollection.Clear();
+                // The channel list is built as a new list and set once complete, so a bound view
+                // gets a change event and shows the new entries.
+                var channels = new List<NameValuePair>();
                 SupportBankDictionary.Clear();
                 NameValuePair ceb = null;
                 foreach (var row in dataset.Value)
@@ -248,7 +248,7 @@ namespace Ralrorio.Client.ViewModel
                     {
                         SupportBankDictionary[bankChannel] = new List<NameValuePair>();
                         NameValuePair pair = new NameValuePair() { Name = EnumExtensions.ParseName<EnumBank>(bankChannel), Value = bankChannel };
-                        BankChannelCollection.Add(pair);
+                        channels.Add(pair);
                         // The CEB channel is picked by default once the whole list is built, so
                         // its bank list is complete when BankChannel's setter reads it.
                         if (EnumBank.CEB.GetValue().Equals(pair.Value))
@@ -258,6 +258,7 @@ namespace Ralrorio.Client.ViewModel
                     }
                     SupportBankDictionary[bankChannel].Add(new NameValuePair() { Name = CommonUtil.GetValue(row, "BANKNAME"), Value = bankCode });
                 }
+                BankChannelCollection = channels;
                 // If no row is for CEB, no channel is selected and the user has to pick one.
                 if (ceb != null)
                     BankChannel = ceb;
