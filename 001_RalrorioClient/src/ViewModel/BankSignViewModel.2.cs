@@ -98,6 +98,7 @@ namespace Ralrorio.Client.ViewModel
                 {
                     // The province list is requested per channel, not per issuing bank. This reads
                     // BankChannel.Value, so BankChannel must be set before a non-null BankCode.
+                    ProvSelected = null;
                     CoreComm.Instance().ReqBankProvList(BankChannel.Value);
                 }
                 RaisePropertyChanged("BankCode");
@@ -404,6 +405,7 @@ namespace Ralrorio.Client.ViewModel
                     }
                     SupportBankDictionary[bankChannel].Add(new NameValuePair { Name = CommonUtil.GetValue(rspObj, "bankname"), Value = bankCode});
                 }
+                BankChannelCollection = new List<NameValuePair>(BankChannelCollection);
                 if (defaultBankChannel != null)
                     BankChannel = defaultBankChannel;
             }
