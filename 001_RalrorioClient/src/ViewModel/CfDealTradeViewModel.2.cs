@@ -112,8 +112,8 @@ namespace Ralrorio.Client.ViewModel
         public override void ResCfDealTrade(WfDataSet dataset)
         {
             // Only the two suffixed tokens are accepted. A reply tagged with the bare Identifier
-            // is ignored. A reply with no token passes this check, but then fails at
-            // dataset.Token.CtrlToken in the success path.
+            // is ignored. A reply with no token passes this check, but closes neither window
+            // in the success path.
             if (dataset.Token != null && dataset.Token.CtrlToken != Identifier + "Buy" && dataset.Token.CtrlToken != Identifier + "Sell")
             {
                 return;
@@ -127,11 +127,11 @@ namespace Ralrorio.Client.ViewModel
                     MessageBoxResult result = FXMessageManager.Instance().Show("委托成功", "提示", MessageBoxButton.OK, MessageBoxImage.Question, MsgDirection.None);
                     if (result == System.Windows.MessageBoxResult.Yes || result == System.Windows.MessageBoxResult.OK)
                     {
-                        if (dataset.Token.CtrlToken == Identifier + "Buy")
+                        if (dataset.Token != null && dataset.Token.CtrlToken == Identifier + "Buy")
                         {
                             Messenger.Default.Send(new NotificationMessage("CloseBuyWindow"), this);
                         }
-                        else if (dataset.Token.CtrlToken == Identifier + "Sell")
+                        else if (dataset.Token != null && dataset.Token.CtrlToken == Identifier + "Sell")
                         {
                             Messenger.Default.Send(new NotificationMessage("CloseSellWindow"), this);
                         }
