@@ -229,11 +229,11 @@ namespace Ralrorio.Client.ViewModel
                     {
                         // The suffix on the token picks which notification goes out, so each send
                         // path must keep its own suffix.
-                        if (dataset.Token.CtrlToken == Identifier + "_Buy")
+                        if (null != dataset.Token && dataset.Token.CtrlToken == Identifier + "_Buy")
                         {
                             Messenger.Default.Send(new NotificationMessage("CfIntentTradeBuy"), this);
                         }
-                        else if (dataset.Token.CtrlToken == Identifier + "_Sell")
+                        else if (null != dataset.Token && dataset.Token.CtrlToken == Identifier + "_Sell")
                         {
                             Messenger.Default.Send(new NotificationMessage("CfIntentTradeSell"), this);
                         }
