@@ -52,10 +52,11 @@ namespace Ralrorio.Client.ViewModel {
         /// <param name="index"></param>
         public void OnTypeSelectIndex(int index) {
             try {
-                // The tab index is stored only when trades are loaded and it differs. With no
-                // trades, a later response is still shown using the previously stored tab.
-                if (CurrDeliveryModels != null && CurrDeliveryModels.Count > 0 && SelectedIndex != index) {
-                    SelectedIndex = index;
+                // The tab index is always stored; the rows are rebuilt only when trades are
+                // loaded and it differs. A later response is shown using the stored tab.
+                var changed = SelectedIndex != index;
+                SelectedIndex = index;
+                if (CurrDeliveryModels != null && CurrDeliveryModels.Count > 0 && changed) {
                     //明细
                     if (SelectedIndex == 0) {
                         OnDetail();
