@@ -55,15 +55,14 @@ namespace Ralrorio.Client.ViewModel.Model
             set { _businessPrice = value; }
         }
         /// <summary>
-        /// The setter notifies "BusinessBalance2", which is not a property of this class. A binding
-        /// on BusinessBalance itself receives no update, and a binding on that other name finds no
-        /// property here.
+        /// The setter notifies "BusinessBalance", so a binding on BusinessBalance is refreshed when
+        /// the value changes.
         /// </summary>
         private string _businessBalance;
         public string BusinessBalance
         {
             get { return _businessBalance; }
-            set { _businessBalance = value;this.RaisePropertyChanged("BusinessBalance2"); }
+            set { _businessBalance = value;this.RaisePropertyChanged("BusinessBalance"); }
         }
         private string _occurBalance;
         public string OccurBalance
@@ -84,14 +83,14 @@ namespace Ralrorio.Client.ViewModel.Model
             set { _postBalance = value; }
         }
         /// <summary>
-        /// Fare behaves the same way: assigning it raises "Fare2", not "Fare", so a binding on Fare
-        /// is not refreshed when the value changes.
+        /// Fare behaves the same way: assigning it raises "Fare", so a binding on Fare
+        /// is refreshed when the value changes.
         /// </summary>
         private string _fare;
         public string Fare
         {
             get { return _fare; }
-            set { _fare = value; this.RaisePropertyChanged("Fare2"); }
+            set { _fare = value; this.RaisePropertyChanged("Fare"); }
         }
         private string _businessTime;
         public string BusinessTime
