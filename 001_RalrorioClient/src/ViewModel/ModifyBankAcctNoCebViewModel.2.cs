@@ -342,17 +342,18 @@ namespace Ralrorio.Client.ViewModel
             base.ResQueryBankBranchCeb(dataset);
             if (dataset.ReturnCode == (int)EnumRunErrorCode.SUCCESS)
             {
-                // The list is built in full before the loop, so the binding sees one assignment;
-                // items added afterwards raise no change notice.
-                BranchCollection = new List<NameValuePair>();
+                // The list is built in full before it is assigned, so the binding sees one
+                // assignment that holds every branch.
+                var branches = new List<NameValuePair>();
                 foreach (var dic in dataset.Value)
                 {
-                    BranchCollection.Add(new NameValuePair()
+                    branches.Add(new NameValuePair()
                     {
                         Name = CommonUtil.GetValue(dic, "BRANCH_NAME"),
                         Value = CommonUtil.GetValue(dic, "BRANCH_CODE"),
                     });
                 }
+                BranchCollection = branches;
 
             }
             else
