@@ -61,12 +61,14 @@ namespace Ralrorio.Client.ViewModel {
 			set { 
 				_bankCode = value;
 				// A null bank clears the province, which clears the city, then the branch. Each
-				// selection is cleared before its own list. A non-null bank only sends a request,
-				// and ProvCollection is replaced later when ResBankProvList arrives.
+				// selection is cleared before its own list. A non-null bank clears the same way,
+				// then sends a request, and ProvCollection is replaced later when ResBankProvList arrives.
 				if (_bankCode == null) {
 					ProvSelected = null;
 					ProvCollection = null;
 				} else {
+					ProvSelected = null;
+					ProvCollection = null;
 					CoreComm.Instance().ReqBankProvList(BankChannel, "");
 				}
 				RaisePropertyChanged("BankCode");
@@ -153,6 +155,8 @@ namespace Ralrorio.Client.ViewModel {
 					CitySelected = null;
 					CityCollection = null;
 				} else {
+					CitySelected = null;
+					CityCollection = null;
 					CoreComm.Instance().ReqBankCityList(BankChannel, ProvSelected.Value, "");
 				}
 				RaisePropertyChanged("ProvSelected");
