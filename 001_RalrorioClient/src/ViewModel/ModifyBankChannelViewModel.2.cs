@@ -146,6 +146,7 @@ namespace Ralrorio.Client.ViewModel
             // The dictionary is emptied even when the reply is an error, so no bank list stays
             // from an earlier reply.
             SupportBankDictionary.Clear();
+            var channelCollection = new List<NameValuePair>();
             if (dataset.ReturnCode == 0)
             {
                
@@ -156,11 +157,11 @@ namespace Ralrorio.Client.ViewModel
                     // Also true while BankChannel is null, so then every channel is listed.
                     if (!bankChannel.Equals(BankChannel))
                     {
-                        // BankChannelCollection is never cleared here, so a second reply keeps the
-                        // old entries; Any stops the same channel from being added twice.
-                        if (!BankChannelCollection.Any(pair => pair.Value.Equals(bankChannel)))
+                        // The channel list is rebuilt for each reply; Any stops the same channel
+                        // from being added twice.
+                        if (!channelCollection.Any(pair => pair.Value.Equals(bankChannel)))
                         {
-                            BankChannelCollection.Add(new NameValuePair()
+                            channelCollection.Add(new NameValuePair()
                             {
                                 Name = EnumExtensions.ParseName<EnumBank>(bankChannel),
                                 Value = bankChannel
@@ -179,6 +180,7 @@ namespace Ralrorio.Client.ViewModel
                 if(OnProcessError != null)
                     OnProcessError(new[] { dataset.ErrorInfo });
             }
+            BankChannelCollection = channelCollection;
         }
         public override void ResModifyBankChannel(WfDataSet dataset)
         {
