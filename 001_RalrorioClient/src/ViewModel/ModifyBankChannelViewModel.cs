@@ -220,6 +220,7 @@ namespace Ralrorio.Client.ViewModel
             // Cleared before the return code is checked, so a failed response leaves no branch
             // lists.
             SupportBankDictionary.Clear();
+            var channels = new List<NameValuePair>();
             if (dataset.ReturnCode == 0)
             {
                 foreach (Dictionary<string, string> dictionary in dataset.Value)
@@ -232,10 +233,9 @@ namespace Ralrorio.Client.ViewModel
 
                     // The response has one row per branch, so channel codes repeat and only the
                     // first row of each adds an entry. Rows (A,b1), (A,b2), (B,b3) give channels
-                    // A, B and branches A:[b1,b2], B:[b3]. Items go into the existing List, which
-                    // raises no collection-change notification.
-                    if (!BankChannelCollection.Any((pair) => pair.Value.Equals(bankChannel)))
-                        BankChannelCollection.Add(new NameValuePair()
+                    // A, B and branches A:[b1,b2], B:[b3].
+                    if (!channels.Any((pair) => pair.Value.Equals(bankChannel)))
+                        channels.Add(new NameValuePair()
                         {
                             Name = bankChannel.ParseName<EnumBank>(),
                             Value = bankChannel
@@ -257,6 +257,9 @@ namespace Ralrorio.Client.ViewModel
             {
                 OnProcessError?.Invoke(new string[] { dataset.ErrorInfo });
             }
+            // A new list is assigned on every reply, so the bound view sees the channels and each
+            // listed channel has a key in SupportBankDictionary.
+            BankChannelCollection = channels;
         }
 
         public override void ResModifyBankChannel(WfDataSet dataset)
