@@ -92,7 +92,7 @@ namespace Ralrorio.Client.ViewModel
         /// <param name="security"></param>
         private void AdjustByMarketType(Security security)
         {
-            this.PriceFormatString = "#0." + security.Decimals;
+            this.PriceFormatString = "#0." + new string('0', Convert.ToInt32(security.Decimals, CultureInfo.InvariantCulture));
             this.PriceDecimals = security.Decimals.ToString(CultureInfo.InvariantCulture);
 
             if(CoreCache.Instance().PriceUnitList.ContainsKey(security.Code))
@@ -392,11 +392,11 @@ namespace Ralrorio.Client.ViewModel
                 return;
             }
             // A failed query clears Available, so an old quantity is not left on screen.
-            this.Available = (dataset.ReturnCode == 0) ? dataset.Value[0]["val004"] : string.Empty;
+            this.Available = (dataset.ReturnCode == 0 && dataset.Value != null && dataset.Value.Count > 0) ? dataset.Value[0]["val004"] : string.Empty;
 
             // Only the UniqueId+Symbol token asks the view to fill in the maximum quantity. Plain
             // UniqueId responses just update Available.
-            if (dataset.Token.CtrlToken == this.UniqueId + this.Symbol)
+            if (dataset.Token != null && dataset.Token.CtrlToken == this.UniqueId + this.Symbol)
             {//按钮3000请求时响应
                 Messenger.Default.Send(new NotificationMessage("fillInMaxEntrustQuantity"), this.UniqueId);
             }
@@ -442,7 +442,7 @@ namespace Ralrorio.Client.ViewModel
                 else//委托成功返回code值不为0
                 {
                     dialog = new DialogMessage(
-                        dataset.Value[0]["value"],
+                        dataset.Value != null ? dataset.Value[0]["value"] : dataset.ErrorInfo,
                         (result) =>
                         {
                             Messenger.Default.Send(new NotificationMessage("QuerySpEntrustFailure"), this.UniqueId);
