@@ -280,7 +280,7 @@ namespace Ralrorio.Client.ViewModel
                                 string content = "您确认要委托卖出:\n" + Symbol + "[" + SymbolName + "]" + " 报价:";
                                 // With the "1" property the dialog shows the numeric price.
                                 // Otherwise it shows the property name in its place.
-                                if (SelectedProp.Value == "1")
+                                if (SelectedProp == null || SelectedProp.Value == "1")
                                 {
                                     content += price + " 数量:" + quantity + " 份吗？";
                                 }
@@ -296,7 +296,7 @@ namespace Ralrorio.Client.ViewModel
                                     {
                                         // The final UniqueId is the token that ResSpOrderInsert
                                         // matches to pick out its own replies.
-                                        CoreComm.Instance().ReqSpOrderInsert(Symbol, price, quantity, "4", SelectedProp.Value, UniqueId);
+                                        CoreComm.Instance().ReqSpOrderInsert(Symbol, price, quantity, "4", SelectedProp == null ? "1" : SelectedProp.Value, UniqueId);
                                         // This blocks a second submit until ResSpOrderInsert
                                         // answers. The flag is only cleared after the user
                                         // confirms, so cancelling leaves submit enabled.
