@@ -375,7 +375,7 @@ namespace Ralrorio.Client.ViewModel
             }
             else if (applyStatus == AppStringUtil.FL_PAY_AUDIT)
             {
-                return "撤单待审核";
+                return "待缴款";
             }
             else if (applyStatus == AppStringUtil.FL_WAIT_TRANSFER)
             {
