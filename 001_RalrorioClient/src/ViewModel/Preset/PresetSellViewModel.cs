@@ -1032,6 +1032,11 @@ namespace Ralrorio.Client.ViewModel.Preset
             // is 125, giving 100.
             int unit = int.Parse(this.NumIncrement);
             this.QuickNumbers.Add(new QuickNumber { ShortKey = "A", Name = "全部", Value = quantity });
+            if (unit == 0)
+            {
+                return;
+            }
+
             this.QuickNumbers.Add(new QuickNumber { ShortKey = "1", Name = "1/2", Value = quantity / 2 / unit * unit });
             this.QuickNumbers.Add(new QuickNumber { ShortKey = "2", Name = "1/3", Value = quantity / 3 / unit * unit });
             this.QuickNumbers.Add(new QuickNumber { ShortKey = "3", Name = "1/4", Value = quantity / 4 / unit * unit });
