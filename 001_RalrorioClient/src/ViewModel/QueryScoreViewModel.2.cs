@@ -174,9 +174,8 @@ namespace Ralrorio.Client.ViewModel
 				this.MonAvgBizBalance = dataset.Value [0] ["monavglvl"];
 				this.AllAvgAsset = dataset.Value [0] ["llavglvl"];
 				this.AllInBalance = dataset.Value [0] ["sumfundina"];
-				// Both balance properties read the same "sumfundina" column, so they always show
-				// the same value.
-				this.AllOutBalance = dataset.Value [0] ["sumfundina"];
+				// Transfers out are read from their own column, separate from transfers in.
+				this.AllOutBalance = dataset.Value [0] ["sumfundouta"];
 			}
 		}
 
