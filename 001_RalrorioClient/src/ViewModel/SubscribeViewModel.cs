@@ -398,7 +398,7 @@ namespace Ralrorio.Client.ViewModel
             if (dataset.Token != null && dataset.Token.CtrlToken != UniqueId)
                 return;
 
-            if (dataset.ReturnCode == 0)
+            if (dataset.ReturnCode == 0 && dataset.Value.Count > 0)
             {
                 // Only the first row is read.
                 string available = CommonUtil.GetValue(dataset.Value[0], "Available");
