@@ -67,9 +67,9 @@ namespace Ralrorio.Client.View.CrowdFunding
 
         private void okButton_Click(object sender, RoutedEventArgs e)
         {
-            // Only emptiness is checked here; a code of a length other than 6 can still be
-            // submitted.
-            if (string.IsNullOrEmpty(textSymbol.Text))
+            // Only a six-character code has been handed to the view model (see TextChanged), so
+            // any other length is treated as missing.
+            if (string.IsNullOrEmpty(textSymbol.Text) || textSymbol.Text.Length != 6)
             {
                 FXMessageManager.Instance().Show(CoreResource.GetString("CodeCannotBeNull"), CoreResource.GetString("Prompt"), MessageBoxButton.OK, MessageBoxImage.Hand);
                 textSymbol.Focus();
