@@ -211,9 +211,10 @@ namespace Ralrorio.Client.View.FaShou
             // 如果是可缴款
             if (model.ApplyStatus == "1")
             {
-                // The stock name comes from the offering list, so the code must still be present
-                // there when paying.
-                this.ViewModel.SendRequestOriginalSalePay(model.Id, model.StockCode, this.ViewModel.GetFashouModelByCode(model.StockCode).StockName, model.ApplyTotalAmount, model.ApplyTotalBalance, model.ApplyTotalFee, "");
+                // The stock name comes from the offering list; a code no longer listed there
+                // is paid with an empty name.
+                var fashouModel = this.ViewModel.GetFashouModelByCode(model.StockCode);
+                this.ViewModel.SendRequestOriginalSalePay(model.Id, model.StockCode, fashouModel != null ? fashouModel.StockName : "", model.ApplyTotalAmount, model.ApplyTotalBalance, model.ApplyTotalFee, "");
             }
             // 如果是可撤销
             else if (model.ApplyStatus == "6")
