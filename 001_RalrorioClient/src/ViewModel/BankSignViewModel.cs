@@ -86,6 +86,7 @@ namespace Ralrorio.Client.ViewModel
                 {
                     // This reads BankChannel.Value, so a non-null bank can only be set while a
                     // channel is selected.
+                    ProvSelected = null;
                     CoreComm.Instance().ReqBankProvList(BankChannel.Value, "");
                 }
                 RaisePropertyChanged("BankCode");
@@ -384,6 +385,7 @@ namespace Ralrorio.Client.ViewModel
                     }
                     SupportBankDictionary[bankchannel].Add(new NameValuePair { Name = CommonUtil.GetValue(item, "bankname"), Value = bankbranchno });
                 }
+                BankChannelCollection = new List<NameValuePair>(BankChannelCollection);
                 
                 // Selected after the loop because the BankChannel setter reads the completed
                 // dictionary. When the list holds no ELRABEX channel, nothing is preselected.
