@@ -103,6 +103,7 @@ namespace Ralrorio.Client.ViewModel
                 {
                     // The province request is keyed by BankChannel, not by the chosen code. The
                     // list arrives later through ResBankProvListEx.
+                    ProvSelected = null;
                     CoreComm.Instance().ReqBankProvListEx(BankChannel, "");
                 }
                 RaisePropertyChanged(()=>BankCode);
@@ -164,6 +165,8 @@ namespace Ralrorio.Client.ViewModel
                 else
                 {
                     // The city list arrives later through ResBankCityListEx.
+                    CitySelected = null;
+                    CityCollection = null;
                     CoreComm.Instance().ReqBankCityListEx(BankChannel, ProvSelected.Value, "");
                 }
                 RaisePropertyChanged(()=>ProvSelected);
@@ -288,6 +291,7 @@ namespace Ralrorio.Client.ViewModel
                     SupportBankDictionary[bank].Add(new NameValuePair { Name = CommonUtil.GetValue(item, ("Bank")), Value = code});
 
                 }
+                BankChannelCollection = new List<NameValuePair>(BankChannelCollection);
 
                 if (BankChannelCollection.Count > 0)
                 {
