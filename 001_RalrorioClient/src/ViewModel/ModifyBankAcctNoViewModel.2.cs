@@ -76,6 +76,8 @@ namespace Ralrorio.Client.ViewModel {
 					// Provinces are requested by BankChannel, not by the chosen code. BankChannel
 					// must be set before BankCode, or the request goes out for a stale or null
 					// channel.
+					this.ProvSelected = null;
+					this.ProvCollection = null;
 					CoreComm.Instance().ReqBankProvList(this.BankChannel, "");
 				}
 				RaisePropertyChanged("BankCode");
@@ -164,6 +166,8 @@ namespace Ralrorio.Client.ViewModel {
 				}
 				else
 				{
+					this.CitySelected = null;
+					this.CityCollection = null;
 					CoreComm.Instance().ReqBankCityList(this.BankChannel, this.ProvSelected.Value, "");
 				}
 				RaisePropertyChanged("ProvSelected");
