@@ -379,15 +379,16 @@ namespace Ralrorio.Client.ViewModel
             {
                 // Each response replaces the whole branch list. The brief name is shown, and the
                 // branch code is what gets submitted.
-                BranchCollection = new List<NameValuePair>();
+                var branches = new List<NameValuePair>();
                 foreach (var data in dataset.Value)
                 {
-                    BranchCollection.Add(new NameValuePair
+                    branches.Add(new NameValuePair
                     {
                         Name = CommonUtil.GetValue(data, "branch_brief_name"),
                         Value = CommonUtil.GetValue(data, "branch_code")
                     });
                 }
+                BranchCollection = branches;
             }
             else
             {
