@@ -131,11 +131,12 @@ namespace Ralrorio.Client.ViewModel
         {
             try
             {
-                // The view is rebuilt only when data exists and the mode actually changes; with no
-                // data the selection is not stored, so the reply handler keeps using the old mode.
-                if (CurrDeliveryModels != null && CurrDeliveryModels.Count > 0 && SelectedIndex != index)
+                // The selection is always stored, so a later reply uses it; the view is rebuilt
+                // only when data exists and the mode actually changes.
+                var changed = SelectedIndex != index;
+                SelectedIndex = index;
+                if (CurrDeliveryModels != null && CurrDeliveryModels.Count > 0 && changed)
                 {
-                    SelectedIndex = index;
                     // Index 0 means line-by-line detail; any other value means the summary.
                     if (SelectedIndex == 0)
                     {

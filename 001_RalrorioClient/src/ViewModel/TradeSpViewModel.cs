@@ -64,14 +64,15 @@ namespace Ralrorio.Client.ViewModel
         {
             try
             {
-                // Nothing happens until a query has returned rows. The index is not stored either,
-                // so choosing a mode before data arrives leaves SelectedIndex at its old value.
+                // The index is always stored, so a reply that arrives later uses the chosen mode;
+                // the grid is rebuilt only once a query has returned rows.
+                var changed = SelectedIndex != index;
+                SelectedIndex = index;
                 if (TradeModels != null&&TradeModels.Count>0)
                 {
                     // Reselecting the current mode does not rebuild the grid.
-                    if (SelectedIndex != index)
+                    if (changed)
                     {
-                        SelectedIndex = index;
 
                         // Index 0 lists each fill. Any other index shows the per-instrument sums.
                         if (SelectedIndex == 0)
