@@ -346,6 +346,24 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void AnotherBankDropsTheBranchChosenUnderTheFirst()
+        {
+            _client.Login("10000001", "111111");
+            var sign = Dialog<BankSignViewModel>();
+            Assert.True(_client.WaitFor(() => sign.BankChannel != null));
+            _client.Ui(() => sign.BankCode = sign.BankCodeCollection.Single(b => b.Value == "ICBC"));
+            Assert.True(_client.WaitFor(() => sign.ProvCollection != null));
+            _client.Ui(() => sign.ProvSelected = sign.ProvCollection.Single(p => p.Name == "浙江省"));
+            Assert.True(_client.WaitFor(() => sign.CityCollection != null));
+            _client.Ui(() => sign.CitySelected = sign.CityCollection.Single());
+            Assert.True(_client.WaitFor(() => sign.BranchCollection != null));
+            _client.Ui(() => sign.BranchSelected = sign.BranchCollection.Single());
+
+            _client.Ui(() => sign.BankCode = sign.BankCodeCollection.First(b => b.Value != "ICBC"));
+            Assert.Null(_client.Ui(() => sign.BranchSelected));
+        }
+
+        [Fact]
         public void CebSigningFindsTheBranchAndSigns()
         {
             _client.Login("10000002", "222222");

@@ -70,6 +70,15 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void ASellPresetFormWithoutACodeTakesAnAvailableQuantity()
+        {
+            var sell = _client.Ui(() => new PresetSellViewModel { UniqueId = Guid.NewGuid().ToString() });
+            _forms.Add(sell);
+            _client.Ui(() => sell.Available = "100");
+            Assert.Equal("全部", _client.Ui(() => sell.QuickNumbers.Single().Name));
+        }
+
+        [Fact]
         public void ADealOnTheServerMovesTheLastPriceAndTheFormsSeeIt()
         {
             var ticks = new List<Tick>();
