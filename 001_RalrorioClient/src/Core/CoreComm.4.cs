@@ -71,17 +71,18 @@ namespace Ralrorio.Client.Core {
                             SellUnit = code[CoreProtocol.MARKET_SCOPE_FLD__SYMBOL_LEVEL]
                         }
                     );
-                    // A login waiting for the scope creates or resets the trade windows on the UI
-                    // thread and is then published, so its receivers see the fresh windows.
-                    var login = System.Threading.Interlocked.Exchange(ref this.loginDataSet, null);
-                    if (login != null) {
-                        DispatcherHelper.CheckBeginInvokeOnUI(delegate () {
-                            CoreCache.Instance().CreatOrResetTradeWindows();
-                            Messenger.Default.Send<WfDataSet, Ralrorio.Base.API.ITradeAccept>(login);
-                        });
-                    }
-                    return;
                 }
+                // A login waiting for the scope creates or resets the trade windows on the UI
+                // thread and is then published, so its receivers see the fresh windows. A failed
+                // scope reply keeps the old price units and still finishes the login.
+                var login = System.Threading.Interlocked.Exchange(ref this.loginDataSet, null);
+                if (login != null) {
+                    DispatcherHelper.CheckBeginInvokeOnUI(delegate () {
+                        CoreCache.Instance().CreatOrResetTradeWindows();
+                        Messenger.Default.Send<WfDataSet, Ralrorio.Base.API.ITradeAccept>(login);
+                    });
+                }
+                return;
             } else {
                 // The entrust token is stored for every reply in this branch, including replies
                 // that the account check below then drops.
