@@ -31,7 +31,7 @@ namespace Ralrorio.Client.Core
         /// <summary>小数位数依赖属性。</summary>
         public static readonly DependencyProperty DecimalsProperty = DependencyProperty.Register(
             "Decimals", typeof(int), typeof(DoubleUpDownEx),
-            new FrameworkPropertyMetadata(null));
+            new FrameworkPropertyMetadata(default(int)));
 
         /// <summary>列表属性。</summary>
         public IEnumerable ItemsSource
