@@ -192,11 +192,10 @@ namespace Ralrorio.Client.View.Cash
             }
 
             // Hidden views do not show deposit results.
-            if(Visibility != Visibility.Visible)  
-                return; 
-            
             SynContext.Post((state) =>
             {
+                if (Visibility != Visibility.Visible)
+                    return;
                 //入金成功
                 if (dataset.ReturnCode == (int)ErrorCode.Success)
                 {

@@ -176,14 +176,13 @@ namespace Ralrorio.Client.View.Cash
                 return;
             }
 
-            // Responses that arrive while this tab is hidden are dropped.
-            if (this.Visibility != Visibility.Visible)
-            {
-                return;
-            }
-
             SynContext.Post((state) =>
             {
+                // Responses that arrive while this tab is hidden are dropped.
+                if (this.Visibility != Visibility.Visible)
+                {
+                    return;
+                }
                 if (dataset.ReturnCode == 0)
                 {
                     // A returned Url takes precedence over Html. If the Url is not http(s),

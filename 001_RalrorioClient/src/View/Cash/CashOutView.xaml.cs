@@ -159,14 +159,13 @@ namespace Ralrorio.Client.View.Cash
             {
                 return;
             }
-            // No result is shown once the user has left the view.
-            if (this.Visibility != Visibility.Visible)
-            {
-                return;
-            }
-
             SynContext.Post((state) =>
             {
+                // No result is shown once the user has left the view.
+                if (this.Visibility != Visibility.Visible)
+                {
+                    return;
+                }
                 if (dataset.ReturnCode == 0)
                 {
                     FXMessageManager.Instance().Show("CashOutSuc", "APP_TIPS", MessageBoxButton.OK, MessageBoxImage.Information);
