@@ -52,7 +52,7 @@ namespace Ralrorio.Client.View.Info
                                 if (list2 != null)
                                     list = list2.ConvertAll(tempObject =>
                                                             (tempObject as Dictionary<string, object>).ToDictionary(
-                                                                k => k.Key, k => k.Value.ToString()));
+                                                                k => k.Key, k => k.Value != null ? k.Value.ToString() : null));
                             }
                             if (list != null)
                             {
