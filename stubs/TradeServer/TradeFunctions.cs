@@ -10,7 +10,7 @@ namespace Ralrorio.TradeServer
 {
     /// <summary>
     /// 交易服务器的功能号 -> 处理。功能号与字段名与客户端 CoreComm 所发相同：
-    /// CoreComm.2.cs 用字面值的，这里用同样的字面值；用常量的，这里引用同一常量。
+    /// CoreComm_TradeRequests.cs 用字面值的，这里用同样的字面值；用常量的，这里引用同一常量。
     /// 本文件：登录、下单撤单、委托成交、资产持仓、流水与结算、积分、个人资料与密码、出入金。
     /// </summary>
     public static partial class TradeFunctions
