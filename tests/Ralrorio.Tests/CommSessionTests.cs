@@ -187,7 +187,7 @@ namespace Ralrorio.Tests
         [Fact]
         public void ShippedSiteListHasTheTradeCommonAndQuoteSessionsOnThisMachine()
         {
-            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../001_RalrorioClient", ConnectionManager.ConfigFileName);
+            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../Ralrorio.Client", ConnectionManager.ConfigFileName);
             var servers = ServerConfig.Load(path).Servers;
 
             Assert.Equal(new[] { NetType.Trade, NetType.Common, Constant.ServerType.QUOTE, Constant.ServerType.QUOTE_SP }, servers.Select(server => server.ServerName));
