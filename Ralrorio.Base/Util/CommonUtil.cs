@@ -91,6 +91,15 @@ namespace Ralrorio.Base.Util
         }
 
         /// <summary>
+        /// 文本按当前区域转为数值，不能转换时为 0
+        /// </summary>
+        public static double GetDoubleValue(string value)
+        {
+            double d;
+            return double.TryParse(value, out d) ? d : 0;
+        }
+
+        /// <summary>
         /// 是否含有汉字
         /// </summary>
         public static bool HasChinese(string text)

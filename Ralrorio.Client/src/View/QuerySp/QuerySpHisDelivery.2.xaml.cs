@@ -292,7 +292,8 @@ namespace Ralrorio.Client.View.QuerySp
         {
             var index = 1;
             // One summary row per code, name, operation and direction. Every summed field goes
-            // through ParseNumber, so a raw value that is not a parseable number counts as zero.
+            // through CommonUtil.GetDoubleValue, so a raw value that is not a parseable number
+            // counts as zero.
             var modelList = HisDeliveryModels.GroupBy(
                 model => new {model.StockCode, model.StockName, model.BusinessName, model.EntrustBs})
                 .Select(models => new HisDelivery()
@@ -302,29 +303,23 @@ namespace Ralrorio.Client.View.QuerySp
                     StockName =  models.Key.StockName,
                     BusinessName = models.Key.BusinessName,
                     EntrustBs = models.Key.EntrustBs,
-                    BusinessAmount = models.Sum(model=> ParseNumber(model.BusinessAmount)).ToString("N",null),
-                    BusinessBalance = models.Sum(model => ParseNumber(model.BusinessBalance)).ToString("0.00"),
-                    BusinessPrice =((models.Sum(model => ParseNumber(model.BusinessBalance))/models.Sum(model => ParseNumber(model.BusinessAmount))).ToString("N", null)),
-                    OccurBalance = models.Sum(model => ParseNumber(model.OccurBalance)).ToString("0.00"),
+                    BusinessAmount = models.Sum(model=> CommonUtil.GetDoubleValue(model.BusinessAmount)).ToString("N",null),
+                    BusinessBalance = models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessBalance)).ToString("0.00"),
+                    BusinessPrice =((models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessBalance))/models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessAmount))).ToString("N", null)),
+                    OccurBalance = models.Sum(model => CommonUtil.GetDoubleValue(model.OccurBalance)).ToString("0.00"),
                     PostAmount = "0",
                     PostBalance = "0",
-                    Fare = models.Sum(model => ParseNumber(model.Fare)).ToString("0.00"),
+                    Fare = models.Sum(model => CommonUtil.GetDoubleValue(model.Fare)).ToString("0.00"),
                     BusinessTime ="",
                     InitDate = "",
-                    ProfitBalance = models.Sum(model => ParseNumber(model.ProfitBalance)).ToString("0.00"),
-                    LossBalance = models.Sum(model => ParseNumber(model.LossBalance)).ToString("0.00"),
-                    ProfitDeductBalance = models.Sum(model => ParseNumber(model.ProfitDeductBalance)).ToString("0.00"),
+                    ProfitBalance = models.Sum(model => CommonUtil.GetDoubleValue(model.ProfitBalance)).ToString("0.00"),
+                    LossBalance = models.Sum(model => CommonUtil.GetDoubleValue(model.LossBalance)).ToString("0.00"),
+                    ProfitDeductBalance = models.Sum(model => CommonUtil.GetDoubleValue(model.ProfitDeductBalance)).ToString("0.00"),
                 }).ToList();
             // The collection is cleared and refilled rather than replaced, because the list view
             // and footer stay bound to this same instance.
             QueryItemCollection.Clear();
             modelList.ForEach(model => QueryItemCollection.Add(model));
-        }
-
-        private static double ParseNumber(string text)
-        {
-            double value;
-            return double.TryParse(text, out value) ? value : 0;
         }
 
         private void OnDetail()

@@ -299,33 +299,27 @@ namespace Ralrorio.Client.View.QuerySp
 				StockName = models.Key.StockName,
 				BusinessName = models.Key.BusinessName,
 				EntrustBs = models.Key.EntrustBs,
-				BusinessAmount = models.Sum(model => ParseOrZero(model.BusinessAmount)).ToString("0.00"),
+				BusinessAmount = models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessAmount)).ToString("0.00"),
 				BusinessBalance =
-					models.Sum(model => ParseOrZero(model.BusinessBalance)).ToString(CultureInfo.InvariantCulture),
-				BusinessPrice = (models.Sum(model => ParseOrZero(model.BusinessBalance)) / 
-				models.Sum(model => ParseOrZero(model.BusinessAmount))).ToString("0.0000"),
+					models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessBalance)).ToString(CultureInfo.InvariantCulture),
+				BusinessPrice = (models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessBalance)) / 
+				models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessAmount))).ToString("0.0000"),
 				OccurBalance =
-					models.Sum(model => ParseOrZero(model.OccurBalance)).ToString(CultureInfo.InvariantCulture),
+					models.Sum(model => CommonUtil.GetDoubleValue(model.OccurBalance)).ToString(CultureInfo.InvariantCulture),
 				PostAmount = "--",
 				PostBalance = "--",
-				Fare = models.Sum(model => ParseOrZero(model.Fare)).ToString(CultureInfo.InvariantCulture),
+				Fare = models.Sum(model => CommonUtil.GetDoubleValue(model.Fare)).ToString(CultureInfo.InvariantCulture),
 				BusinessTime = "--",
 				InitDate = "--",
 				ProfitBalance =
-					models.Sum(model => ParseOrZero(model.ProfitBalance)).ToString(CultureInfo.InvariantCulture),
+					models.Sum(model => CommonUtil.GetDoubleValue(model.ProfitBalance)).ToString(CultureInfo.InvariantCulture),
 				LossBalance =
-					models.Sum(model => ParseOrZero(model.LossBalance)).ToString(CultureInfo.InvariantCulture),
+					models.Sum(model => CommonUtil.GetDoubleValue(model.LossBalance)).ToString(CultureInfo.InvariantCulture),
 				ProfitDeductBalance =
-					models.Sum(model => ParseOrZero(model.ProfitDeductBalance)).ToString(CultureInfo.InvariantCulture)
+					models.Sum(model => CommonUtil.GetDoubleValue(model.ProfitDeductBalance)).ToString(CultureInfo.InvariantCulture)
 			}).ToList();
 			QueryItemCollection.Clear();
 			source.ForEach(model => QueryItemCollection.Add(model));
-		}
-
-		private static double ParseOrZero(string value)
-		{
-			double result;
-			return double.TryParse(value, out result) ? result : 0;
 		}
 
 		private void OnDetail()

@@ -208,12 +208,6 @@ namespace Ralrorio.Client.View.QuerySp
 			return string.IsNullOrEmpty(value) ? (object)DBNull.Value : value;
 		}
 
-		private static double ParseOrZero(string value)
-		{
-			double result;
-			return double.TryParse(value, out result) ? result : 0;
-		}
-
 		private void OnExport(object sender, RoutedEventArgs e)
 		{
 			var saveFileDialog1 = new SaveFileDialog
@@ -306,14 +300,14 @@ namespace Ralrorio.Client.View.QuerySp
 			                                   		          		StockCode = models.Key.StockCode,
 			                                   		          		StockName = models.Key.StockName,
 			                                   		          		EntrustBs = models.Key.EntrustBs,
-			                                   		          		BusinessAmount = models.Sum(model => ParseOrZero(model.BusinessAmount)).
+			                                   		          		BusinessAmount = models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessAmount)).
 			                                   		          			ToString("0.0000"),
 			                                   		          		BusinessBalance =
-			                                   		          			models.Sum(model => ParseOrZero(model.BusinessBalance)).ToString("0.00"),
+			                                   		          			models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessBalance)).ToString("0.00"),
 			                                   		          		BusinessPrice =
-			                                   		          			(models.Sum(model => ParseOrZero(model.BusinessBalance))/
-			                                   		          			 models.Sum(model => ParseOrZero(model.BusinessAmount))).ToString("0.0000"),
-			                                   		          		OccurBalance = models.Sum(model => ParseOrZero(model.OccurBalance)).ToString("0.00"),
+			                                   		          			(models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessBalance))/
+			                                   		          			 models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessAmount))).ToString("0.0000"),
+			                                   		          		OccurBalance = models.Sum(model => CommonUtil.GetDoubleValue(model.OccurBalance)).ToString("0.00"),
 																		BusinessTime = "汇总",
 																		 InitDate = "汇总"
 			                                   		          	}).ToList();

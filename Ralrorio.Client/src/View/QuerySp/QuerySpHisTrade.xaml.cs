@@ -260,10 +260,10 @@ namespace Ralrorio.Client.View.QuerySp
                     StockCode = models.Key.StockCode,
                     StockName = models.Key.StockName,
                     EntrustBs = models.Key.EntrustBs,
-                    BusinessAmount = models.Sum(model => ParseOrZero(model.BusinessAmount)).ToString("#0.00"),
-                    BusinessBalance = models.Sum(model => ParseOrZero(model.BusinessBalance)).ToString(),
-                    BusinessPrice = (models.Sum(model => ParseOrZero(model.BusinessBalance)) / models.Sum(model => ParseOrZero(model.BusinessAmount))).ToString("#0.0000"),
-                    OccurBalance = models.Sum(model => ParseOrZero(model.OccurBalance)).ToString(),
+                    BusinessAmount = models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessAmount)).ToString("#0.00"),
+                    BusinessBalance = models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessBalance)).ToString(),
+                    BusinessPrice = (models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessBalance)) / models.Sum(model => CommonUtil.GetDoubleValue(model.BusinessAmount))).ToString("#0.0000"),
+                    OccurBalance = models.Sum(model => CommonUtil.GetDoubleValue(model.OccurBalance)).ToString(),
                     BusinessTime = "",
                     InitDate = ""
                 }).ToList();
@@ -272,12 +272,6 @@ namespace Ralrorio.Client.View.QuerySp
             {
                 QueryItemCollection.Add(model);
             });
-        }
-
-        private static double ParseOrZero(string value)
-        {
-            double result;
-            return double.TryParse(value, out result) ? result : 0;
         }
     }
 }
