@@ -60,6 +60,19 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void ABuyPresetAtAPropertyOtherThanAFixedPriceAsksTheQuantityBuyableAtTheLimitUpPrice()
+        {
+            var buy = Type(() =>
+            {
+                var form = new PresetBuyViewModel { UniqueId = Guid.NewGuid().ToString(), Symbol = "600003" };
+                form.SelectedProp = form.EntrustProps[1];
+                return form;
+            }, ("ReqQueryAsset", null), ("ReqBuyAvailable", "600003"));
+
+            Assert.True(_client.WaitFor(() => buy.Available == TradeState.Number((long)(_account.Enable / 88) / 10 * 10)));
+        }
+
+        [Fact]
         public void TypingAHeldCodeIntoTheSellPresetFormTakesTheSellLotAndLetsItBeSubmitted()
         {
             var sell = Type(() => new PresetSellViewModel { UniqueId = Guid.NewGuid().ToString(), Symbol = "600002" }, ("ReqSellAvailable", "600002"));

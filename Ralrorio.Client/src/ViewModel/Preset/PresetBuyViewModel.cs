@@ -743,7 +743,7 @@ namespace Ralrorio.Client.ViewModel.Preset
                                     Console.WriteLine("请求数量是：" + LastPrice);
                                 }
                             }
-                            else if (SelectedProp.Value  == "4")
+                            else if (SelectedProp.Value  == "878")
                             {
                                 if (LastPrice != -1)
                                 {
@@ -752,7 +752,7 @@ namespace Ralrorio.Client.ViewModel.Preset
                                     Console.WriteLine("请求数量是：" + LastPrice);
                                 }
                             }
-                            else if (SelectedProp.Value == "3")
+                            else if (SelectedProp.Value == "846")
                             {
                                 if (LastPrice != -2)
                                 {
