@@ -73,6 +73,15 @@ namespace Ralrorio.Tests
         }
 
         [Fact]
+        public void AOneDecimalPriceOnItsStepCanBeSubmitted()
+        {
+            // 一位小数、价格单位 100（0.1）的商品，代码输入后表单的小数位与步长即如此
+            var buy = _client.Ui(() => new OrderSpBuyViewModel { UniqueId = Guid.NewGuid().ToString(), PriceDecimals = "1", PriceIncrement = "0.1", Price = 10.3 });
+            _forms.Add(buy);
+            Assert.True(_client.Ui(() => buy.CanSubmit()));
+        }
+
+        [Fact]
         public void TypingAHeldCodeIntoTheSellPresetFormTakesTheSellLotAndLetsItBeSubmitted()
         {
             var sell = Type(() => new PresetSellViewModel { UniqueId = Guid.NewGuid().ToString(), Symbol = "600002" }, ("ReqSellAvailable", "600002"));

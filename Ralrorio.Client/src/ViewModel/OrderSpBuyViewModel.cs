@@ -140,10 +140,11 @@ namespace Ralrorio.Client.ViewModel
         {
             // Only one-decimal prices are checked against the increment; all others pass. A null
             // Price gives a null remainder, which counts as non-zero and fails. Example: 10.5 with
-            // increment 0.5 leaves 0 and passes.
+            // increment 0.5 leaves 0 and passes; the remainder is taken in decimal, so 10.3 with
+            // increment 0.1 leaves 0 too.
             if (PriceDecimals == "1")
             {
-                double? priceStep = Price % double.Parse(PriceIncrement);
+                decimal? priceStep = (decimal?)Price % decimal.Parse(PriceIncrement);
                 if (priceStep != 0)
                 {
                     return false;
