@@ -32,10 +32,10 @@ namespace Ralrorio.Client.ViewModel
         {
             get
             {
-                // A new RelayCommand is built on every get. It asks the server for the configured
-                // fund number's settlement with an empty second argument; the result arrives later
-                // in ResTodaySettle.
-                return new RelayCommand(() => { CoreComm.Instance().ReqTodaySettle(CliSetting.Instance().Fundno, ""); });
+                // A new RelayCommand is built on every get. It asks the server for the logged-in
+                // account's settlement in the default money type "0" with an empty second
+                // argument; the result arrives later in ResTodaySettle.
+                return new RelayCommand(() => { CoreComm.Instance().ReqTodaySettle("0", ""); });
             }
         }
         

@@ -38,10 +38,11 @@ namespace Ralrorio.Client.ViewModel
             get 
             {
                 // A new RelayCommand is built on every read of this property. Running it only
-                // sends the request. The table changes only when ResTodaySettle handles a reply.
+                // sends the request for the default money type "0"; the account is the logged-in
+                // one. The table changes only when ResTodaySettle handles a reply.
                 return new RelayCommand(() => 
                 {
-                    CoreComm.Instance().ReqTodaySettle("资金账号", "");
+                    CoreComm.Instance().ReqTodaySettle("0", "");
                 });
             }
         }
