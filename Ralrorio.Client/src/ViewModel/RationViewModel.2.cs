@@ -110,31 +110,31 @@ namespace Ralrorio.Client.ViewModel
                                                               int index = 1;
                                                               dataset.Value.ForEach(dict =>
                                                                                         {
-                                                                                            // Some response fields are mapped to model
-                                                                                            // properties with different names, such as
-                                                                                            // BRANCH_BAL to TgtslAmount and END_DATE to
-                                                                                            // TgtslEndDate; change these pairs together with the
-                                                                                            // model and view.
+                                                                                            // Each response field fills the model property of
+                                                                                            // the same name, such as TGTSL_AMOUNT to
+                                                                                            // TgtslAmount and TGTSL_END_DATE to TgtslEndDate;
+                                                                                            // change these pairs together with the model and
+                                                                                            // view.
                                                                                             RationQueryModel model = new RationQueryModel
                                                                                                 {
                                                                                                     Index = index++,
-                                                                                                    TgtslNo = CommonUtil.GetDicValueByKey(dict, "GUAR_SUBS_NO"),
+                                                                                                    TgtslNo = CommonUtil.GetDicValueByKey(dict, "TGTSL_NO"),
                                                                                                     InitDate = CommonUtil.GetDicValueByKey(dict, "INIT_DATE"),
                                                                                                     StockCode = CommonUtil.GetDicValueByKey(dict, "STOCK_CODE"),
                                                                                                     StockName = CommonUtil.GetDicValueByKey(dict, "STOCK_NAME"),
                                                                                                     ClientId = CommonUtil.GetDicValueByKey(dict, "CLIENT_ID"),
                                                                                                     BuyUnit = CommonUtil.GetDicValueByKey(dict, "BUY_UNIT"),
-                                                                                                    TgtslAmount = CommonUtil.GetDicValueByKey(dict, "BRANCH_BAL"),
-                                                                                                    DealAmount = CommonUtil.GetDicValueByKey(dict, "DEAL_COST"),
-                                                                                                    TgtslPrice = CommonUtil.GetDicValueByKey(dict, "DEAL_PROFIT"),
-                                                                                                    RemainAmount = CommonUtil.GetDicValueByKey(dict, "SUBS_TOTAL"),
-                                                                                                    TgtslDttm = CommonUtil.GetDicValueByKey(dict, "GUAR_APPLY_TOTAL"),
-                                                                                                    TgtslSource = CommonUtil.GetDicValueByKey(dict, "APPLY_SUBS_TOTAL").ParseName<EnumTgtslSource>(),
-                                                                                                    JoinSerialNo = CommonUtil.GetDicValueByKey(dict, "ALLOTMENT_TOTAL"),
-                                                                                                    TgtslStatus = CommonUtil.GetDicValueByKey(dict, "ALLOTMENT_PRICE").ParseName<EnumTgtslStatus>(),
-                                                                                                    FrozenDays = CommonUtil.GetDicValueByKey(dict, "APPLY_DATE"),
-                                                                                                    DaysType = CommonUtil.GetDicValueByKey(dict, "BEGIN_DATE").ParseName<EnumPeriodDayType>(),
-                                                                                                    TgtslEndDate = CommonUtil.GetDicValueByKey(dict, "END_DATE"),
+                                                                                                    TgtslAmount = CommonUtil.GetDicValueByKey(dict, "TGTSL_AMOUNT"),
+                                                                                                    DealAmount = CommonUtil.GetDicValueByKey(dict, "DEAL_AMOUNT"),
+                                                                                                    TgtslPrice = CommonUtil.GetDicValueByKey(dict, "TGTSL_PRICE"),
+                                                                                                    RemainAmount = CommonUtil.GetDicValueByKey(dict, "REMAIN_AMOUNT"),
+                                                                                                    TgtslDttm = CommonUtil.GetDicValueByKey(dict, "TGTSL_DTTM"),
+                                                                                                    TgtslSource = CommonUtil.GetDicValueByKey(dict, "TGTSL_SOURCE").ParseName<EnumTgtslSource>(),
+                                                                                                    JoinSerialNo = CommonUtil.GetDicValueByKey(dict, "JOIN_SERIAL_NO"),
+                                                                                                    TgtslStatus = CommonUtil.GetDicValueByKey(dict, "TGTSL_STATUS").ParseName<EnumTgtslStatus>(),
+                                                                                                    FrozenDays = CommonUtil.GetDicValueByKey(dict, "FROZEN_DAYS"),
+                                                                                                    DaysType = CommonUtil.GetDicValueByKey(dict, "DAYS_TYPE").ParseName<EnumPeriodDayType>(),
+                                                                                                    TgtslEndDate = CommonUtil.GetDicValueByKey(dict, "TGTSL_END_DATE"),
                                                                                                     OperationVisible = true
                                                                                                 };
                                                                                             // Each record is added one at a time, so the bound
