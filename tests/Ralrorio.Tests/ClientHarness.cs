@@ -212,9 +212,15 @@ namespace Ralrorio.Tests
         /// 执行命令属性所包的方法体（RelayCommand 需要 PresentationCore，Mono 没有；方法体是编译器为其 lambda 生成的方法，
         /// 不用 this 的 lambda 在嵌套类 &lt;&gt;c 中，取其单例）。在界面线程上调用
         /// </summary>
-        public static void Command(object viewModel, string property, params object[] args)
+        public static void Command(object viewModel, string property, params object[] args) => InvokeCommand(viewModel.GetType(), viewModel, property, args);
+
+        /// <summary>
+        /// 执行 T 的不用 this 的命令体，不建视图模型（其字段的类型 Mono 下没有时）。在界面线程上调用
+        /// </summary>
+        public static void Command<T>(string property) => InvokeCommand(typeof(T), null, property, new object[0]);
+
+        private static void InvokeCommand(Type type, object viewModel, string property, object[] args)
         {
-            var type = viewModel.GetType();
             var lambdas = type.GetNestedType("<>c", BindingFlags.NonPublic);
             var method = type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
                 .Concat(lambdas == null ? new MethodInfo[0] : lambdas.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))

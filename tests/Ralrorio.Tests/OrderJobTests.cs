@@ -237,10 +237,8 @@ namespace Ralrorio.Tests
             Assert.Equal(TradeState.Money(decimal.Parse(before.CurrentBalance) - 497.5m), Asset().CurrentBalance);
             Assert.Contains(Ask("7416", () => CoreComm.Instance().ReqQueryDelivery("")).Value,
                 row => row[CoreComm.F_SecurityCode] == "600001" && row[CoreComm.F_OccurBalance] == "-497.50");
-            // 结算列表的视图模型 Mono 下建不出；它的刷新命令体不用 this，在嵌套类 <>c 中
-            var lambdas = typeof(TodaySettleViewModel).GetNestedType("<>c", BindingFlags.NonPublic);
-            var settle = lambdas.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic).Single(m => m.Name.StartsWith("<get_ReqTodaySettle>", StringComparison.Ordinal));
-            var settlement = Ask(TradeProtocol.TODAY_SETTLE, () => settle.Invoke(lambdas.GetField("<>9").GetValue(null), null)).Value[0];
+            // 结算列表的视图模型 Mono 下建不出；它的刷新命令体不用 this
+            var settlement = Ask(TradeProtocol.TODAY_SETTLE, () => ClientHarness.Command<TodaySettleViewModel>("ReqTodaySettle")).Value[0];
             Assert.NotEqual("0", settlement["BuyInTimes"]);
             Assert.Equal("0", settlement["MoneyType"]);
             Assert.Contains(Ask(TradeProtocol.TODAY_FUND_SERIAL, () => CoreComm.Instance().ReqTodayFundSerial("CNY", "")).Value,
