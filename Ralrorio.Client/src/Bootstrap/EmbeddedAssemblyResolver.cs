@@ -107,7 +107,7 @@ namespace Bootstrap {
                                         catch {
                                         }
                                     }
-                                    if ((SameBytes(System.IO.File.ReadAllBytes(text3), buffer) == false)) {
+                                    if ((System.Linq.Enumerable.SequenceEqual(System.IO.File.ReadAllBytes(text3), buffer) == false)) {
                                         return null;
                                     }
                                     result = System.Reflection.Assembly.LoadFile(text3);
@@ -143,18 +143,6 @@ namespace Bootstrap {
                 text2 = text2.Substring(0, num2);
             }
             return text2;
-        }
-
-        private static bool SameBytes(byte[] a, byte[] b) {
-            if ((a.Length != b.Length)) {
-                return false;
-            }
-            for (int i = 0; (i < a.Length); i = (i + 1)) {
-                if ((a[i] != b[i])) {
-                    return false;
-                }
-            }
-            return true;
         }
     }
 }

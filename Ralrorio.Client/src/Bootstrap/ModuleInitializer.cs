@@ -114,7 +114,7 @@ namespace AssemblyLoading
                                 {
                                     compilePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), resourceContent);
                                     outpath = System.IO.Path.Combine(compilePath, assemblyName + e5d1OZESgxkHKTAiuF.eqqrt5LE3cVaS2s6Kr.e8Z2cyNK3(37864));
-                                    if (!System.IO.File.Exists(outpath) || !SameBytes(System.IO.File.ReadAllBytes(outpath), assemblyDataBytes))
+                                    if (!System.IO.File.Exists(outpath) || !System.Linq.Enumerable.SequenceEqual(System.IO.File.ReadAllBytes(outpath), assemblyDataBytes))
                                     {
                                         System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(outpath));
                                         outstr = new System.IO.FileStream(outpath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
@@ -156,22 +156,6 @@ namespace AssemblyLoading
                 d = d.Substring(0, idx);
             }
             return d;
-        }
-
-        private static bool SameBytes(byte[] a, byte[] b)
-        {
-            if (a.Length != b.Length)
-            {
-                return false;
-            }
-            for (int i = 0; i < a.Length; i++)
-            {
-                if (a[i] != b[i])
-                {
-                    return false;
-                }
-            }
-            return true;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
